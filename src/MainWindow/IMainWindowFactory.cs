@@ -1,0 +1,7 @@
+namespace Zenranix.Modeler.MainWindow
+{
+	internal interface IMainWindowFactory
+	{
+		Core.View.MainWindow.MainWindow Create();
+	}
+}

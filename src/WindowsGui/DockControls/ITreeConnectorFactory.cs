@@ -1,0 +1,12 @@
+using Zenranix.Modeler.Core.View.ToolWindows;
+
+namespace Zenranix.Modeler.WindowsGui.DockControls
+{
+    /// <summary>
+    /// Creates a tree connector for a tool window.
+    /// </summary>
+    interface ITreeConnectorFactory
+    {
+        TreeConnectorBase Create();
+    }
+}

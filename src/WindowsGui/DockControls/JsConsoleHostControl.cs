@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using System.Windows.Forms.Integration;
+using System.Xaml;
+using Eto.Forms;
+using Zenranix.Modeler.Common;
+using Zenranix.Modeler.Core;
+using Zenranix.Modeler.Core.View.ToolWindows;
+using Zenranix.Modeler.UIFramework;
+using Zenranix.Modeler.Utility;
+
+namespace Zenranix.Modeler.WindowsGui.DockControls
+{
+    public class JsConsoleHostControl : ModelerDockHostControl
+    {
+        public JsConsoleHostControl(IEnumerable<IToolWindowProvider> toolWindowProviders) : base(toolWindowProviders)
+        {
+        }
+
+        protected override string ProviderId => "JsConsole";
+    }
+}
