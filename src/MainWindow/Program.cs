@@ -190,7 +190,8 @@ namespace Zenranix.Modeler.MainWindow
         {
             splashScreen.Shown -= InitApplicationAsync;
             splashScreen.Closed -= DisposeSplashScreen;
-            splashScreen.Dispose();
+            // GTK still uses the window after Closed, so it is disposed once that is done.
+            application.AsyncInvoke(splashScreen.Dispose);
             splashScreen = null;
         }
     }

@@ -7,11 +7,11 @@ namespace Zenranix.Modeler.MainWindow.Menus
 {
     public class SpecialMenuItemViewModel : MenuItemViewModel
     {
-        public SpecialMenuItemViewModel(string text, Action action, Keys shortcutKey, SpecialMenuItem menuItem)
-            : base(text, action, shortcutKey)
+        public SpecialMenuItemViewModel(string label, Action action, Keys shortcut = Keys.None, SpecialMenuItem specialMenuItem = SpecialMenuItem.None)
+            : base(label, action, shortcut)
         {
-            this.IsQuitMenuItem = menuItem == SpecialMenuItem.Quit;
-            this.IsAboutMenuItem = menuItem == SpecialMenuItem.About;
+            this.IsQuitMenuItem = specialMenuItem == SpecialMenuItem.Quit;
+            this.IsAboutMenuItem = specialMenuItem == SpecialMenuItem.About;
         }
     }
 }

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Eto.Forms;
+using Zenranix.Modeler.Controls.ViewModels;
+
+namespace Zenranix.Modeler.Controls.Menus
+{
+	public interface IMenuItemViewModel : INotifyPropertyChanged
+	{
+		TopLevelMenu TopLevelMenu { get; }
+		int Position { get; }
+		string Text { get; }
+		Keys ShortcutKey { get; }
+		bool IsEnabled { get; }
+		bool IsVisible { get; }
+		bool IsQuitMenuItem { get; }
+		bool IsAboutMenuItem { get; }
+		IEnumerable<IMenuItemViewModel> ChildMenuItems { get; set; }
+		void Execute();
+	}
+
+	public class MenuItemViewModel : ViewModel, IMenuItemViewModel
+	{
+		readonly Action action;
+		string text;
+		bool isEnabled;
+		bool isVisible = true;
+		IEnumerable<IMenuItemViewModel> childMenuItems = Enumerable.Empty<IMenuItemViewModel>();
+
+		public MenuItemViewModel(TopLevelMenu topLevelMenu, int position, string text, Action action, bool isEnabled = true, Keys shortcutKey = Keys.None)
+		{
+			TopLevelMenu = topLevelMenu;
+			Position = position;
+			this.text = text;
+			this.action = action;
+			this.isEnabled = isEnabled;
+			ShortcutKey = shortcutKey;
+		}
+
+		public MenuItemViewModel(TopLevelMenu topLevelMenu, int position, string text, Action action, Keys shortcutKey)
+			: this(topLevelMenu, position, text, action, true, shortcutKey)
+		{
+		}
+
+		/// <summary>
+		/// An item that the platform places itself, such as Quit.
+		/// </summary>
+		public MenuItemViewModel(string text, Action action, Keys shortcutKey)
+			: this(TopLevelMenu.File, int.MaxValue, text, action, true, shortcutKey)
+		{
+		}
+
+		public TopLevelMenu TopLevelMenu { get; }
+		public int Position { get; }
+		public Keys ShortcutKey { get; }
+		public bool IsQuitMenuItem { get; protected set; }
+		public bool IsAboutMenuItem { get; protected set; }
+
+		public string Text
+		{
+			get => text;
+			set => SetField(ref text, value);
+		}
+
+		public bool IsEnabled
+		{
+			get => isEnabled;
+			set => SetField(ref isEnabled, value);
+		}
+
+		public bool IsVisible
+		{
+			get => isVisible;
+			set => SetField(ref isVisible, value);
+		}
+
+		public IEnumerable<IMenuItemViewModel> ChildMenuItems
+		{
+			get => childMenuItems;
+			set => SetField(ref childMenuItems, value);
+		}
+
+		public virtual void Execute() => action?.Invoke();
+	}
+
+	public class CheckMenuItemViewModel : MenuItemViewModel
+	{
+		readonly EventHandler<EventArgs> clickHandler;
+		readonly EventHandler<EventArgs> checkedChanged;
+		bool isChecked;
+
+		public CheckMenuItemViewModel(TopLevelMenu topLevelMenu, int position, string text, EventHandler<EventArgs> clickHandler, object tag = null,
+			EventHandler<EventArgs> checkedChanged = null, bool isChecked = false, bool isEnabled = true, Keys shortcutKey = Keys.None)
+			: base(topLevelMenu, position, text, null, isEnabled, shortcutKey)
+		{
+			this.clickHandler = clickHandler;
+			this.checkedChanged = checkedChanged;
+			this.isChecked = isChecked;
+			Tag = tag;
+		}
+
+		public object Tag { get; }
+
+		public bool IsChecked
+		{
+			get => isChecked;
+			set
+			{
+				if (SetField(ref isChecked, value)) checkedChanged?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		public override void Execute() => clickHandler?.Invoke(this, EventArgs.Empty);
+	}
+
+	public class SeparatorMenuItemViewModel : MenuItemViewModel
+	{
+		public SeparatorMenuItemViewModel(TopLevelMenu topLevelMenu, int position)
+			: base(topLevelMenu, position, "-", null)
+		{
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System.Linq;
+using Eto.Forms;
+
+namespace Zenranix.Modeler.Core.View.MainWindow
+{
+	/// <summary>
+	/// The dock area: the visible tool windows on the left, the editor and other tabs beside them.
+	/// </summary>
+	public class DockContainer : Splitter
+	{
+		readonly IDockControlViewModel viewModel;
+		readonly TabControl toolWindowTabs = new TabControl { ID = "ToolWindows" };
+		readonly TabControl documentTabs = new TabControl { ID = "Tabs" };
+		bool updating;
+
+		public DockContainer(IDockControlViewModel viewModel)
+		{
+			this.viewModel = viewModel;
+			Position = 280;
+			Panel1 = toolWindowTabs;
+			Panel2 = documentTabs;
+			documentTabs.SelectedIndexChanged += (s, e) =>
+			{
+				if (!updating && documentTabs.SelectedPage?.Tag is IDockableWindowViewModel tab && tab != viewModel.ActiveTab)
+					viewModel.ActivateTab(tab);
+			};
+			viewModel.Changed += () => Application.Instance.AsyncInvoke(Update);
+			Update();
+		}
+
+		void Update()
+		{
+			updating = true;
+			var toolWindows = viewModel.GetVisibleToolWindows().ToList();
+			Sync(toolWindowTabs, toolWindows.Select(t => (object)t).ToList(), t => ((ToolWindows.IToolWindowViewModel)t).Title, t => ((ToolWindows.IToolWindowViewModel)t).ContentViewModel.Content);
+			toolWindowTabs.SelectedPage = toolWindowTabs.Pages.FirstOrDefault(p => ((ToolWindows.IToolWindowViewModel)p.Tag).IsSelected) ?? toolWindowTabs.SelectedPage;
+			Panel1.Visible = toolWindows.Count > 0;
+			Sync(documentTabs, viewModel.GetTabs().Select(t => (object)t).ToList(), t => ((IDockableWindowViewModel)t).Title, t => ((IDockableWindowViewModel)t).Content);
+			documentTabs.SelectedPage = documentTabs.Pages.FirstOrDefault(p => p.Tag == viewModel.ActiveTab);
+			updating = false;
+		}
+
+		static void Sync(TabControl tabControl, System.Collections.Generic.IList<object> items, System.Func<object, string> title, System.Func<object, Control> content)
+		{
+			foreach (var page in tabControl.Pages.Where(p => !items.Contains(p.Tag)).ToList())
+				tabControl.Pages.Remove(page);
+			foreach (var item in items)
+			{
+				var page = tabControl.Pages.FirstOrDefault(p => p.Tag == item);
+				if (page == null)
+					tabControl.Pages.Add(page = new TabPage { Tag = item, Content = content(item) });
+				page.Text = title(item);
+			}
+		}
+	}
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Zenranix.Modeler.Main
+{
+	/// <summary>
+	/// The user's settings, kept as one JSON file by <see cref="ModelerSettingsManager"/>.
+	/// </summary>
+	public class ModelerSettings
+	{
+		public WindowLayout MainWindowLayout { get; set; } = new WindowLayout();
+		public bool IsFirstTimeUser { get; set; } = true;
+		public bool DevModeEnabled { get; set; }
+		public int? ImpersonatedVersion { get; set; }
+		public Dictionary<string, Session> Sessions { get; set; } = new Dictionary<string, Session>();
+
+		public IEnumerable<string> GetSession(string projectFilePath, out string activeDocumentId)
+		{
+			Sessions.TryGetValue(projectFilePath ?? "", out var session);
+			activeDocumentId = session?.ActiveDocumentId;
+			return session?.DocumentIds ?? new List<string>();
+		}
+
+		public void SetSession(string projectFilePath, IEnumerable<string> documentIds, string activeDocumentId)
+		{
+			Sessions[projectFilePath ?? ""] = new Session { DocumentIds = documentIds.ToList(), ActiveDocumentId = activeDocumentId };
+		}
+
+		public class Session
+		{
+			public List<string> DocumentIds { get; set; }
+			public string ActiveDocumentId { get; set; }
+		}
+	}
+
+	public class WindowLayout
+	{
+		public int Left { get; set; } = 100;
+		public int Top { get; set; } = 100;
+		public int Width { get; set; } = 1280;
+		public int Height { get; set; } = 768;
+		public bool IsMaximized { get; set; } = true;
+		public string DockLayout { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+namespace Zenranix.Modeler.Utility
+{
+	/// <summary>
+	/// Access to the files of apps.
+	/// </summary>
+	public interface IFileSystem
+	{
+	}
+
+	[Service]
+	class FileSystem : IFileSystem
+	{
+	}
+}

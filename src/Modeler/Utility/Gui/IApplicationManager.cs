@@ -1,0 +1,14 @@
+using System;
+
+namespace Zenranix.Modeler.Utility.Gui
+{
+	public interface IApplicationManager
+	{
+		event Action Started;
+		event Action Closed;
+		void RaiseStarted();
+		void RaiseClosed();
+		void Show();
+		void Close();
+	}
+}

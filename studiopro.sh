@@ -1,0 +1,7 @@
+#!/bin/bash
+# Builds and starts Zenranix Studio Pro (src/MainWindow) under Mono; an app path may follow.
+set -e
+cd "$(dirname "$0")"
+dotnet build src/MainWindow/MainWindow.csproj -nologo -v q
+export DESKTOP_SESSION=kde MONO_IOMAP=all
+exec mono src/MainWindow/bin/Debug/net48/Zenranix.Modeler.MainWindow.exe "$@"
