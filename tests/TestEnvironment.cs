@@ -4,6 +4,8 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using Eto.Forms;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Zenranix.Modeler.Tests
 {
 	/// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,6 +14,26 @@ namespace Zenranix.Modeler.Main
 		public bool DevModeEnabled { get; set; }
 		public int? ImpersonatedVersion { get; set; }
 		public Dictionary<string, Session> Sessions { get; set; } = new Dictionary<string, Session>();
+		public List<string> RecentProjects { get; set; } = new List<string>();
+
+		public event Action RecentProjectsChanged;
+
+		public IList<string> GetRecentProjects() => RecentProjects.ToList();
+
+		/// <summary>Puts the app first in the recent apps, which keep the ten last opened.</summary>
+		public void AddRecentProject(string projectFilePath)
+		{
+			RecentProjects.Remove(projectFilePath);
+			RecentProjects.Insert(0, projectFilePath);
+			if (RecentProjects.Count > 10) RecentProjects.RemoveAt(10);
+			RecentProjectsChanged?.Invoke();
+		}
+
+		public void ClearRecentProjects()
+		{
+			RecentProjects.Clear();
+			RecentProjectsChanged?.Invoke();
+		}
 
 		public IEnumerable<string> GetSession(string projectFilePath, out string activeDocumentId)
 		{

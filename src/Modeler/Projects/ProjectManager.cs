@@ -9,10 +9,27 @@ namespace Zenranix.Modeler.Projects
 	{
 		public IProject Project { get; private set; }
 
-		/// <summary>The project, and whether it is new.</summary>
 		public event Action<IProject, bool> ProjectOpened;
-
-		/// <summary>The project, and whether the application is closing.</summary>
 		public event Action<IProject, bool> ProjectClosed;
+		public event Action ProjectStructureChanged;
+		public event Action<IDocument, bool> ProjectDocumentContentsChanged;
+
+		public void OpenProject(string filePath, bool isNewProject)
+		{
+			var project = Projects.Project.Load(filePath);
+			if (Project != null) CloseProject(false);
+			Project = project;
+			project.StructureChanged += () => ProjectStructureChanged?.Invoke();
+			project.DocumentContentsChanged += (document, onlyVisualChanges) => ProjectDocumentContentsChanged?.Invoke(document, onlyVisualChanges);
+			ProjectOpened?.Invoke(project, isNewProject);
+		}
+
+		public void CloseProject(bool applicationIsClosing)
+		{
+			var project = Project;
+			if (project == null) return;
+			Project = null;
+			ProjectClosed?.Invoke(project, applicationIsClosing);
+		}
 	}
 }

@@ -13,7 +13,7 @@ namespace Zenranix.Modeler.Controls.Menus
 		int Position { get; }
 		string Text { get; }
 		Keys ShortcutKey { get; }
-		bool IsEnabled { get; }
+		bool IsEnabled { get; set; }
 		bool IsVisible { get; }
 		bool IsQuitMenuItem { get; }
 		bool IsAboutMenuItem { get; }
@@ -83,6 +83,13 @@ namespace Zenranix.Modeler.Controls.Menus
 		}
 
 		public virtual void Execute() => action?.Invoke();
+
+		public event EventHandler MouseEnter;
+		public event EventHandler MouseLeave;
+
+		public void RaiseMouseEnter() => MouseEnter?.Invoke(this, EventArgs.Empty);
+
+		public void RaiseMouseLeave() => MouseLeave?.Invoke(this, EventArgs.Empty);
 	}
 
 	public class CheckMenuItemViewModel : MenuItemViewModel

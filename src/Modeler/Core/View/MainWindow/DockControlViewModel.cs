@@ -18,6 +18,7 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 	{
 		string Title { get; }
 		Control Content { get; }
+		event Action TitleChanged;
 	}
 
 	public interface IDockControlViewModel
@@ -62,10 +63,16 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 		readonly List<IDockableWindowViewModel> tabs = new List<IDockableWindowViewModel>();
 		List<ToolWindowViewModel> toolWindows;
 
-		public DockControlViewModel(IEnumerable<IToolWindowProvider> toolWindowProviders, IEnumerable<ITabbedEditorFactory> tabbedEditorFactories)
+		readonly IDialogs dialogs;
+		readonly IProjectManager projectManager;
+
+		public DockControlViewModel(IEnumerable<IToolWindowProvider> toolWindowProviders, IEnumerable<ITabbedEditorFactory> tabbedEditorFactories,
+			IDialogs dialogs, IProjectManager projectManager)
 		{
 			this.toolWindowProviders = toolWindowProviders;
 			this.tabbedEditorFactories = tabbedEditorFactories;
+			this.dialogs = dialogs;
+			this.projectManager = projectManager;
 		}
 
 		public event Action Changed;
@@ -121,6 +128,7 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 		public void AddTab(IDockableWindowViewModel windowViewModel)
 		{
 			tabs.Add(windowViewModel);
+			windowViewModel.TitleChanged += RaiseChanged;
 			ActivateTab(windowViewModel);
 		}
 
@@ -135,6 +143,7 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 		{
 			var index = tabs.IndexOf(windowViewModel);
 			tabs.Remove(windowViewModel);
+			windowViewModel.TitleChanged -= RaiseChanged;
 			if (ActiveTab == windowViewModel)
 				ActiveTab = tabs.Count == 0 ? null : tabs[Math.Min(index, tabs.Count - 1)];
 			RaiseChanged();
@@ -158,6 +167,14 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 		public bool TryCloseTabbedEditor(ITabbedEditor editor)
 		{
 			if (editor == null) return false;
+			var undoManager = editor.Document.UndoManager;
+			if (undoManager.IsModified)
+			{
+				var save = dialogs.AskYesNoCancel($"Do you want to save the changes to '{editor.Document.Name}'?");
+				if (save == null) return false;
+				if (save == true) projectManager.Project.Save(new[] { editor.Document });
+				else while (undoManager.IsModified && undoManager.CanUndo) undoManager.Undo();
+			}
 			UnsafeCloseTabbedEditor(editor);
 			return true;
 		}
@@ -168,7 +185,9 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 
 		public void RaiseActiveTabbedEditorChanged()
 		{
-			if (RaiseTabbedEditorChangedEvents) ActiveTabbedEditorChanged?.Invoke(GetActiveTabbedEditorViewModel());
+			if (!RaiseTabbedEditorChangedEvents) return;
+			ActiveTabbedEditorChanged?.Invoke(GetActiveTabbedEditorViewModel());
+			ActiveControlChanged?.Invoke(GetActiveTabbedEditorViewModel());
 		}
 
 		public IEnumerable<ITabbedEditor> GetOpenTabbedEditorViewModels() => GetTabbedEditors();

@@ -6,6 +6,7 @@ using Zenranix.Modeler.Core.View.CrossPlatform.Dashboard;
 using Zenranix.Modeler.Core.View.Menus;
 using Zenranix.Modeler.Core.View.StatusBars;
 using Zenranix.Modeler.Operations;
+using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Gui;
 using Zenranix.Modeler.Utility.Undo;
 using Zenranix.Modeler.VersionControl.Status;
@@ -68,7 +69,11 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 			mainWindowManager.FullScreenChanged += () => guiThreadExecutor.ExecuteAsync(ApplyFullScreen);
 			GotFocus += (s, e) => mainWindowManager.RaiseActivated();
 			Shown += (s, e) => applicationManager.RaiseStarted();
-			Closing += (s, e) => SaveWindowState();
+			Closing += (s, e) =>
+			{
+				SaveWindowState();
+				e.Cancel = !ServiceLocator.Resolve<IProjectCloser>().CloseProject(true);
+			};
 			Closed += (s, e) => applicationManager.RaiseClosed();
 			Show();
 		}

@@ -47,6 +47,13 @@ namespace Zenranix.Modeler.Core.View.Menus
 			};
 			if (viewModel.ShortcutKey != Keys.None) item.Shortcut = viewModel.ShortcutKey;
 			Update(item, viewModel);
+			if (viewModel is MenuItemViewModel hoverable)
+			{
+				// Eto has no hover events for menu items; GTK's menu items tell when they are selected and deselected.
+				var native = item.ControlObject;
+				native.GetType().GetEvent("Selected")?.AddEventHandler(native, new System.EventHandler((s, e) => hoverable.RaiseMouseEnter()));
+				native.GetType().GetEvent("Deselected")?.AddEventHandler(native, new System.EventHandler((s, e) => hoverable.RaiseMouseLeave()));
+			}
 			if (item is ButtonMenuItem button && viewModel.ChildMenuItems.Any())
 				AddItems(button, viewModel.ChildMenuItems);
 

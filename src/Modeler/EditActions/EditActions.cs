@@ -1,0 +1,27 @@
+using System;
+using Zenranix.Modeler.Core.Gui;
+
+namespace Zenranix.Modeler.EditActions
+{
+	public enum EditAction
+	{
+		Undo,
+		Redo,
+		Cut,
+		Copy,
+		Paste,
+		Delete
+	}
+
+	/// <summary>
+	/// A control that performs the Edit menu's actions.
+	/// </summary>
+	public interface IEditActionHandler : ISelectedObjectProvider
+	{
+		event Action SelectedObjectChanged;
+		bool CanHandleEditAction(EditAction action);
+		void HandleEditAction(EditAction action);
+		string GetUndoDescription();
+		string GetRedoDescription();
+	}
+}

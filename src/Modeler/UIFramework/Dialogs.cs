@@ -1,0 +1,101 @@
+using System.IO;
+using System.Linq;
+using Eto.Drawing;
+using Eto.Forms;
+using Zenranix.Modeler.Utility;
+
+namespace Zenranix.Modeler.UIFramework
+{
+	/// <summary>
+	/// The product's message boxes and file dialogs.
+	/// </summary>
+	public static class Dialogs
+	{
+		const string Caption = "Zenranix Studio Pro";
+
+		public static void Info(string message, string details = null) =>
+			MessageBox.Show(details == null ? message : message + "\n\n" + details, Caption, MessageBoxType.Information);
+
+		public static void Error(string message, string details = null) =>
+			MessageBox.Show(details == null ? message : message + "\n\n" + details, Caption, MessageBoxType.Error);
+
+		/// <summary>The chosen file, or null. The filter is "Name|*.ext|Name|*.ext".</summary>
+		public static string OpenFile(string title, string filter, string directory)
+		{
+			using (var dialog = new OpenFileDialog { Title = title })
+				return Show(dialog, filter, directory);
+		}
+
+		public static string SaveFile(string title, string filter, string fileName)
+		{
+			using (var dialog = new SaveFileDialog { Title = title, FileName = fileName })
+				return Show(dialog, filter, null);
+		}
+
+		public static string SelectFolder(string title)
+		{
+			using (var dialog = new SelectFolderDialog { Title = title })
+				return dialog.ShowDialog(Application.Instance.MainForm) == DialogResult.Ok ? dialog.Directory : null;
+		}
+
+		static string Show(FileDialog dialog, string filter, string directory)
+		{
+			var parts = filter.Split('|');
+			for (var i = 0; i + 1 < parts.Length; i += 2)
+				dialog.Filters.Add(new FileFilter(parts[i], parts[i + 1].Split(';').Select(p => p.TrimStart('*')).ToArray()));
+			if (directory != null && Directory.Exists(directory)) dialog.Directory = new System.Uri(directory);
+			return dialog.ShowDialog(Application.Instance.MainForm) == DialogResult.Ok ? dialog.FileName : null;
+		}
+	}
+
+	[Service]
+	class DialogService : IDialogs
+	{
+		public bool AskWarning(string question) =>
+			MessageBox.Show(question, "Zenranix Studio Pro", MessageBoxButtons.YesNo, MessageBoxType.Warning) == DialogResult.Yes;
+
+		public bool? AskYesNoCancel(string question)
+		{
+			var result = MessageBox.Show(question, "Zenranix Studio Pro", MessageBoxButtons.YesNoCancel, MessageBoxType.Question);
+			return result == DialogResult.Cancel ? (bool?)null : result == DialogResult.Yes;
+		}
+
+		public void Info(string message) => Dialogs.Info(message);
+
+		public void Error(string message) => Dialogs.Error(message);
+	}
+
+	public interface IDialogManager
+	{
+		void ShowEtoDialog(Dialog dialog);
+	}
+
+	[Service]
+	class DialogManager : IDialogManager
+	{
+		public void ShowEtoDialog(Dialog dialog)
+		{
+			using (dialog) dialog.ShowModal(Application.Instance.MainForm);
+		}
+	}
+
+	/// <summary>
+	/// An editor that can draw what it shows as an image.
+	/// </summary>
+	public interface ICreateImage
+	{
+		Bitmap CreateImage();
+	}
+}
+
+namespace Zenranix.Modeler.Utility
+{
+	public interface IDialogs
+	{
+		bool AskWarning(string question);
+		/// <summary>Yes, no, or null for cancel.</summary>
+		bool? AskYesNoCancel(string question);
+		void Info(string message);
+		void Error(string message);
+	}
+}
