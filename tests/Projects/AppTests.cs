@@ -28,6 +28,7 @@ namespace Zenranix.Modeler.Tests.Projects
 		public AppTests()
 		{
 			Directory.CreateDirectory(folder);
+			File.Delete(Path.Combine(TestEnvironment.ConfigDirectory, "Zenranix", "StudioPro", "settings.json"));
 			Program.InitAssemblySource();
 			container = Program.InitContainer();
 			Program.InitModelerCore(container);

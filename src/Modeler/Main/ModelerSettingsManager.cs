@@ -23,6 +23,7 @@ namespace Zenranix.Modeler.Main
 		{
 			Settings = File.Exists(SettingsFile) ? JsonConvert.DeserializeObject<ModelerSettings>(File.ReadAllText(SettingsFile)) : new ModelerSettings();
 			applicationManager.Closed += Save;
+			Settings.RecentProjectsChanged += Save;
 		}
 
 		public ModelerSettings Settings { get; }

@@ -3,6 +3,7 @@ using System.IO;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Core.View.CrossPlatform.Dashboard;
 using Zenranix.Modeler.Packages;
+using Zenranix.Modeler.ProjectHandling.Creators;
 using Zenranix.Modeler.ProjectHandling.Openers;
 using Zenranix.Modeler.UIFramework;
 using Zenranix.Modeler.Utility;
@@ -16,7 +17,7 @@ namespace Zenranix.Modeler.ProjectHandling.Packages
 
 	public interface IProjectPackageImporterUI
 	{
-		/// <summary>Asks where the new app goes, unpacks the package there and opens it.</summary>
+		/// <summary>Asks the new app's name and folder, unpacks the package there as that app and opens it.</summary>
 		void Import(string packagePath, string appName, bool isNewProject, string title);
 	}
 
@@ -55,12 +56,11 @@ namespace Zenranix.Modeler.ProjectHandling.Packages
 		{
 			var target = NewAppDialog.Ask(title, appName);
 			if (target == null) return;
-			var projectDir = Path.Combine(target.Value.parentDir, target.Value.name);
 			try
 			{
-				projectOpenerUI.OpenProject(ProjectPackager.Import(packagePath, projectDir), isNewProject);
+				projectOpenerUI.OpenProject(ProjectCreator.CreateFromDisk(packagePath, target.Value.name, target.Value.parentDir), isNewProject);
 			}
-			catch (Exception e) when (e is IOException || e is InvalidDataException || e is UnauthorizedAccessException)
+			catch (Exception e) when (e is IOException || e is InvalidDataException || e is ArgumentException || e is UnauthorizedAccessException)
 			{
 				dialogs.Error(e.Message);
 			}

@@ -66,8 +66,8 @@ namespace Zenranix.Modeler.Projects.ProjectExplorers
 					Rows = { new TableRow("Kind", kinds), new TableRow("Name", name), new TableRow("Module", modules), new TableRow(null, ok) }
 				};
 				if (!dialog.ShowModal(Application.Instance.MainForm)) return;
+				AddDocument(project.GetModules().ElementAt(modules.SelectedIndex), (string)kinds.SelectedValue, name.Text.Trim());
 			}
-			AddDocument(project.GetModules().ElementAt(modules.SelectedIndex), (string)kinds.SelectedValue, name.Text.Trim());
 		}
 
 		public IDocument AddDocument(IModule module, string kind, string name)

@@ -12,6 +12,9 @@ namespace Zenranix.Modeler.Utility.Undo
 		readonly Stack<Change> redoStack = new Stack<Change>();
 		Change savedChange;
 
+		/// <summary>The description of the global transaction that runs, if any: its changes are one step per document, named after it.</summary>
+		internal static object CurrentTransaction { get; set; }
+
 		public event Action IsModifiedChanged;
 		public event Action Changed;
 
@@ -26,7 +29,15 @@ namespace Zenranix.Modeler.Utility.Undo
 			Update(() =>
 			{
 				apply();
-				undoStack.Push(new Change { Description = description, Apply = apply, Revert = revert });
+				var last = undoStack.Count == 0 ? null : undoStack.Peek();
+				if (CurrentTransaction != null && last?.Transaction == CurrentTransaction && last != savedChange)
+				{
+					var (previousApply, previousRevert) = (last.Apply, last.Revert);
+					last.Apply = () => { previousApply(); apply(); };
+					last.Revert = () => { revert(); previousRevert(); };
+				}
+				else
+					undoStack.Push(new Change { Description = CurrentTransaction?.ToString() ?? description, Apply = apply, Revert = revert, Transaction = CurrentTransaction });
 				redoStack.Clear();
 			});
 		}
@@ -66,6 +77,7 @@ namespace Zenranix.Modeler.Utility.Undo
 			public string Description;
 			public Action Apply;
 			public Action Revert;
+			public object Transaction;
 		}
 	}
 }

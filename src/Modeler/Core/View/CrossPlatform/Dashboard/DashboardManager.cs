@@ -32,7 +32,7 @@ namespace Zenranix.Modeler.Core.View.CrossPlatform.Dashboard
 
 		public void ShowTemplateChooser()
 		{
-			var templates = new ListBox { DataStore = new[] { Blank, FromDisk }, SelectedIndex = 0, Height = 80 };
+			var templates = new ListBox { DataStore = new[] { Blank, FromDisk }, SelectedIndex = 0, Height = 80, Width = 300 };
 			string template = null;
 			using (var dialog = new Dialog<bool> { Title = "New App", Padding = 10 })
 			{
