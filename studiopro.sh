@@ -1,5 +1,5 @@
 #!/bin/bash
-# Builds and starts Zenranix Studio Pro (src/MainWindow) under Mono; an app path may follow.
+# Builds and starts Zenranix Studio Pro (src/MainWindow) under Mono.
 set -e
 cd "$(dirname "$0")"
 dotnet build src/MainWindow/MainWindow.csproj -nologo -v q
