@@ -12,11 +12,9 @@ namespace Zenranix.Modeler.Core
 	{
 		readonly IProjectManager projectManager;
 
-		ModelerCore(IProjectManager projectManager, IFileSystem fileSystem, IEnumerable<IStorageTypeConvertersProvider> storageTypeConvertersProviders)
+		ModelerCore(IProjectManager projectManager)
 		{
 			this.projectManager = projectManager;
-			FileSystem = fileSystem;
-			StorageTypeConvertersProviders = storageTypeConvertersProviders;
 		}
 
 		public static ModelerCore Instance { get; private set; }
@@ -27,15 +25,11 @@ namespace Zenranix.Modeler.Core
 
 		public IProject Project => projectManager.Project;
 
-		public IFileSystem FileSystem { get; }
-
-		public IEnumerable<IStorageTypeConvertersProvider> StorageTypeConvertersProviders { get; }
-
 		public static void Create(IProjectManager projectManager, IFileSystem fileSystem, IPluginManager pluginManager,
 			IEnumerable<IStorageTypeConvertersProvider> storageTypeConvertersProviders, IGlobalTransactionManager globalTransactionManager)
 		{
 			GlobalTransactionManager = globalTransactionManager;
-			Instance = new ModelerCore(projectManager, fileSystem, storageTypeConvertersProviders);
+			Instance = new ModelerCore(projectManager);
 			pluginManager.Init();
 		}
 	}

@@ -28,10 +28,10 @@ namespace Zenranix.Modeler.ProjectHandling.Creators
 				projectFile = ProjectPackager.Import(source, projectDir);
 			else
 			{
-				projectFile = Directory.GetFiles(source, "*.mpr").Length == 1
-					? Path.Combine(projectDir, Path.GetFileName(Directory.GetFiles(source, "*.mpr")[0]))
-					: throw new InvalidDataException($"'{source}' holds no app.");
+				var sourceFiles = Directory.GetFiles(source, "*.mpr");
+				if (sourceFiles.Length != 1) throw new InvalidDataException($"'{source}' holds no app.");
 				Copy(source, projectDir);
+				projectFile = Path.Combine(projectDir, Path.GetFileName(sourceFiles[0]));
 			}
 			var json = File.ReadAllText(projectFile);
 			File.Delete(projectFile);
@@ -44,7 +44,6 @@ namespace Zenranix.Modeler.ProjectHandling.Creators
 				throw new ArgumentException($"'{name}' is not a valid app name.");
 			var projectDir = Path.Combine(parentDir, name);
 			if (Directory.Exists(projectDir)) throw new IOException($"The folder '{projectDir}' already exists.");
-			Directory.CreateDirectory(projectDir);
 			return projectDir;
 		}
 
@@ -52,6 +51,7 @@ namespace Zenranix.Modeler.ProjectHandling.Creators
 		{
 			var project = JObject.Parse(json);
 			project["Name"] = name;
+			Directory.CreateDirectory(projectDir);
 			var path = Path.Combine(projectDir, name + ".mpr");
 			File.WriteAllText(path, project.ToString());
 			return path;
@@ -59,6 +59,7 @@ namespace Zenranix.Modeler.ProjectHandling.Creators
 
 		static void Copy(string source, string target)
 		{
+			Directory.CreateDirectory(target);
 			foreach (var dir in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
 				if (!IsDeployment(source, dir)) Directory.CreateDirectory(dir.Replace(source, target));
 			foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))

@@ -32,21 +32,21 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 		{
 			updating = true;
 			var toolWindows = viewModel.GetVisibleToolWindows().ToList();
-			Sync(toolWindowTabs, toolWindows.Select(t => (object)t).ToList(), t => ((ToolWindows.IToolWindowViewModel)t).Title, t => ((ToolWindows.IToolWindowViewModel)t).ContentViewModel.Content);
+			Sync(toolWindowTabs, toolWindows, t => t.Title, t => t.ContentViewModel.Content);
 			toolWindowTabs.SelectedPage = toolWindowTabs.Pages.FirstOrDefault(p => ((ToolWindows.IToolWindowViewModel)p.Tag).IsSelected) ?? toolWindowTabs.SelectedPage;
 			Panel1.Visible = toolWindows.Count > 0;
-			Sync(documentTabs, viewModel.GetTabs().Select(t => (object)t).ToList(), t => ((IDockableWindowViewModel)t).Title, t => ((IDockableWindowViewModel)t).Content);
+			Sync(documentTabs, viewModel.GetTabs().ToList(), t => t.Title, t => t.Content);
 			documentTabs.SelectedPage = documentTabs.Pages.FirstOrDefault(p => p.Tag == viewModel.ActiveTab);
 			updating = false;
 		}
 
-		static void Sync(TabControl tabControl, System.Collections.Generic.IList<object> items, System.Func<object, string> title, System.Func<object, Control> content)
+		static void Sync<T>(TabControl tabControl, System.Collections.Generic.IList<T> items, System.Func<T, string> title, System.Func<T, Control> content)
 		{
-			foreach (var page in tabControl.Pages.Where(p => !items.Contains(p.Tag)).ToList())
+			foreach (var page in tabControl.Pages.Where(p => !items.Contains((T)p.Tag)).ToList())
 				tabControl.Pages.Remove(page);
 			foreach (var item in items)
 			{
-				var page = tabControl.Pages.FirstOrDefault(p => p.Tag == item);
+				var page = tabControl.Pages.FirstOrDefault(p => ReferenceEquals(p.Tag, item));
 				if (page == null)
 					tabControl.Pages.Add(page = new TabPage { Tag = item, Content = content(item) });
 				page.Text = title(item);

@@ -25,7 +25,6 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 		readonly IStatusBarFactory statusBarFactory;
 		readonly IMainWindowManager mainWindowManager;
 		readonly IApplicationManager applicationManager;
-		readonly IProjectManager projectManager;
 		readonly IGuiThreadExecutor guiThreadExecutor;
 
 		public MainWindow(IDockControlViewModel dockControlViewModel, IMainWindowViewModel mainWindowViewModel, IMainMenuFactory mainMenuFactory,
@@ -40,7 +39,6 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 			this.statusBarFactory = statusBarFactory;
 			this.mainWindowManager = mainWindowManager;
 			this.applicationManager = applicationManager;
-			this.projectManager = projectManager;
 			this.guiThreadExecutor = guiThreadExecutor;
 			ID = "MainWindow";
 		}
