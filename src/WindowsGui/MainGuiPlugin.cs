@@ -3,7 +3,7 @@ using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Plugins.Gui;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.WindowsGui.CommandLine;
+using Zenranix.Modeler.ProjectHandling.CommandLine;
 using Zenranix.Modeler.UserManagement;
 using Zenranix.Modeler.UserManagement.Views;
 using Zenranix.Modeler.Utility.Threading;

@@ -29,8 +29,8 @@ namespace Zenranix.Modeler.Tests.MainWindow
 		}
 
 		[Theory]
-		[InlineData(false, false, "File Edit View ProjectMenu Run Language Window Dev")]
-		[InlineData(true, false, "File Edit View ProjectMenu Run Language Dev")]
+		[InlineData(false, false, "File Edit View ProjectMenu Run Language Window Help")]
+		[InlineData(true, false, "File Edit View ProjectMenu Run Language Help")]
 		[InlineData(false, true, "File Edit View ProjectMenu Run Language Window Dev Help")]
 		public void TopLevelMenusFollowPlatformAndDevMode(bool isWindows, bool isDevMode, string expected)
 		{

@@ -185,7 +185,7 @@ namespace Zenranix.Modeler.Tests.Projects
 		{
 			var dialogs = new RecordingDialogs();
 			var opener = new ProjectOpenerUI(Get<IProjectManager>(), Get<IProjectCloser>(), Get<IModelerSettingsManager>(), Get<ITabbedEditorManager>(),
-				new Lazy<ProjectHandling.Packages.IProjectPackageImporterUI>(() => null), dialogs);
+				new Lazy<ProjectHandling.Packages.IProjectPackageImporterUI>(() => null), dialogs, Get<SprintrConnector.ISprintrConnector>());
 			var broken = Path.Combine(folder, "Broken.mpr");
 			File.WriteAllText(broken, "{ not json");
 
@@ -231,15 +231,6 @@ namespace Zenranix.Modeler.Tests.Projects
 			});
 
 			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
-		}
-
-		class RecordingDialogs : IDialogs
-		{
-			public readonly List<string> Errors = new List<string>();
-			public bool AskWarning(string question) => true;
-			public bool? AskYesNoCancel(string question) => false;
-			public void Info(string message) { }
-			public void Error(string message) => Errors.Add(message);
 		}
 	}
 }

@@ -31,7 +31,7 @@ namespace Zenranix.Modeler.MainWindow.Menus
 
             if (!this.devSettingsProvider.IsDevModeEnabled)
             {
-                values.Remove(TopLevelMenu.Help);
+                values.Remove(TopLevelMenu.Dev);
             }
             return values.Select(m => (m.ToString(), EnumUtil.GetCaption(m), (int)m));
         }

@@ -23,7 +23,7 @@ namespace Zenranix.Modeler.MainWindow.Plugins
             this.appStoreManager = appStoreManager;
         }
 
-        public IEnumerable<(MxDockButtonViewModel button, int position)> GetDockButtons()
+        public IEnumerable<(MxDockButtonViewModel button, int priority)> GetDockButtons()
         {
             var command = new MxDockCommand(() =>
             {

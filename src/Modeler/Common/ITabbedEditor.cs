@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Core.View.MainWindow;
 using Zenranix.Modeler.EditActions;
@@ -12,6 +13,9 @@ namespace Zenranix.Modeler.Common
 	{
 		IDocument Document { get; }
 		bool IsModified { get; }
+		/// <summary>False while the editor is in the middle of an operation, such as drawing.</summary>
+		bool IsInNeutralMode { get; }
+		IEnumerable<object> Selection { get; }
 		event Action TabsUpdateRequested;
 		void Focus();
 	}

@@ -15,6 +15,9 @@ namespace Zenranix.Modeler.Main
 		public int? ImpersonatedVersion { get; set; }
 		public Dictionary<string, Session> Sessions { get; set; } = new Dictionary<string, Session>();
 		public List<string> RecentProjects { get; set; } = new List<string>();
+		public string SignInToken { get; set; }
+		public bool ShowWebModelerSyncMessage { get; set; } = true;
+		public Dictionary<string, DateTime> NotificationsShown { get; set; } = new Dictionary<string, DateTime>();
 
 		public event Action RecentProjectsChanged;
 

@@ -8,6 +8,7 @@ using Newtonsoft.Json.Serialization;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Storage;
+using Zenranix.Modeler.Utility.Help;
 using Zenranix.Modeler.Utility.Undo;
 
 namespace Zenranix.Modeler.Projects
@@ -30,6 +31,8 @@ namespace Zenranix.Modeler.Projects
 		[JsonIgnore] public string FilePath { get; private set; }
 		[JsonIgnore] public string ProjectDir => Path.GetDirectoryName(FilePath);
 		public string Name { get; set; }
+		/// <summary>The Team Server app this app belongs to, if any.</summary>
+		public string SprintrProjectId { get; set; }
 		public List<Module> Modules { get; set; } = new List<Module>();
 		public ProjectSettings Settings { get; set; } = new ProjectSettings();
 		public Navigation Navigation { get; set; } = new Navigation();
@@ -125,13 +128,16 @@ namespace Zenranix.Modeler.Projects
 	/// <summary>
 	/// A document of a module; its changes go through its undo manager.
 	/// </summary>
-	public abstract class Document : IDocument
+	public abstract class Document : IDocument, IHelpPageNameProvider
 	{
 		public Guid ID { get; set; } = Guid.NewGuid();
 		public string Name { get; set; }
 		public string Documentation { get; set; } = "";
 		[JsonIgnore] public IModule Module { get; internal set; }
 		[JsonIgnore] public UndoManager UndoManager { get; } = new UndoManager();
+
+		/// <summary>Each kind of document has its page in the documentation.</summary>
+		public string GetHelpPageName() => GetType().Name.ToLowerInvariant();
 	}
 
 	public class ProjectSettings

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Eto.Drawing;
 using Eto.Forms;
+using Zenranix.Common;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.UIFramework
@@ -63,6 +64,29 @@ namespace Zenranix.Modeler.UIFramework
 		public void Info(string message) => Dialogs.Info(message);
 
 		public void Error(string message) => Dialogs.Error(message);
+
+		public bool InfoDontShowAgain(string message, string linkText, string linkUrl, Pointer<bool> showMessage, string okText, string cancelText)
+		{
+			if (!showMessage.Value) return true;
+			var link = new LinkButton { Text = linkText };
+			link.Click += (s, e) => ServiceLocator.Resolve<IUrlOpener>().OpenUrl(linkUrl);
+			var dontShowAgain = new CheckBox { Text = "Do not show this message again" };
+			var ok = new Button { Text = okText };
+			var cancel = new Button { Text = cancelText };
+			using (var dialog = new Dialog<bool> { Title = "Zenranix Studio Pro", Padding = 12, DefaultButton = ok, AbortButton = cancel })
+			{
+				ok.Click += (s, e) => dialog.Close(true);
+				cancel.Click += (s, e) => dialog.Close(false);
+				dialog.Content = new StackLayout
+				{
+					Spacing = 8,
+					Items = { new Label { Text = message, Wrap = WrapMode.Word, Width = 380 }, link, dontShowAgain, new StackLayout { Orientation = Orientation.Horizontal, Spacing = 6, Items = { ok, cancel } } }
+				};
+				var result = dialog.ShowModal(Application.Instance.MainForm);
+				if (result && dontShowAgain.Checked == true) showMessage.Value = false;
+				return result;
+			}
+		}
 	}
 
 	public interface IDialogManager
@@ -97,5 +121,7 @@ namespace Zenranix.Modeler.Utility
 		bool? AskYesNoCancel(string question);
 		void Info(string message);
 		void Error(string message);
+		/// <summary>Shows the message unless the user chose not to see it again; false when the user cancels.</summary>
+		bool InfoDontShowAgain(string message, string linkText, string linkUrl, Pointer<bool> showMessage, string okText, string cancelText);
 	}
 }

@@ -19,5 +19,11 @@ namespace Zenranix.Modeler.Utility
 		public static HashSet<T> ToSet<T>(this IEnumerable<T> items) => new HashSet<T>(items);
 
 		public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> items) where T : class => items.Where(i => i != null);
+
+		/// <summary>The only item, or null when there are none or several.</summary>
+		public static T GetSingle<T>(this IEnumerable<T> items) where T : class => items.Take(2).Count() == 1 ? items.First() : null;
+
+		/// <summary>The function's result for the object, or null when the object is null.</summary>
+		public static TResult Apply<T, TResult>(this T item, Func<T, TResult> func) where T : class where TResult : class => item == null ? null : func(item);
 	}
 }

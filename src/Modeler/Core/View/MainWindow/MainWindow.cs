@@ -81,7 +81,7 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 			var bar = new StackLayout { Orientation = Orientation.Horizontal, Spacing = 4, Padding = new Padding(4, 2), ID = "MxDock" };
 			foreach (var button in mainWindowViewModel.GetDockButtons())
 			{
-				var control = new Button { Command = button.Command, Image = button.Icon, Text = button.Icon == null ? button.ToolTip : null, ToolTip = button.ToolTip, Visible = button.IsVisible };
+				var control = new Button { Command = button.Command, Image = button.Icon, Text = button.ToolTip, ToolTip = button.ToolTip, Visible = button.IsVisible };
 				button.PropertyChanged += (s, e) => guiThreadExecutor.ExecuteAsync(() => control.Visible = button.IsVisible);
 				bar.Items.Add(control);
 			}

@@ -19,7 +19,7 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 
 	public class MxDockButtonViewModel : ViewModel
 	{
-		bool isVisible = true;
+		bool isVisible;
 
 		public MxDockCommand Command { get; set; }
 		public Image Icon { get; set; }
@@ -37,7 +37,7 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 	/// </summary>
 	public interface IMxDockButtonProvider
 	{
-		IEnumerable<(MxDockButtonViewModel button, int position)> GetDockButtons();
+		IEnumerable<(MxDockButtonViewModel button, int priority)> GetDockButtons();
 	}
 
 	public interface IMainWindowViewModel
@@ -74,7 +74,7 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 		}
 
 		public IEnumerable<MxDockButtonViewModel> GetDockButtons() =>
-			dockButtonProviders.SelectMany(p => p.GetDockButtons()).OrderBy(b => b.position).Select(b => b.button).ToList();
+			dockButtonProviders.SelectMany(p => p.GetDockButtons()).OrderBy(b => b.priority).Select(b => b.button).ToList();
 	}
 
 	public interface IWindowFlasher

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Eto.Drawing;
 using Eto.Forms;
 using Zenranix.Modeler.Common;
@@ -49,6 +50,8 @@ namespace Zenranix.Modeler.Core.View.TabbedEditors
 		public string Title => Document.Name + (IsModified ? " *" : "");
 		public Control Content => content;
 		public object SelectedObject => Document;
+		public bool IsInNeutralMode => true;
+		public IEnumerable<object> Selection => new[] { SelectedObject };
 
 		public event Action TitleChanged;
 		public event Action SelectedObjectChanged;

@@ -1,10 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using Eto.Forms;
+using Zenranix.Modeler.AppStoreConnector;
+using Zenranix.Modeler.AppStoreConnector.DataSources;
 using Zenranix.Modeler.ProjectHandling.Creators;
 using Zenranix.Modeler.ProjectHandling.Openers;
 using Zenranix.Modeler.UIFramework;
+using Zenranix.Modeler.UserManagement;
 using Zenranix.Modeler.Utility;
+using Zenranix.Modeler.Utility.Logging;
+using Zenranix.Modeler.Utility.Settings;
 
 namespace Zenranix.Modeler.Core.View.CrossPlatform.Dashboard
 {
@@ -14,25 +21,57 @@ namespace Zenranix.Modeler.Core.View.CrossPlatform.Dashboard
 	}
 
 	/// <summary>
-	/// The template chooser of New App: a template, then the app's name and folder; the app is created and opened.
+	/// The template chooser of New App: a template (Blank, from disk, or one of the Marketplace's when signed in),
+	/// then the app's name and folder; the app is created and opened.
 	/// </summary>
 	[Service]
 	class DashboardManager : IDashboardManager
 	{
 		const string Blank = "Blank app";
 		const string FromDisk = "App from disk (folder or .mpk)…";
+		static readonly ILogger logger = LogManager.GetCurrentClassLogger();
 		readonly IProjectOpenerUI projectOpenerUI;
 		readonly IDialogs dialogs;
+		readonly ISignInManager signInManager;
+		readonly IMarketRestrictions marketRestrictions;
+		readonly AppStoreDataManager dataManager;
+		readonly IAppStoreProjectCreator appStoreProjectCreator;
 
-		public DashboardManager(IProjectOpenerUI projectOpenerUI, IDialogs dialogs)
+		public DashboardManager(IProjectOpenerUI projectOpenerUI, IDialogs dialogs, ISignInManager signInManager, IMarketRestrictions marketRestrictions,
+			IAppStoreDataManagerFactory dataManagerFactory, IAppStoreProjectCreator appStoreProjectCreator)
 		{
 			this.projectOpenerUI = projectOpenerUI;
 			this.dialogs = dialogs;
+			this.signInManager = signInManager;
+			this.marketRestrictions = marketRestrictions;
+			dataManager = dataManagerFactory.Create(100);
+			this.appStoreProjectCreator = appStoreProjectCreator;
+		}
+
+		IEnumerable<ListItem> GetTemplates()
+		{
+			yield return new ListItem { Text = Blank, Key = Blank };
+			yield return new ListItem { Text = FromDisk, Key = FromDisk };
+			if (!signInManager.IsUserSignedIn || marketRestrictions.AppStoreAccessDenied) yield break;
+			IList<AppTemplateOverviewDataSource> templates;
+			try
+			{
+				templates = dataManager.GetTemplates(null);
+			}
+			catch (WebException e)
+			{
+				LoggerUtil.Error(logger, "Failed to retrieve the templates from the Marketplace", e);
+				yield break;
+			}
+			foreach (var template in templates)
+				yield return new ListItem { Text = "Marketplace: " + template.Title, Key = template.Uuid, Tag = template };
 		}
 
 		public void ShowTemplateChooser()
 		{
-			var templates = new ListBox { DataStore = new[] { Blank, FromDisk }, SelectedIndex = 0, Height = 80, Width = 300 };
+			var templates = new ListBox { Height = 160, Width = 360 };
+			templates.Items.AddRange(GetTemplates());
+			templates.SelectedIndex = 0;
 			string template = null;
 			using (var dialog = new Dialog<bool> { Title = "New App", Padding = 10 })
 			{
@@ -42,7 +81,12 @@ namespace Zenranix.Modeler.Core.View.CrossPlatform.Dashboard
 				dialog.DefaultButton = next;
 				dialog.Content = new StackLayout { Spacing = 8, Items = { "Choose a template:", templates, next } };
 				if (!dialog.ShowModal(Application.Instance.MainForm)) return;
-				template = (string)templates.SelectedValue;
+				template = templates.SelectedKey;
+				if (((ListItem)templates.SelectedValue).Tag is AppTemplateOverviewDataSource appStoreTemplate)
+				{
+					appStoreProjectCreator.CreateFromTemplate(appStoreTemplate.Uuid, appStoreTemplate.Title);
+					return;
+				}
 			}
 
 			string source = null;

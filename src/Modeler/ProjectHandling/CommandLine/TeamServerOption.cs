@@ -1,7 +1,7 @@
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.CommandLine;
 
-namespace Zenranix.Modeler.WindowsGui.CommandLine
+namespace Zenranix.Modeler.ProjectHandling.CommandLine
 {
 	/// <summary>
 	/// Takes the Team Server project ID as its value; it must parse as a Guid.

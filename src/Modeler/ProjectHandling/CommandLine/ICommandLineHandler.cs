@@ -1,4 +1,4 @@
-namespace Zenranix.Modeler.WindowsGui.CommandLine
+namespace Zenranix.Modeler.ProjectHandling.CommandLine
 {
     /// <summary>
     /// Acts on the options the application was started with.

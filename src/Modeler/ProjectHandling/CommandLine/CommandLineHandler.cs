@@ -7,7 +7,7 @@ using Zenranix.Modeler.UserManagement;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.CommandLine;
 
-namespace Zenranix.Modeler.WindowsGui.CommandLine
+namespace Zenranix.Modeler.ProjectHandling.CommandLine
 {
 	[Service]
 	class CommandLineHandler : ICommandLineHandler
