@@ -175,7 +175,7 @@ namespace Zenranix.Modeler.MainWindow.Managers
 
 		public void SaveToolWindowsLayout()
 		{
-			if (IsFullScreen)
+			if (DistractionFreeMode)
 				WindowLayoutSettings.DockLayout = preDistractionFreeModeLayout;
 			else
 			WindowLayoutSettings.DockLayout = dockControlViewModel.GetCurrentLayout();

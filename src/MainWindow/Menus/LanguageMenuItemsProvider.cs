@@ -186,7 +186,7 @@ namespace Zenranix.Modeler.MainWindow.Menus
 							{
 								modelerSettingsManager.Settings.SetCurrentLanguageCode(project, lang.Code);
 							},
-							lang.Code,
+							lang.Code, null,
 							lang == languageSettings.ActiveLanguage);
 				items.Add(item);
 			}

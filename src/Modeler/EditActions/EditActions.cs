@@ -18,7 +18,6 @@ namespace Zenranix.Modeler.EditActions
 	/// </summary>
 	public interface IEditActionHandler : ISelectedObjectProvider
 	{
-		event Action SelectedObjectChanged;
 		bool CanHandleEditAction(EditAction action);
 		void HandleEditAction(EditAction action);
 		string GetUndoDescription();

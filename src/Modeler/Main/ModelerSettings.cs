@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Zenranix.Modeler.Core;
 
 namespace Zenranix.Modeler.Main
 {
@@ -19,7 +20,34 @@ namespace Zenranix.Modeler.Main
 		public bool ShowWebModelerSyncMessage { get; set; } = true;
 		public Dictionary<string, DateTime> NotificationsShown { get; set; } = new Dictionary<string, DateTime>();
 
+		public Dictionary<string, string> CurrentLanguageCodes { get; set; } = new Dictionary<string, string>();
+
 		public event Action RecentProjectsChanged;
+
+		/// <summary>The code of the language the user now edits texts in.</summary>
+		public event Action<string> CurrentLanguageCodeChanged;
+
+		/// <summary>Makes the language current for the app, remembered per app; an unknown code gives the app's default language.</summary>
+		public void SetCurrentLanguageCode(IProject project, string code)
+		{
+			var languageSettings = project.Settings.LanguageSettings;
+			languageSettings.ActiveLanguageCode = code;
+			CurrentLanguageCodes[project.FilePath] = languageSettings.ActiveLanguage?.Code;
+			CurrentLanguageCodeChanged?.Invoke(languageSettings.ActiveLanguage?.Code);
+		}
+
+		public void SelectPreviousLanguage(IProject project) => SelectLanguage(project, -1);
+
+		public void SelectNextLanguage(IProject project) => SelectLanguage(project, 1);
+
+		void SelectLanguage(IProject project, int step)
+		{
+			var languageSettings = project.Settings.LanguageSettings;
+			var count = languageSettings.Languages.Count;
+			if (count == 0) return;
+			var index = languageSettings.Languages.IndexOf(languageSettings.ActiveLanguage);
+			SetCurrentLanguageCode(project, languageSettings.Languages[(index + step + count) % count].Code);
+		}
 
 		public IList<string> GetRecentProjects() => RecentProjects.ToList();
 

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Projects;
 
 namespace Zenranix.Modeler.DomainModels
@@ -7,8 +10,12 @@ namespace Zenranix.Modeler.DomainModels
 
 namespace Zenranix.Modeler.WebUI.Forms.Documents.Bases
 {
-	/// <summary>A page or a layout.</summary>
-	public abstract class FormBase : Document { }
+	/// <summary>A page or a layout: its title and its widgets.</summary>
+	public abstract class FormBase : Document
+	{
+		public Texts.Text Title { get; set; } = new Texts.Text();
+		public List<Widgets.Widget> Widgets { get; set; } = new List<Widgets.Widget>();
+	}
 
 	public class Page : FormBase { }
 
@@ -42,4 +49,23 @@ namespace Zenranix.Modeler.Enumerations
 namespace Zenranix.Modeler.Workflows
 {
 	public class Workflow : Document { }
+}
+
+namespace Zenranix.Modeler.WebUI.Forms.Widgets
+{
+	/// <summary>An element of a page: its name, its style classes and its caption.</summary>
+	public class Widget : IDocumentObject, IIdentifiable
+	{
+		public Guid ID { get; set; } = Guid.NewGuid();
+		public string Name { get; set; }
+		public string Class { get; set; } = "";
+		public Texts.Text Caption { get; set; } = new Texts.Text();
+	}
+
+	/// <summary>A button: its icon, and the document (page or microflow) it opens or calls.</summary>
+	public class Button : Widget
+	{
+		public string Icon { get; set; }
+		public Guid? Action { get; set; }
+	}
 }

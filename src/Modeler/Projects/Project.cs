@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Storage;
+using Zenranix.Modeler.Settings;
 using Zenranix.Modeler.Utility.Help;
+using Zenranix.Modeler.WebUI.Forms.Widgets;
 using Zenranix.Modeler.Utility.Undo;
 
 namespace Zenranix.Modeler.Projects
@@ -59,6 +62,7 @@ namespace Zenranix.Modeler.Projects
 			foreach (var module in project.Modules)
 				foreach (var document in module.GetDocuments())
 					project.Attach(module, (Document)document);
+			project.Attach(null, project.Settings);
 			return project;
 		}
 
@@ -95,17 +99,18 @@ namespace Zenranix.Modeler.Projects
 		void Write()
 		{
 			var json = JObject.FromObject(this, serializer);
-			foreach (var token in json.SelectTokens("Modules[*].DomainModel").Concat(json.SelectTokens("Modules[*].Documents[*]")).ToList())
+			foreach (var token in json.SelectTokens("Modules[*].DomainModel").Concat(json.SelectTokens("Modules[*].Documents[*]")).Append(json["Settings"]).ToList())
 				if (savedDocuments.TryGetValue(token.Value<Guid>("ID"), out var saved)) token.Replace(saved);
 			File.WriteAllText(FilePath, json.ToString());
 		}
 
 		/// <summary>
-		/// Writes the document kinds by their short names.
+		/// Writes the document and widget kinds by their short names.
 		/// </summary>
 		class DocumentKindBinder : ISerializationBinder
 		{
-			public Type BindToType(string assemblyName, string typeName) => typeof(Document).Assembly.GetTypes().Single(t => t.Name == typeName && typeof(Document).IsAssignableFrom(t));
+			public Type BindToType(string assemblyName, string typeName) =>
+				typeof(Document).Assembly.GetTypes().Single(t => t.Name == typeName && (typeof(Document).IsAssignableFrom(t) || typeof(Widget).IsAssignableFrom(t)));
 
 			public void BindToName(Type serializedType, out string assemblyName, out string typeName)
 			{
@@ -128,7 +133,7 @@ namespace Zenranix.Modeler.Projects
 	/// <summary>
 	/// A document of a module; its changes go through its undo manager.
 	/// </summary>
-	public abstract class Document : IDocument, IHelpPageNameProvider
+	public abstract class Document : IDocument, IDocumentObject, IIdentifiable, IHelpPageNameProvider
 	{
 		public Guid ID { get; set; } = Guid.NewGuid();
 		public string Name { get; set; }
@@ -140,8 +145,11 @@ namespace Zenranix.Modeler.Projects
 		public string GetHelpPageName() => GetType().Name.ToLowerInvariant();
 	}
 
-	public class ProjectSettings
+	/// <summary>The app's settings, a document of the app itself rather than of a module.</summary>
+	public class ProjectSettings : Document, IProjectSettings
 	{
+		public ProjectSettings() => Name = "Settings";
+
 		public LanguageSettings LanguageSettings { get; set; } = new LanguageSettings();
 		public ConfigurationSettings ConfigurationSettings { get; set; } = new ConfigurationSettings();
 	}
@@ -150,12 +158,23 @@ namespace Zenranix.Modeler.Projects
 	{
 		public string DefaultLanguageCode { get; set; }
 		public List<Language> Languages { get; set; } = new List<Language>();
+
+		/// <summary>The language the user edits texts in (from the user's settings), else the default one.</summary>
+		[JsonIgnore] public string ActiveLanguageCode { get; set; }
+
+		[JsonIgnore]
+		public Language ActiveLanguage => Languages.FirstOrDefault(l => l.Code == ActiveLanguageCode) ?? Languages.FirstOrDefault(l => l.Code == DefaultLanguageCode);
+
+		[OnDeserialized]
+		void OnDeserialized(StreamingContext context) => Languages.ForEach(l => l.Owner = this);
 	}
 
 	public class Language
 	{
 		public string Code { get; set; }
 		public string Description { get; set; }
+		[JsonIgnore] public LanguageSettings Owner { get; set; }
+		[JsonIgnore] public string DescriptionAndDefault => Description + (Owner?.DefaultLanguageCode == Code ? " (default)" : "");
 	}
 
 	public class ConfigurationSettings

@@ -1,5 +1,6 @@
 using System;
 using Zenranix.Modeler.Core;
+using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.Projects
@@ -7,6 +8,13 @@ namespace Zenranix.Modeler.Projects
 	[Service]
 	class ProjectManager : IProjectManager
 	{
+		readonly IModelerSettingsManager modelerSettingsManager;
+
+		public ProjectManager(IModelerSettingsManager modelerSettingsManager)
+		{
+			this.modelerSettingsManager = modelerSettingsManager;
+		}
+
 		public IProject Project { get; private set; }
 
 		public event Action<IProject, bool> ProjectOpened;
@@ -19,6 +27,8 @@ namespace Zenranix.Modeler.Projects
 			var project = Projects.Project.Load(filePath);
 			if (Project != null) CloseProject(false);
 			Project = project;
+			modelerSettingsManager.Settings.CurrentLanguageCodes.TryGetValue(project.FilePath, out var languageCode);
+			project.Settings.LanguageSettings.ActiveLanguageCode = languageCode;
 			project.StructureChanged += () => ProjectStructureChanged?.Invoke();
 			project.DocumentContentsChanged += (document, onlyVisualChanges) => ProjectDocumentContentsChanged?.Invoke(document, onlyVisualChanges);
 			ProjectOpened?.Invoke(project, isNewProject);

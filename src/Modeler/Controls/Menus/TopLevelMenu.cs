@@ -13,6 +13,7 @@ namespace Zenranix.Modeler.Controls.Menus
 		[Caption("&App")] ProjectMenu,
 		[Caption("&Run")] Run,
 		[Caption("&Language")] Language,
+		[Caption("&Navigate")] Navigate,
 		[Caption("&Window")] Window,
 		[Caption("&Dev")] Dev,
 		[Caption("&Help")] Help

@@ -14,6 +14,7 @@ namespace Zenranix.Modeler.Core.Gui
 	public interface ISelectedObjectProvider
 	{
 		object SelectedObject { get; }
+		event Action SelectedObjectChanged;
 	}
 
 	public interface IMainWindowManager

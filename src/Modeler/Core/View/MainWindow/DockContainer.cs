@@ -24,6 +24,10 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 				if (!updating && documentTabs.SelectedPage?.Tag is IDockableWindowViewModel tab && tab != viewModel.ActiveTab)
 					viewModel.ActivateTab(tab);
 			};
+			toolWindowTabs.SelectedIndexChanged += (s, e) =>
+			{
+				if (!updating && toolWindowTabs.SelectedPage?.Tag is ToolWindows.IToolWindowViewModel toolWindow) toolWindow.IsSelected = true;
+			};
 			viewModel.Changed += () => Application.Instance.AsyncInvoke(Update);
 			Update();
 		}

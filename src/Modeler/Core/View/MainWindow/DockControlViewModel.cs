@@ -83,7 +83,7 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 
 		public IDockableWindowViewModel ActiveTab { get; private set; }
 
-		List<ToolWindowViewModel> ToolWindows => toolWindows ??= toolWindowProviders.Where(p => p.IsEnabled).Select(p => new ToolWindowViewModel(p, this)).ToList();
+		List<ToolWindowViewModel> ToolWindows => toolWindows ??= toolWindowProviders.Where(p => p.IsEnabled).OrderBy(p => p.MenuItemPosition).Select(p => new ToolWindowViewModel(p, this)).ToList();
 
 		public IEnumerable<IToolWindowViewModel> GetToolWindows() => ToolWindows;
 
