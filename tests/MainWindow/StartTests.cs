@@ -29,9 +29,9 @@ namespace Zenranix.Modeler.Tests.MainWindow
 		}
 
 		[Theory]
-		[InlineData(false, false, "File Edit View ProjectMenu Run Language Navigate Window Help")]
-		[InlineData(true, false, "File Edit View ProjectMenu Run Language Navigate Help")]
-		[InlineData(false, true, "File Edit View ProjectMenu Run Language Navigate Window Dev Help")]
+		[InlineData(false, false, "File Edit View ProjectMenu Run Language Navigate Project Window Help")]
+		[InlineData(true, false, "File Edit View ProjectMenu Run Language Navigate Project Help")]
+		[InlineData(false, true, "File Edit View ProjectMenu Run Language Navigate Project Window Dev Help")]
 		public void TopLevelMenusFollowPlatformAndDevMode(bool isWindows, bool isDevMode, string expected)
 		{
 			var provider = new TopLevelMenuItemsProvider(new DevSettings { IsDevModeEnabled = isDevMode }, new Platform { IsWindows = isWindows });

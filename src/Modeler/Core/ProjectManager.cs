@@ -10,11 +10,12 @@ namespace Zenranix.Modeler.Core
 	{
 		string FilePath { get; }
 		string ProjectDir { get; }
+		string DeploymentDir { get; }
 		string Name { get; }
 		ProjectSettings Settings { get; }
 		ProjectSecurity Security { get; }
 		IEnumerable<IModule> GetModules();
-		Navigation GetNavigation();
+		WebUI.Navigation.Navigation GetNavigation();
 		IDictionary<Guid, IStorageUnit> BuildUnitDictionary();
 		/// <summary>The document, and whether only its looks changed.</summary>
 		event Action<IDocument, bool> DocumentContentsChanged;

@@ -21,6 +21,17 @@ namespace Zenranix.Modeler.Main
 		public Dictionary<string, DateTime> NotificationsShown { get; set; } = new Dictionary<string, DateTime>();
 
 		public Dictionary<string, string> CurrentLanguageCodes { get; set; } = new Dictionary<string, string>();
+		public Dictionary<string, string> ActiveConfigurationIDs { get; set; } = new Dictionary<string, string>();
+		public Dictionary<string, string> CloudFoundrySettings { get; set; } = new Dictionary<string, string>();
+		public Dictionary<string, Dictionary<string, string>> ProjectPluginSettings { get; set; } = new Dictionary<string, Dictionary<string, string>>();
+
+		/// <summary>The settings that plug-ins keep for one app.</summary>
+		public Dictionary<string, string> GetProjectSpecificPluginSettings(string projectFilePath) =>
+			ProjectPluginSettings.TryGetValue(projectFilePath, out var settings) ? settings : ProjectPluginSettings[projectFilePath] = new Dictionary<string, string>();
+
+		public string GetActiveConfigurationID(string projectFilePath) => ActiveConfigurationIDs.TryGetValue(projectFilePath, out var id) ? id : null;
+
+		public void SetActiveConfigurationID(string projectFilePath, string id) => ActiveConfigurationIDs[projectFilePath] = id;
 
 		public event Action RecentProjectsChanged;
 

@@ -13,7 +13,7 @@ namespace Zenranix.Modeler.Main
 	}
 
 	[Service]
-	class ModelerSettingsManager : IModelerSettingsManager
+	public class ModelerSettingsManager : IModelerSettingsManager
 	{
 		public static string SettingsDirectory => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Zenranix", "StudioPro");
 

@@ -12,6 +12,8 @@ using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Settings;
 using Zenranix.Modeler.Utility.Help;
 using Zenranix.Modeler.WebUI.Forms.Widgets;
+using Zenranix.Modeler.WebUI.Native.Navigation;
+using Zenranix.Modeler.WebUI.Navigation;
 using Zenranix.Modeler.Utility.Undo;
 
 namespace Zenranix.Modeler.Projects
@@ -33,6 +35,7 @@ namespace Zenranix.Modeler.Projects
 
 		[JsonIgnore] public string FilePath { get; private set; }
 		[JsonIgnore] public string ProjectDir => Path.GetDirectoryName(FilePath);
+		[JsonIgnore] public string DeploymentDir => Path.Combine(ProjectDir, "deployment");
 		public string Name { get; set; }
 		/// <summary>The Team Server app this app belongs to, if any.</summary>
 		public string SprintrProjectId { get; set; }
@@ -63,6 +66,8 @@ namespace Zenranix.Modeler.Projects
 				foreach (var document in module.GetDocuments())
 					project.Attach(module, (Document)document);
 			project.Attach(null, project.Settings);
+			project.Settings.ConfigurationSettings.Configurations.ForEach(c => c.Project = project);
+			project.Settings.ConfigurationSettings.ActiveConfiguration = project.Settings.ConfigurationSettings.Configurations.FirstOrDefault();
 			return project;
 		}
 
@@ -180,28 +185,15 @@ namespace Zenranix.Modeler.Projects
 	public class ConfigurationSettings
 	{
 		public List<Configuration> Configurations { get; set; } = new List<Configuration>();
-	}
+		[JsonIgnore] public IEnumerable<Configuration> ConfigurationsSorted => Configurations.OrderBy(c => c.Name);
 
-	public class Configuration
-	{
-		public Guid ID { get; set; } = Guid.NewGuid();
-		public string Name { get; set; }
-		public string ApplicationRootUrl { get; set; } = "http://localhost:8080/";
-	}
-
-	public class Navigation
-	{
-		public List<NavigationProfile> Profiles { get; set; } = new List<NavigationProfile>();
-	}
-
-	public class NavigationProfile
-	{
-		public string Name { get; set; }
-		public Guid? HomePageId { get; set; }
+		/// <summary>The configuration the app runs with; chosen per app in the user's settings.</summary>
+		[JsonIgnore] public IConfiguration ActiveConfiguration { get; set; }
 	}
 
 	public class ProjectSecurity
 	{
 		public bool Enabled { get; set; }
+		public bool IsSsoEnabled { get; set; }
 	}
 }

@@ -16,6 +16,11 @@ namespace Zenranix.Modeler.Utility
 			foreach (var item in items) list.Add(item);
 		}
 
+		public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+		{
+			foreach (var item in items) action(item);
+		}
+
 		public static HashSet<T> ToSet<T>(this IEnumerable<T> items) => new HashSet<T>(items);
 
 		public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> items) where T : class => items.Where(i => i != null);

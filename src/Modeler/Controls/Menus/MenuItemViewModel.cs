@@ -14,7 +14,7 @@ namespace Zenranix.Modeler.Controls.Menus
 		string Text { get; }
 		Keys ShortcutKey { get; }
 		bool IsEnabled { get; set; }
-		bool IsVisible { get; }
+		bool IsVisible { get; set; }
 		bool IsQuitMenuItem { get; }
 		bool IsAboutMenuItem { get; }
 		IEnumerable<IMenuItemViewModel> ChildMenuItems { get; set; }
@@ -42,6 +42,13 @@ namespace Zenranix.Modeler.Controls.Menus
 		public MenuItemViewModel(TopLevelMenu topLevelMenu, int position, string text, Action action, Keys shortcutKey)
 			: this(topLevelMenu, position, text, action, true, shortcutKey)
 		{
+		}
+
+		/// <summary>A submenu of the child items.</summary>
+		public MenuItemViewModel(TopLevelMenu topLevelMenu, int position, string text, Action action, IEnumerable<IMenuItemViewModel> childMenuItems, bool isEnabled)
+			: this(topLevelMenu, position, text, action, isEnabled)
+		{
+			this.childMenuItems = childMenuItems;
 		}
 
 		/// <summary>
@@ -76,6 +83,8 @@ namespace Zenranix.Modeler.Controls.Menus
 			set => SetField(ref isVisible, value);
 		}
 
+		public Eto.Drawing.Image Image { get; set; }
+
 		public IEnumerable<IMenuItemViewModel> ChildMenuItems
 		{
 			get => childMenuItems;
@@ -106,20 +115,24 @@ namespace Zenranix.Modeler.Controls.Menus
 			this.checkedChanged = checkedChanged;
 			this.isChecked = isChecked;
 			Tag = tag;
+			Command = new CheckCommand { Tag = tag };
 		}
 
 		public object Tag { get; }
 
+		/// <summary>What the click handler gets as its sender.</summary>
+		public CheckCommand Command { get; }
+
 		public bool IsChecked
 		{
 			get => isChecked;
-			set
-			{
-				if (SetField(ref isChecked, value)) checkedChanged?.Invoke(this, EventArgs.Empty);
-			}
+			set => SetField(ref isChecked, value);
 		}
 
-		public override void Execute() => clickHandler?.Invoke(this, EventArgs.Empty);
+		public override void Execute() => clickHandler?.Invoke(Command, EventArgs.Empty);
+
+		/// <summary>Tells the checked-changed handler that the menu item (its sender) was checked or unchecked.</summary>
+		public void RaiseCheckedChanged(object menuItem) => checkedChanged?.Invoke(menuItem, EventArgs.Empty);
 	}
 
 	public class SeparatorMenuItemViewModel : MenuItemViewModel

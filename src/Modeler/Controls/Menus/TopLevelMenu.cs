@@ -14,6 +14,7 @@ namespace Zenranix.Modeler.Controls.Menus
 		[Caption("&Run")] Run,
 		[Caption("&Language")] Language,
 		[Caption("&Navigate")] Navigate,
+		[Caption("&Project")] Project,
 		[Caption("&Window")] Window,
 		[Caption("&Dev")] Dev,
 		[Caption("&Help")] Help

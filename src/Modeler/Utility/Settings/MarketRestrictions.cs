@@ -8,14 +8,16 @@ namespace Zenranix.Modeler.Utility.Settings
 	public interface IMarketRestrictions
 	{
 		bool AppStoreAccessDenied { get; }
+		bool CloudFoundryDisabled { get; }
 	}
 
 	/// <summary>
-	/// Read from the program's App.config setting "AppStoreAccessDenied".
+	/// Read from the program's App.config settings of the same names.
 	/// </summary>
 	[Service]
 	class MarketRestrictions : IMarketRestrictions
 	{
 		public bool AppStoreAccessDenied => ConfigurationManager.AppSettings["AppStoreAccessDenied"] == "true";
+		public bool CloudFoundryDisabled => ConfigurationManager.AppSettings["CloudFoundryDisabled"] == "true";
 	}
 }

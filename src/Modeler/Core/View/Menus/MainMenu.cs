@@ -39,13 +39,15 @@ namespace Zenranix.Modeler.Core.View.Menus
 			if (viewModel is SeparatorMenuItemViewModel)
 				return new SeparatorMenuItem();
 
-			MenuItem item = viewModel is CheckMenuItemViewModel ? new CheckMenuItem() : new ButtonMenuItem();
+			MenuItem item = viewModel is CheckMenuItemViewModel checkViewModel ? new CheckMenuItem { Tag = checkViewModel.Tag } : new ButtonMenuItem();
+			if (item is CheckMenuItem checkItem) checkItem.CheckedChanged += (s, e) => ((CheckMenuItemViewModel)viewModel).RaiseCheckedChanged(checkItem);
 			item.Click += (s, e) =>
 			{
 				viewModel.Execute();
 				Update(item, viewModel);
 			};
 			if (viewModel.ShortcutKey != Keys.None) item.Shortcut = viewModel.ShortcutKey;
+			if (item is ButtonMenuItem withImage && viewModel is MenuItemViewModel { Image: var image }) withImage.Image = image;
 			Update(item, viewModel);
 			if (viewModel is MenuItemViewModel hoverable)
 			{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Eto.Forms;
 using Zenranix.Modeler.M2EEConnector;
 using Zenranix.Modeler.M2EEGui;
+using System.Linq;
 using Zenranix.Modeler.Microflows;
 
 namespace Zenranix.Modeler.Core.View.ToolWindows.Console
@@ -22,10 +23,14 @@ namespace Zenranix.Modeler.Core.View.ToolWindows.Console
 
 		public void InitConsoleDock(IRuntimeControlContext runtimeControlContext, IRuntimeController localRunnerRuntimeController)
 		{
+			if (RuntimeController != null) RuntimeController.LogMessageReceived -= Append;
 			RuntimeControlContext = runtimeControlContext;
 			RuntimeController = localRunnerRuntimeController;
+			RuntimeController.LogMessageReceived += Append;
 			log.Text = "";
 		}
+
+		void Append(string line) => Application.Instance.AsyncInvoke(() => log.Append(line + Environment.NewLine, true));
 	}
 }
 
@@ -52,13 +57,28 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 	}
 
 	/// <summary>
-	/// The Breakpoints tool window: the breakpoints set in microflows, by id.
+	/// The Breakpoints tool window: the app's microflows, checked where the debugger stops.
 	/// </summary>
 	public class BreakpointsViewModel : ToolWindowContentViewModel
 	{
-		readonly ListBox list = new ListBox();
+		readonly CheckBoxList list = new CheckBoxList { Orientation = Orientation.Vertical };
+
+		public BreakpointsViewModel(IProjectManager projectManager)
+		{
+			Action refresh = () => Application.Instance.AsyncInvoke(() =>
+				list.DataStore = projectManager.Project?.GetModules().SelectMany(m => m.GetDocuments()).OfType<Microflow>().Select(m => m.Name).ToList());
+			projectManager.ProjectOpened += (p, n) => refresh();
+			projectManager.ProjectStructureChanged += refresh;
+			list.SelectedValuesChanged += (s, e) => BreakpointsChanged?.Invoke();
+			refresh();
+		}
 
 		public override Control Content => list;
+
+		/// <summary>The microflows with a breakpoint.</summary>
+		public IEnumerable<string> BreakpointMicroflows => list.SelectedValues?.Cast<string>().ToList() ?? new List<string>();
+
+		public event Action BreakpointsChanged;
 
 		public Dictionary<Guid, IMicroflowObject> Breakpoints { get; } = new Dictionary<Guid, IMicroflowObject>();
 

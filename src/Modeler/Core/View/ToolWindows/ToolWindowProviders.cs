@@ -72,7 +72,7 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 	[Service]
 	class BreakpointsToolWindowProvider : ToolWindowProvider
 	{
-		public BreakpointsToolWindowProvider() : base("Breakpoints", 8, "&Breakpoints", () => new BreakpointsViewModel()) { }
+		public BreakpointsToolWindowProvider(IProjectManager projectManager) : base("Breakpoints", 8, "&Breakpoints", () => new BreakpointsViewModel(projectManager)) { }
 	}
 
 	/// <summary>The Errors tool window: the app's consistency errors; this version checks none, so it stays empty.</summary>
@@ -89,5 +89,7 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 		readonly Label state = new Label { Text = "Not connected to a running app." };
 
 		public override Control Content => state;
+
+		public void Show(string text) => state.Text = text;
 	}
 }

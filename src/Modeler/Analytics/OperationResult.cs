@@ -1,0 +1,8 @@
+namespace Zenranix.Modeler.Analytics
+{
+	public enum OperationResult
+	{
+		Successful,
+		Failed
+	}
+}
