@@ -128,8 +128,8 @@ namespace Zenranix.Modeler.Deployment.CloudFoundry
 				layout.Rows.Add(new TableRow(null, new StackLayout { Orientation = Orientation.Horizontal, Spacing = 6, Items = { ok, cancel } }));
 				dialog.Content = layout;
 				if (!dialog.ShowModal(Application.Instance.MainForm)) return;
+				for (var i = 0; i < fields.Length; i++) Settings[fields[i].key] = boxes[i].Text.Trim();
 			}
-			for (var i = 0; i < fields.Length; i++) Settings[fields[i].key] = boxes[i].Text.Trim();
 			settingsManager.Save();
 		}
 	}
