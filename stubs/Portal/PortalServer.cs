@@ -1,4 +1,4 @@
-// Stand-in for the online portal (Marketplace, Team Server, sign-in, collaboration, analytics, cloud deployment): a small HTTP server on 127.0.0.1 serving the data files in data/.
+// Stand-in for the online portal (Marketplace, Team Server, sign-in, collaboration, analytics, cloud deployment, native app builds): a small HTTP server on 127.0.0.1 serving the data files in data/.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -16,7 +16,7 @@ namespace Zenranix.Stubs.Portal
 {
     public class PortalServer : IDisposable
     {
-        static readonly string[] ApiRoots = { "signin", "teamserver", "collaboration", "analytics", "cloud", "cloudfoundry" };
+        static readonly string[] ApiRoots = { "signin", "teamserver", "collaboration", "analytics", "cloud", "cloudfoundry", "nativebuilder" };
         static readonly string[] MarketplaceApis = { "categories", "apps", "publishers", "templatecategories", "templates", "packages" };
         static readonly string DeploymentDir = Path.Combine(Path.GetTempPath(), "zenranix-portal-deployments");
 
@@ -182,7 +182,8 @@ namespace Zenranix.Stubs.Portal
                 return Raw(204, null, null);
             }
             if (R("GET", "analytics/events")) return Json(events);
-            if (R("POST", "cloud/deploy") || R("POST", "cloudfoundry/deploy")) return Deploy(request);
+            if (R("POST", "cloud/deploy") || R("POST", "cloudfoundry/deploy")) return Deploy(request, "apps");
+            if (R("POST", "nativebuilder/build")) return Deploy(request, "builds");
             throw Fail(404, "Unknown route.");
         }
 
@@ -319,7 +320,7 @@ namespace Zenranix.Stubs.Portal
             }
         }
 
-        Reply Deploy(HttpListenerRequest request)
+        Reply Deploy(HttpListenerRequest request, string kind)
         {
             var app = request.QueryString["app"];
             if (string.IsNullOrWhiteSpace(app) || app != Path.GetFileName(app) || app.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
@@ -329,7 +330,7 @@ namespace Zenranix.Stubs.Portal
             if (bytes.Length == 0) throw Fail(400, "The package is empty.");
             Directory.CreateDirectory(DeploymentDir);
             File.WriteAllBytes(Path.Combine(DeploymentDir, app + ".mda"), bytes.ToArray());
-            return Json(new JObject { ["url"] = $"http://127.0.0.1:{port}/apps/{Uri.EscapeDataString(app)}/" });
+            return Json(new JObject { ["url"] = $"http://127.0.0.1:{port}/{kind}/{Uri.EscapeDataString(app)}/" });
         }
     }
 }

@@ -18,6 +18,8 @@ namespace Zenranix.Modeler.Main
 		public List<string> RecentProjects { get; set; } = new List<string>();
 		public string SignInToken { get; set; }
 		public bool ShowWebModelerSyncMessage { get; set; } = true;
+		/// <summary>Whether apps run with their service worker (a dev setting).</summary>
+		public bool EnableServiceWorker { get; set; }
 		public Dictionary<string, DateTime> NotificationsShown { get; set; } = new Dictionary<string, DateTime>();
 
 		public Dictionary<string, string> CurrentLanguageCodes { get; set; } = new Dictionary<string, string>();

@@ -110,12 +110,12 @@ namespace Zenranix.Modeler.Projects
 		}
 
 		/// <summary>
-		/// Writes the document and widget kinds by their short names.
+		/// Writes the kinds of documents, widgets and attribute types by their short names.
 		/// </summary>
 		class DocumentKindBinder : ISerializationBinder
 		{
 			public Type BindToType(string assemblyName, string typeName) =>
-				typeof(Document).Assembly.GetTypes().Single(t => t.Name == typeName && (typeof(Document).IsAssignableFrom(t) || typeof(Widget).IsAssignableFrom(t)));
+				typeof(Document).Assembly.GetTypes().Single(t => t.Name == typeName && (typeof(Document).IsAssignableFrom(t) || typeof(Widget).IsAssignableFrom(t) || typeof(AttributeType).IsAssignableFrom(t)));
 
 			public void BindToName(Type serializedType, out string assemblyName, out string typeName)
 			{

@@ -63,7 +63,7 @@ namespace Zenranix.Modeler.UIFramework
 
 		public void Info(string message) => Dialogs.Info(message);
 
-		public void Error(string message) => Dialogs.Error(message);
+		public void Error(string message, string details = null) => Dialogs.Error(message, details);
 
 		public bool InfoDontShowAgain(string message, string linkText, string linkUrl, Pointer<bool> showMessage, string okText, string cancelText)
 		{
@@ -120,7 +120,7 @@ namespace Zenranix.Modeler.Utility
 		/// <summary>Yes, no, or null for cancel.</summary>
 		bool? AskYesNoCancel(string question);
 		void Info(string message);
-		void Error(string message);
+		void Error(string message, string details = null);
 		/// <summary>Shows the message unless the user chose not to see it again; false when the user cancels.</summary>
 		bool InfoDontShowAgain(string message, string linkText, string linkUrl, Pointer<bool> showMessage, string okText, string cancelText);
 	}

@@ -29,6 +29,12 @@ namespace Zenranix.Modeler.Utility
 			lock (timings) return timings.Count == 0 ? "No profiling data." : string.Join(Environment.NewLine, timings);
 		}
 
+		/// <summary>The recorded scopes, one per line; empty when nothing was recorded.</summary>
+		public static string ReportTimings()
+		{
+			lock (timings) return string.Join(Environment.NewLine, timings);
+		}
+
 		class Scope : IDisposable
 		{
 			readonly string name;

@@ -75,7 +75,7 @@ namespace Zenranix.Modeler.MainWindow.Menus.DevMenu
 
         public IEnumerable<IMenuItemViewModel> GetMenuItems()
         {
-            yield return new MenuItemViewModel(TopLevelMenu.Dev, 5, "Core", () => { }, GetChildMenuItems());
+            yield return new MenuItemViewModel(TopLevelMenu.Dev, 5, "Core", () => { }, GetChildMenuItems(), true);
         }
 
         private IEnumerable<IMenuItemViewModel> GetChildMenuItems()
@@ -110,7 +110,7 @@ namespace Zenranix.Modeler.MainWindow.Menus.DevMenu
             items.Add(new MenuItemViewModel(TopLevelMenu.Dev, childOrder++, "Throw exception",
                 () => throw new InvalidOperationException("Oh noes!")));
 
-            toggleProfilingMenuItem = new CheckMenuItemViewModel(TopLevelMenu.Dev, childOrder++, "Toggle profiling", ToggleProfiling, null, Profiling.Enabled);
+            toggleProfilingMenuItem = new CheckMenuItemViewModel(TopLevelMenu.Dev, childOrder++, "Toggle profiling", (s, e) => { toggleProfilingMenuItem.IsChecked = !Profiling.Enabled; ToggleProfiling(s, e); }, isChecked: Profiling.Enabled);
             items.Add(toggleProfilingMenuItem);
             items.Add(new MenuItemViewModel(TopLevelMenu.Dev, childOrder++, "Report profiling", ShowProfilingReport));
 
@@ -204,7 +204,7 @@ namespace Zenranix.Modeler.MainWindow.Menus.DevMenu
 
         private static void ShowSettingsDir(IProcessRunner processRunner)
         {
-            var settingsDir = Path.GetDirectoryName(ModelerSettingsManager.SettingsFilePath);
+            var settingsDir = ModelerSettingsManager.SettingsDirectory;
             processRunner.OpenFolderInWindowsExplorer(settingsDir);
         }
 

@@ -16,6 +16,16 @@ namespace Zenranix.Modeler.MainWindow.Menus.ProjectMenu
         private readonly INativeAppBuilder nativeAppBuilder;
         private readonly IGuiThreadExecutor guiThreadExecutor;
 
+        public ProjectMenuNativeMobileMenuItemsProvider(IProjectManager projectManager, INativeAppBuilder nativeAppBuilder, IGuiThreadExecutor guiThreadExecutor)
+        {
+            this.nativeAppBuilder = nativeAppBuilder;
+            this.guiThreadExecutor = guiThreadExecutor;
+            buildNativeMobileAppMenuItem = new MenuItemViewModel(TopLevelMenu.ProjectMenu, 11, "Build &Native Mobile App", () => nativeAppBuilder.Build(projectManager.Project), false);
+            separatorOneMenuItem = new SeparatorMenuItemViewModel(TopLevelMenu.ProjectMenu, 12);
+            projectManager.ProjectOpened += OnProjectOpened;
+            projectManager.ProjectClosed += OnProjectClosed;
+        }
+
         public IEnumerable<IMenuItemViewModel> GetMenuItems()
         {
             if (nativeAppBuilder.IsHidden)

@@ -8,6 +8,7 @@ using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.UIFramework;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Settings;
+using Zenranix.Modeler.Utility.Undo;
 using Zenranix.Modeler.WebUI.Atlas.DesignProperties;
 using Zenranix.Modeler.WebUI.Forms.Documents.Bases;
 using Zenranix.Modeler.WebUI.Forms.Icons;

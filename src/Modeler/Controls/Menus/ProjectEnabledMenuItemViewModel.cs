@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Eto.Forms;
 using Zenranix.Modeler.Core;
 
@@ -14,6 +15,13 @@ namespace Zenranix.Modeler.Controls.Menus
 		{
 			projectManager.ProjectOpened += (project, isNew) => IsEnabled = true;
 			projectManager.ProjectClosed += (project, applicationIsClosing) => IsEnabled = false;
+		}
+
+		/// <summary>A submenu of the child items.</summary>
+		public ProjectEnabledMenuItemViewModel(IProjectManager projectManager, TopLevelMenu topLevelMenu, int position, string text, Action action, IEnumerable<IMenuItemViewModel> childMenuItems)
+			: this(projectManager, topLevelMenu, position, text, action)
+		{
+			ChildMenuItems = childMenuItems;
 		}
 	}
 }

@@ -16,7 +16,9 @@ namespace Zenranix.Modeler.Controls.Menus
 		[Caption("&Navigate")] Navigate,
 		[Caption("&Project")] Project,
 		[Caption("&Window")] Window,
-		[Caption("&Dev")] Dev,
+		/// <summary>The Dev menu under its other name; declared before Dev, as ToString gives the last declared of equal values.</summary>
+		[Caption("&Dev")] Development = Dev,
+		[Caption("&Dev")] Dev = Window + 1,
 		[Caption("&Help")] Help
 	}
 }

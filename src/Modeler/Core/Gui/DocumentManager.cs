@@ -9,6 +9,8 @@ namespace Zenranix.Modeler.Core.Gui
 		void SaveAllDocuments();
 		bool IsActiveDocumentModified();
 		bool IsAnyDocumentModified();
+		/// <summary>The document of the active editor, or null.</summary>
+		IDocument GetActiveDocument();
 	}
 
 	/// <summary>
@@ -35,6 +37,8 @@ namespace Zenranix.Modeler.Core.Gui
 		{
 			if (IsAnyDocumentModified()) projectManager.Project.Save(ModifiedDocuments().ToList());
 		}
+
+		public IDocument GetActiveDocument() => tabbedEditorManager.ActiveEditor?.Document;
 
 		public bool IsActiveDocumentModified() => tabbedEditorManager.ActiveEditor?.Document.UndoManager.IsModified == true;
 

@@ -13,7 +13,7 @@ using Zenranix.Modeler.JavaScriptActions;
 using Zenranix.Modeler.Microflows;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.WebUI.Forms.Documents.Bases;
-using Zenranix.Modeler.Workflows;
+using Zenranix.Modeler.Workflows.Model;
 
 namespace Zenranix.Modeler.Projects.ProjectExplorers
 {

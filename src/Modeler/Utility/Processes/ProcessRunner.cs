@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO;
 using Eto;
 
 namespace Zenranix.Modeler.Utility.Processes
@@ -11,7 +12,11 @@ namespace Zenranix.Modeler.Utility.Processes
 	[Service]
 	class ProcessRunner : IProcessRunner
 	{
-		public void OpenFolderInWindowsExplorer(string folder) => Open(folder);
+		public void OpenFolderInWindowsExplorer(string folder)
+		{
+			if (!Directory.Exists(folder)) throw new DirectoryNotFoundException($"The folder '{folder}' does not exist.");
+			Open(folder);
+		}
 
 		/// <summary>Opens a folder, file or URL with the desktop's program for it (xdg-open outside Windows).</summary>
 		internal static void Open(string target)

@@ -9,6 +9,7 @@ namespace Zenranix.Modeler.Utility.Settings
 	{
 		bool AppStoreAccessDenied { get; }
 		bool CloudFoundryDisabled { get; }
+		bool UpdateWidgetsDisabled { get; }
 	}
 
 	/// <summary>
@@ -19,5 +20,6 @@ namespace Zenranix.Modeler.Utility.Settings
 	{
 		public bool AppStoreAccessDenied => ConfigurationManager.AppSettings["AppStoreAccessDenied"] == "true";
 		public bool CloudFoundryDisabled => ConfigurationManager.AppSettings["CloudFoundryDisabled"] == "true";
+		public bool UpdateWidgetsDisabled => ConfigurationManager.AppSettings["UpdateWidgetsDisabled"] == "true";
 	}
 }

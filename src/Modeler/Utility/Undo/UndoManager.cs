@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace Zenranix.Modeler.Utility.Undo
 {
@@ -41,6 +42,18 @@ namespace Zenranix.Modeler.Utility.Undo
 				redoStack.Clear();
 			});
 		}
+
+		/// <summary>Makes what the action changes in the document one undoable change, by the document's state before and after it.</summary>
+		public static void Do(Core.IDocument document, string description, Action action)
+		{
+			var before = JsonConvert.SerializeObject(document, snapshotSettings);
+			action();
+			var after = JsonConvert.SerializeObject(document, snapshotSettings);
+			if (before != after)
+				document.UndoManager.Do(description, () => JsonConvert.PopulateObject(after, document, snapshotSettings), () => JsonConvert.PopulateObject(before, document, snapshotSettings));
+		}
+
+		static readonly JsonSerializerSettings snapshotSettings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto, ObjectCreationHandling = ObjectCreationHandling.Replace };
 
 		public void Undo()
 		{

@@ -27,7 +27,7 @@ namespace Zenranix.Modeler.Core.View.Menus.DevMenu
                 })
             };
 
-            this.nativeUIMenuItem = new MenuItemViewModel(TopLevelMenu.Development, 4, "NativeUI", () => { }, menuItems);
+            this.nativeUIMenuItem = new MenuItemViewModel(TopLevelMenu.Development, 4, "NativeUI", () => { }, menuItems, true);
         }
 
         public IEnumerable<IMenuItemViewModel> GetMenuItems()

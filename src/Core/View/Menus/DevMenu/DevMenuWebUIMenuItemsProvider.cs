@@ -5,6 +5,7 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Controls.Menus;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Core.Gui;
+using Zenranix.Modeler.Core.View.Notifications;
 using Zenranix.Modeler.Deployment;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Runners;
@@ -37,7 +38,7 @@ namespace Zenranix.Modeler.Core.View.Menus.DevMenu
 
         public DevMenuWebUIMenuItemsProvider(IModelerSettingsManager _modelerSettingsManager, IProjectManager _projectManager, IGuiThreadExecutor _guiThreadExecutor,
             IDialogs dialogs, IDocumentManager _documentManager, IMicroflowAnalyzer _microflowAnalyzer,
-            IHelpPageOpener _helpPageOpener, IAnalyticsEventManager _analyticsEventManager)
+            IHelpPageOpener _helpPageOpener, IAnalyticsEventManager _analyticsEventManager, INotificationManager notificationManager)
         {
             projectManager = _projectManager;
             guiThreadExecutor = _guiThreadExecutor;
@@ -49,14 +50,14 @@ namespace Zenranix.Modeler.Core.View.Menus.DevMenu
             documentManager = _documentManager;
 
             toggleServiceWorkerCheckMenuItem = new CheckMenuItemViewModel(TopLevelMenu.Development, 1, "Toggle service worker",
-                ToggleServiceWorkerCheckedItem, isChecked: modelerSettingsManager.Settings.EnableServiceWorker);
+                (s, e) => { toggleServiceWorkerCheckMenuItem.IsChecked = !modelerSettingsManager.Settings.EnableServiceWorker; ToggleServiceWorkerCheckedItem(s, e); }, isChecked: modelerSettingsManager.Settings.EnableServiceWorker);
 
             var menuItems = new List<IMenuItemViewModel>()
             {
                 this.toggleServiceWorkerCheckMenuItem,
                 new MenuItemViewModel(TopLevelMenu.Development, 2, "Test notification window", () =>
                 {
-                    dialogs.Info("Sorry, this dev menu item is not yet implemented, because we don't yet support notifications.");
+                    notificationManager.Show("Test notification", "This is a test notification.", null, "Read more", new Uri("https://www.example.com/"), NotificationExternalLinkSubject.Feature, 0);
                 }),
                 new ProjectEnabledMenuItemViewModel(projectManager, TopLevelMenu.Development, 3, "Show Hybrid Mobile App dialog (local)", () =>
                 {
@@ -72,19 +73,19 @@ namespace Zenranix.Modeler.Core.View.Menus.DevMenu
                 })
             };
 
-            this.webUIMenuItem = new MenuItemViewModel(TopLevelMenu.Development, 4, "WebUI", () => { }, menuItems);
+            this.webUIMenuItem = new MenuItemViewModel(TopLevelMenu.Development, 4, "WebUI", () => { }, menuItems, true);
         }
 
         private void ToggleServiceWorkerCheckedItem(object sender, EventArgs e)
         {
             modelerSettingsManager.Settings.EnableServiceWorker = toggleServiceWorkerCheckMenuItem.IsChecked;
-            modelerSettingsManager.SaveSettings();
+            modelerSettingsManager.Save();
         }
 
         private void ShowHybridMobileAppDialog(bool isSandbox)
         {
             var autoSignInSettingsProvider = new AutoSignInSettingsProvider(modelerSettingsManager.Settings.GetProjectSpecificPluginSettings(projectManager.Project.FilePath));
-            DialogUtils.ShowDialog(new HybridMobileAppDialog(new FakeRunProfileManager(isSandbox), projectManager.Project, autoSignInSettingsProvider, guiThreadExecutor, helpPageOpener, analyticsEventManager));
+            DialogUtils.ShowDialog(new Dialog { Title = "Hybrid Mobile App", Padding = 10, Content = new TabControl { Pages = { new HybridMobileAppDialog(new FakeRunProfileManager(isSandbox), projectManager.Project, autoSignInSettingsProvider, guiThreadExecutor, helpPageOpener, analyticsEventManager) } } });
         }
 
         private void StaticallyAnalyzeCurrentMicroflow()
@@ -96,7 +97,7 @@ namespace Zenranix.Modeler.Core.View.Menus.DevMenu
                 return;
             }
             var result = microflowAnalyzer.Analyze(microflow);
-            var usage = result.SingleOrDefault(f => f.MicroflowId == microflow.Identifier);
+            var usage = result.SingleOrDefault(f => f.MicroflowId == microflow.ID);
             var usedAssociations = usage?.FollowedAssociations
                 ?.Select(directedAssociation => directedAssociation.AssociationId.FullName + " (from " + directedAssociation.FromEntityId.FullName + ")")
                 .ToArray();
@@ -128,7 +129,7 @@ namespace Zenranix.Modeler.Core.View.Menus.DevMenu
 
             public string AppUrl { get => "https://mysandbox.example"; }
 
-            public bool RunProject() => true;
+            public void RunProject() { }
         }
     }
 }
