@@ -36,6 +36,9 @@ namespace Zenranix.Modeler.Main
 		public void SetActiveConfigurationID(string projectFilePath, string id) => ActiveConfigurationIDs[projectFilePath] = id;
 
 		public event Action RecentProjectsChanged;
+		public event Action<string> RecentProjectAdded;
+		public event Action<string> RecentProjectRemoved;
+		public event Action RecentProjectsCleared;
 
 		/// <summary>The code of the language the user now edits texts in.</summary>
 		public event Action<string> CurrentLanguageCodeChanged;
@@ -69,13 +72,20 @@ namespace Zenranix.Modeler.Main
 		{
 			RecentProjects.Remove(projectFilePath);
 			RecentProjects.Insert(0, projectFilePath);
-			if (RecentProjects.Count > 10) RecentProjects.RemoveAt(10);
+			RecentProjectAdded?.Invoke(projectFilePath);
+			if (RecentProjects.Count > 10)
+			{
+				var removed = RecentProjects[10];
+				RecentProjects.RemoveAt(10);
+				RecentProjectRemoved?.Invoke(removed);
+			}
 			RecentProjectsChanged?.Invoke();
 		}
 
 		public void ClearRecentProjects()
 		{
 			RecentProjects.Clear();
+			RecentProjectsCleared?.Invoke();
 			RecentProjectsChanged?.Invoke();
 		}
 
