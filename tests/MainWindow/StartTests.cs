@@ -8,6 +8,7 @@ using Zenranix.Modeler.Core.View.Menus;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.MainWindow;
 using Zenranix.Modeler.MainWindow.Menus;
+using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Gui;
 using Zenranix.Modeler.Utility.Platform;
 

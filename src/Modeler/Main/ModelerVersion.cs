@@ -14,6 +14,8 @@ namespace Zenranix.Modeler.Main
 		public string GetDisplayVersion() => ModelerVersion.GetVersionText();
 
 		public string GetRealVersionText() => ModelerVersion.GetVersionText();
+
+		public string GetVersionText() => ModelerVersion.GetVersionText();
 	}
 }
 
@@ -23,5 +25,6 @@ namespace Zenranix.Modeler.Utility
 	{
 		string GetDisplayVersion();
 		string GetRealVersionText();
+		string GetVersionText();
 	}
 }

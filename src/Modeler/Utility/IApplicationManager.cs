@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenranix.Modeler.Utility.Gui
+namespace Zenranix.Modeler.Utility
 {
 	public interface IApplicationManager
 	{
