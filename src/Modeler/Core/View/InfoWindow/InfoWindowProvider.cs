@@ -31,29 +31,41 @@ namespace Zenranix.Modeler.Core.View.InfoWindow
 	}
 
 	/// <summary>
-	/// Builds the borderless window that shows the product's name while it starts, and the About window.
+	/// Fills a window with the product's name and a text: the borderless window shown while it starts, and the About window.
 	/// </summary>
-	public static class InfoWindowProvider
+	public class InfoWindowProvider
 	{
-		public static Form Create(IInfoWindowViewModel viewModel) => new Form
+		readonly Window window;
+
+		protected InfoWindowProvider(Window window)
 		{
-			Title = viewModel.Title,
-			WindowStyle = WindowStyle.None,
-			Resizable = false,
-			ShowInTaskbar = true,
-			Size = new Size(480, 240),
-			Content = CreateContent(viewModel)
-		};
+			this.window = window;
+		}
+
+		protected void Init(IInfoWindowViewModel viewModel)
+		{
+			window.Title = viewModel.Title;
+			window.Resizable = false;
+			window.Size = new Size(480, 240);
+			window.Content = CreateContent(viewModel);
+		}
+
+		public static Form Create(IInfoWindowViewModel viewModel)
+		{
+			var form = new Form { WindowStyle = WindowStyle.None, ShowInTaskbar = true };
+			new InfoWindowProvider(form).Init(viewModel);
+			return form;
+		}
 
 		public static void ShowModal(IInfoWindowViewModel viewModel, Window owner)
 		{
 			var close = new Button { Text = "Close" };
-			using (var dialog = new Dialog { Title = "About", Resizable = false, Size = new Size(480, 240), AbortButton = close, DefaultButton = close })
+			using (var dialog = new Dialog { AbortButton = close, DefaultButton = close })
 			{
+				new InfoWindowProvider(dialog).Init(viewModel);
+				dialog.Title = "About";
 				close.Click += (s, e) => dialog.Close();
-				var content = CreateContent(viewModel);
-				content.Items.Add(close);
-				dialog.Content = content;
+				((StackLayout)dialog.Content).Items.Add(close);
 				dialog.ShowModal(owner);
 			}
 		}
