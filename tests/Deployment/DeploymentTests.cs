@@ -10,8 +10,6 @@ using Zenranix.Modeler.Deployment.Cloud;
 using Zenranix.Modeler.Deployment.CloudFoundry;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.MainWindow;
-using Zenranix.Modeler.ProjectHandling.Creators;
-using Zenranix.Modeler.ProjectHandling.Openers;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.Tests.Deployment
@@ -19,30 +17,9 @@ namespace Zenranix.Modeler.Tests.Deployment
 	/// <summary>
 	/// Deploying an app to its folder and into a package, and to the cloud and Cloud Foundry through the portal stand-in.
 	/// </summary>
-	public class DeploymentTests : IDisposable
+	public class DeploymentTests : AppTest
 	{
-		readonly string folder = Path.Combine(Path.GetTempPath(), "zenranix-deployment-" + Guid.NewGuid().ToString("N"));
-		readonly IContainer container;
-
-		public DeploymentTests()
-		{
-			Portal.Start();
-			Directory.CreateDirectory(folder);
-			File.Delete(Path.Combine(TestEnvironment.ConfigDirectory, "Zenranix", "StudioPro", "settings.json"));
-			Program.InitAssemblySource();
-			container = Program.InitContainer();
-			Program.InitModelerCore(container);
-		}
-
-		public void Dispose() => Directory.Delete(folder, true);
-
-		T Get<T>() => container.Resolve<T>();
-
-		IProject OpenNewBlankApp(string name)
-		{
-			Assert.True(Get<IProjectOpenerUI>().OpenProject(ProjectCreator.CreateFromBlank(name, folder), true));
-			return Get<IProjectManager>().Project;
-		}
+		public DeploymentTests() => Portal.Start();
 
 		[Fact]
 		public void DeployForEclipseThenArchiveThenClean()

@@ -12,8 +12,6 @@ using Zenranix.Modeler.JavaActions;
 using Zenranix.Modeler.JavaScriptActions;
 using Zenranix.Modeler.MainWindow;
 using Zenranix.Modeler.Microflows;
-using Zenranix.Modeler.ProjectHandling.Creators;
-using Zenranix.Modeler.ProjectHandling.Openers;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Workflows.Model;
 using Attribute = Zenranix.Modeler.DomainModels.Attribute;
@@ -23,29 +21,12 @@ namespace Zenranix.Modeler.Tests.Documentation
 	/// <summary>
 	/// Export Documentation: one XHTML document of the app's modules, written only where the file system allows.
 	/// </summary>
-	public class DocumentationTests : IDisposable
+	public class DocumentationTests : AppTest
 	{
-		readonly string folder = Path.Combine(Path.GetTempPath(), "zenranix-documentation-" + Guid.NewGuid().ToString("N"));
-		readonly IContainer container;
-
-		public DocumentationTests()
-		{
-			Directory.CreateDirectory(folder);
-			File.Delete(Path.Combine(TestEnvironment.ConfigDirectory, "Zenranix", "StudioPro", "settings.json"));
-			Program.InitAssemblySource();
-			container = Program.InitContainer();
-			Program.InitModelerCore(container);
-		}
-
-		public void Dispose() => Directory.Delete(folder, true);
-
-		T Get<T>() => container.Resolve<T>();
-
 		[Fact]
 		public void ExportWritesOneDocumentOfTheModules()
 		{
-			Assert.True(Get<IProjectOpenerUI>().OpenProject(ProjectCreator.CreateFromBlank("Shop", folder), true));
-			var project = Get<IProjectManager>().Project;
+			var project = OpenNewBlankApp();
 			var module = project.GetModules().Single();
 			var domainModel = module.DomainModel;
 			var status = new Enumeration { Name = "CustomerStatus" };

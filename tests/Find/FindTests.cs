@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Eto.Forms;
 using Xunit;
@@ -10,8 +9,6 @@ using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Core.View.Menus;
 using Zenranix.Modeler.Core.View.ToolWindows;
 using Zenranix.Modeler.MainWindow;
-using Zenranix.Modeler.ProjectHandling.Creators;
-using Zenranix.Modeler.ProjectHandling.Openers;
 using Zenranix.Modeler.Projects.ProjectExplorers;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.WebUI.Forms.Documents.Bases;
@@ -20,25 +17,11 @@ using Button = Zenranix.Modeler.WebUI.Forms.Widgets.Button;
 
 namespace Zenranix.Modeler.Tests.Find
 {
-	public class FindTests : IDisposable
+	public class FindTests : AppTest
 	{
-		readonly string folder = Path.Combine(Path.GetTempPath(), "zenranix-find-" + Guid.NewGuid().ToString("N"));
-		readonly IContainer container;
 		readonly IProject project;
 
-		public FindTests()
-		{
-			Directory.CreateDirectory(folder);
-			Program.InitAssemblySource();
-			container = Program.InitContainer();
-			Program.InitModelerCore(container);
-			Assert.True(Get<IProjectOpenerUI>().OpenProject(ProjectCreator.CreateFromBlank("Shop", folder), true));
-			project = Get<IProjectManager>().Project;
-		}
-
-		public void Dispose() => Directory.Delete(folder, true);
-
-		T Get<T>() => container.Resolve<T>();
+		public FindTests() => project = OpenNewBlankApp();
 
 		FormBase Home => (FormBase)project.GetModules().Single().GetDocuments().Single(d => d.Name == "Home");
 

@@ -23,24 +23,9 @@ namespace Zenranix.Modeler.Tests.MainWindow
 	/// <summary>
 	/// The App menu's directory items and Build Native Mobile App.
 	/// </summary>
-	public class AppMenuTests : IDisposable
+	public class AppMenuTests : AppTest
 	{
-		readonly string folder = Path.Combine(Path.GetTempPath(), "zenranix-appmenu-" + Guid.NewGuid().ToString("N"));
-		readonly IContainer container;
-
-		public AppMenuTests()
-		{
-			Portal.Start();
-			Directory.CreateDirectory(folder);
-			File.Delete(Path.Combine(TestEnvironment.ConfigDirectory, "Zenranix", "StudioPro", "settings.json"));
-			Program.InitAssemblySource();
-			container = Program.InitContainer();
-			Program.InitModelerCore(container);
-		}
-
-		public void Dispose() => Directory.Delete(folder, true);
-
-		T Get<T>() => container.Resolve<T>();
+		public AppMenuTests() => Portal.Start();
 
 		IMenuItemViewModel Item(string text) => Get<IEnumerable<IMenuItemsProvider>>().SelectMany(p => p.GetMenuItems()).SingleOrDefault(i => i.Text == text);
 
@@ -53,7 +38,7 @@ namespace Zenranix.Modeler.Tests.MainWindow
 		[Fact]
 		public void SynchronizeAddsTheJavaActionsOfTheDirectoryAndAMissingDirectoryIsReported()
 		{
-			var project = Open(ProjectCreator.CreateFromBlank("Shop", folder));
+			var project = OpenNewBlankApp();
 			var actions = Directory.CreateDirectory(Path.Combine(project.ProjectDir, "javasource", "myfirstmodule", "actions")).FullName;
 			File.WriteAllText(Path.Combine(actions, "SendMail.java"), "class SendMail {}");
 
@@ -71,7 +56,7 @@ namespace Zenranix.Modeler.Tests.MainWindow
 		[Fact]
 		public void BuildNativeMobileAppIsEnabledForTeamServerAppsOfTheSignedInUserAndBuildsOnThePortal()
 		{
-			Open(ProjectCreator.CreateFromBlank("Shop", folder));
+			OpenNewBlankApp();
 			Assert.False(Item("Build &Native Mobile App").IsEnabled);
 
 			Get<ISignInManager>().SignIn("alice", "secret");

@@ -12,8 +12,6 @@ using Zenranix.Modeler.Core.View.Menus;
 using Zenranix.Modeler.EditActions;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.MainWindow;
-using Zenranix.Modeler.ProjectHandling.Creators;
-using Zenranix.Modeler.ProjectHandling.Openers;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.WebUI.Forms.Documents.Bases;
 
@@ -22,25 +20,9 @@ namespace Zenranix.Modeler.Tests.MainWindow
 	/// <summary>
 	/// The Edit actions of a page's editor, saving typed text, and the View menu with the dock layout.
 	/// </summary>
-	public class EditViewTests : IDisposable
+	public class EditViewTests : AppTest
 	{
-		readonly string folder = Path.Combine(Path.GetTempPath(), "zenranix-edit-" + Guid.NewGuid().ToString("N"));
-		readonly IContainer container;
-
-		public EditViewTests()
-		{
-			Directory.CreateDirectory(folder);
-			File.Delete(Path.Combine(TestEnvironment.ConfigDirectory, "Zenranix", "StudioPro", "settings.json"));
-			Program.InitAssemblySource();
-			container = Program.InitContainer();
-			Program.InitModelerCore(container);
-			Program.CreateMainWindowFactory(container);
-			Assert.True(Get<IProjectOpenerUI>().OpenProject(ProjectCreator.CreateFromBlank("Shop", folder), true));
-		}
-
-		public void Dispose() => Directory.Delete(folder, true);
-
-		T Get<T>() => container.Resolve<T>();
+		public EditViewTests() => OpenNewBlankApp();
 
 		IMenuItemViewModel MenuItem(string text) => Get<IEnumerable<IMenuItemsProvider>>().SelectMany(p => p.GetMenuItems()).Single(i => i.Text == text);
 

@@ -20,32 +20,8 @@ using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.Tests.Projects
 {
-	public class AppTests : IDisposable
+	public class AppTests : AppTest
 	{
-		readonly string folder = Path.Combine(Path.GetTempPath(), "zenranix-apps-" + Guid.NewGuid().ToString("N"));
-		readonly IContainer container;
-
-		public AppTests()
-		{
-			Directory.CreateDirectory(folder);
-			File.Delete(Path.Combine(TestEnvironment.ConfigDirectory, "Zenranix", "StudioPro", "settings.json"));
-			Program.InitAssemblySource();
-			container = Program.InitContainer();
-			Program.InitModelerCore(container);
-			Program.CreateMainWindowFactory(container);
-		}
-
-		public void Dispose() => Directory.Delete(folder, true);
-
-		T Get<T>() => container.Resolve<T>();
-
-		IProject OpenNewBlankApp(string name = "Shop")
-		{
-			var path = ProjectCreator.CreateFromBlank(name, folder);
-			Assert.True(Get<IProjectOpenerUI>().OpenProject(path, true));
-			return Get<IProjectManager>().Project;
-		}
-
 		static IDocument Document(IProject project, string name) => project.GetModules().SelectMany(m => m.GetDocuments()).Single(d => d.Name == name);
 
 		static void ChangeDocumentation(IDocument document, string text)

@@ -16,7 +16,6 @@ using Zenranix.Modeler.M2EEConnector;
 using Zenranix.Modeler.MainWindow;
 using Zenranix.Modeler.Microflows;
 using Zenranix.Modeler.Microflows.Debugger;
-using Zenranix.Modeler.ProjectHandling.Creators;
 using Zenranix.Modeler.ProjectHandling.Openers;
 using Zenranix.Modeler.Runners;
 using Zenranix.Modeler.Settings;
@@ -27,29 +26,15 @@ namespace Zenranix.Modeler.Tests.Runners
 	/// <summary>
 	/// The Run menu against the runtime stand-in: run, the Console, the app's pages per profile, the debugger, stop; configuration and log level.
 	/// </summary>
-	public class RunTests : IDisposable
+	public class RunTests : AppTest
 	{
-		readonly string folder = Path.Combine(Path.GetTempPath(), "zenranix-run-" + Guid.NewGuid().ToString("N"));
-		readonly IContainer container;
+		public RunTests() => OpenNewBlankApp();
 
-		public RunTests()
-		{
-			Directory.CreateDirectory(folder);
-			File.Delete(Path.Combine(TestEnvironment.ConfigDirectory, "Zenranix", "StudioPro", "settings.json"));
-			Program.InitAssemblySource();
-			container = Program.InitContainer();
-			Program.InitModelerCore(container);
-			Program.CreateMainWindowFactory(container);
-			Assert.True(Get<IProjectOpenerUI>().OpenProject(ProjectCreator.CreateFromBlank("Shop", folder), true));
-		}
-
-		public void Dispose()
+		public override void Dispose()
 		{
 			Get<ILocalRunner>().Stop();
-			Directory.Delete(folder, true);
+			base.Dispose();
 		}
-
-		T Get<T>() => container.Resolve<T>();
 
 		IEnumerable<IMenuItemViewModel> Items => Get<IEnumerable<IMenuItemsProvider>>().SelectMany(p => p.GetMenuItems());
 

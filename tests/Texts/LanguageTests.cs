@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 using Zenranix.Modeler.Controls.Menus;
@@ -9,8 +8,6 @@ using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Core.View.Menus;
 using Zenranix.Modeler.MainWindow;
 using Zenranix.Modeler.Operations;
-using Zenranix.Modeler.ProjectHandling.Creators;
-using Zenranix.Modeler.ProjectHandling.Openers;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Utility;
@@ -19,34 +16,13 @@ using Zenranix.Modeler.WebUI.Forms.Widgets;
 
 namespace Zenranix.Modeler.Tests.Texts
 {
-	public class LanguageTests : IDisposable
+	public class LanguageTests : AppTest
 	{
-		readonly string folder = Path.Combine(Path.GetTempPath(), "zenranix-languages-" + Guid.NewGuid().ToString("N"));
-		readonly IContainer container;
 		readonly List<IMenuItemViewModel> menuItems;
 
-		public LanguageTests()
-		{
-			Directory.CreateDirectory(folder);
-			File.Delete(Path.Combine(TestEnvironment.ConfigDirectory, "Zenranix", "StudioPro", "settings.json"));
-			Program.InitAssemblySource();
-			container = Program.InitContainer();
-			Program.InitModelerCore(container);
-			menuItems = Get<IEnumerable<IMenuItemsProvider>>().SelectMany(p => p.GetMenuItems()).Where(i => i.TopLevelMenu == TopLevelMenu.Language).ToList();
-		}
-
-		public void Dispose() => Directory.Delete(folder, true);
-
-		T Get<T>() => container.Resolve<T>();
+		public LanguageTests() => menuItems = Get<IEnumerable<IMenuItemsProvider>>().SelectMany(p => p.GetMenuItems()).Where(i => i.TopLevelMenu == TopLevelMenu.Language).ToList();
 
 		IMenuItemViewModel MenuItem(string text) => menuItems.Single(i => i.Text == text);
-
-		IProject OpenNewBlankApp()
-		{
-			var path = ProjectCreator.CreateFromBlank("Shop", folder);
-			Assert.True(Get<IProjectOpenerUI>().OpenProject(path, true));
-			return Get<IProjectManager>().Project;
-		}
 
 		static void AddLanguage(ProjectSettings settings, string code, string description)
 		{

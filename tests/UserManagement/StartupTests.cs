@@ -27,24 +27,9 @@ namespace Zenranix.Modeler.Tests.UserManagement
 	/// <summary>
 	/// Sign-in, the start of the program, its command line and the Marketplace and Team Server, against the portal stand-in.
 	/// </summary>
-	public class StartupTests : IDisposable
+	public class StartupTests : AppTest
 	{
-		readonly string folder = Path.Combine(Path.GetTempPath(), "zenranix-startup-" + Guid.NewGuid().ToString("N"));
-		readonly IContainer container;
-
-		public StartupTests()
-		{
-			Portal.Start();
-			Directory.CreateDirectory(folder);
-			File.Delete(Path.Combine(TestEnvironment.ConfigDirectory, "Zenranix", "StudioPro", "settings.json"));
-			Program.InitAssemblySource();
-			container = Program.InitContainer();
-			Program.InitModelerCore(container);
-		}
-
-		public void Dispose() => Directory.Delete(folder, true);
-
-		T Get<T>() => container.Resolve<T>();
+		public StartupTests() => Portal.Start();
 
 		ModelerSettings Settings => Get<IModelerSettingsManager>().Settings;
 

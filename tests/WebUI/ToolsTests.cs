@@ -6,8 +6,6 @@ using Xunit;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.MainWindow;
 using Zenranix.Modeler.Operations;
-using Zenranix.Modeler.ProjectHandling.Creators;
-using Zenranix.Modeler.ProjectHandling.Openers;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.WebUI.Atlas;
 using Zenranix.Modeler.WebUI.Atlas.DesignProperties;
@@ -22,25 +20,11 @@ namespace Zenranix.Modeler.Tests.WebUITools
 	/// <summary>
 	/// The Tools of the App menu: design properties conversion, batch button icons and the widget package checks.
 	/// </summary>
-	public class ToolsTests : IDisposable
+	public class ToolsTests : AppTest
 	{
-		readonly string folder = Path.Combine(Path.GetTempPath(), "zenranix-tools-" + Guid.NewGuid().ToString("N"));
-		readonly IContainer container;
 		readonly IProject project;
 
-		public ToolsTests()
-		{
-			Directory.CreateDirectory(folder);
-			Program.InitAssemblySource();
-			container = Program.InitContainer();
-			Program.InitModelerCore(container);
-			Assert.True(Get<IProjectOpenerUI>().OpenProject(ProjectCreator.CreateFromBlank("Shop", folder), true));
-			project = Get<IProjectManager>().Project;
-		}
-
-		public void Dispose() => Directory.Delete(folder, true);
-
-		T Get<T>() => container.Resolve<T>();
+		public ToolsTests() => project = OpenNewBlankApp();
 
 		FormBase Home => (FormBase)project.GetModules().Single().GetDocuments().Single(d => d.Name == "Home");
 
