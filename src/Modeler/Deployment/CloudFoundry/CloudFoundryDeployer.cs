@@ -14,11 +14,8 @@ namespace Zenranix.Modeler.Deployment.CloudFoundry
 	/// <summary>
 	/// How a deployment to Cloud Foundry ended: the app's URL, or the problem.
 	/// </summary>
-	public class CloudFoundryDeploymentResult
+	public class CloudFoundryDeploymentResult : CloudDeploymentResult
 	{
-		public bool Succeeded { get; set; }
-		public string Url { get; set; }
-		public string Message { get; set; }
 	}
 
 	public interface ICloudFoundryDeployer
