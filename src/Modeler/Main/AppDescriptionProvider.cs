@@ -1,6 +1,6 @@
 using System.IO;
 using Newtonsoft.Json.Linq;
-using Zenranix.Modeler.Core;
+using Zenranix.Modeler.SprintrConnector;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.Main
@@ -9,23 +9,36 @@ namespace Zenranix.Modeler.Main
 	{
 		public string Caption { get; set; }
 		public string ProjectFilePath { get; set; }
+		/// <summary>What kind of app it is, as My Apps shows it ("Local project", "Team Server project").</summary>
+		public string Description { get; set; }
+		/// <summary>The Team Server app, for the apps of the Team Server.</summary>
+		public string SprintrProjectId { get; set; }
 	}
 
 	public interface IAppDescriptionProvider
 	{
-		AppDescription GetOnDiskAppDescription(string projectFilePath, IProject project = null);
+		AppDescription GetOnDiskAppDescription(string projectFilePath, string description = null);
+		AppDescription GetOnlineAppDescription(ISprintrProject sprintrProject);
 	}
 
 	/// <summary>
-	/// Describes an app by its name: the open project's, else the one in its file, else the file's name.
+	/// Describes an app by its name: the one in its file, else the file's name; a Team Server app by its name there.
 	/// </summary>
 	[Service]
 	class AppDescriptionProvider : IAppDescriptionProvider
 	{
-		public AppDescription GetOnDiskAppDescription(string projectFilePath, IProject project = null) => new AppDescription
+		public AppDescription GetOnDiskAppDescription(string projectFilePath, string description = null) => new AppDescription
 		{
-			Caption = project?.Name ?? ReadName(projectFilePath) ?? Path.GetFileNameWithoutExtension(projectFilePath),
-			ProjectFilePath = projectFilePath
+			Caption = ReadName(projectFilePath) ?? Path.GetFileNameWithoutExtension(projectFilePath),
+			ProjectFilePath = projectFilePath,
+			Description = description
+		};
+
+		public AppDescription GetOnlineAppDescription(ISprintrProject sprintrProject) => new AppDescription
+		{
+			Caption = sprintrProject.Name,
+			Description = "Team Server project",
+			SprintrProjectId = sprintrProject.ID
 		};
 
 		static string ReadName(string projectFilePath)

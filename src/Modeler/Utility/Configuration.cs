@@ -23,6 +23,9 @@ namespace Zenranix.Modeler.Utility
 	public interface IUrlResolver
 	{
 		string GetAbsoluteHelpPageUrl(string pageName);
+		string ResolveDocumentationUrl();
+		/// <summary>The user's apps on the developer portal.</summary>
+		string ResolveMyAppsUrl();
 	}
 
 	[Service]
@@ -36,6 +39,8 @@ namespace Zenranix.Modeler.Utility
 		}
 
 		public string GetAbsoluteHelpPageUrl(string pageName) => configurationProvider.GetSetting("Documentation") + pageName;
+		public string ResolveDocumentationUrl() => configurationProvider.GetSetting("Documentation");
+		public string ResolveMyAppsUrl() => configurationProvider.GetSetting("Portal") + "link/myapps";
 	}
 
 	public interface IUrlOpener

@@ -10,6 +10,13 @@ namespace Zenranix.Modeler.Utility.Settings
 		bool AppStoreAccessDenied { get; }
 		bool CloudFoundryDisabled { get; }
 		bool UpdateWidgetsDisabled { get; }
+		bool FromDiskAppTemplateDisabled { get; }
+		bool MyAppsTrainingDisabled { get; }
+		bool MyAppsForumDisabled { get; }
+		bool MyAppsAtlasUIDisabled { get; }
+		bool MyAppsSupportDisabled { get; }
+		bool MyAppsBlogDisabled { get; }
+		bool MyAppsDownloadDisabled { get; }
 	}
 
 	/// <summary>
@@ -21,5 +28,12 @@ namespace Zenranix.Modeler.Utility.Settings
 		public bool AppStoreAccessDenied => ConfigurationManager.AppSettings["AppStoreAccessDenied"] == "true";
 		public bool CloudFoundryDisabled => ConfigurationManager.AppSettings["CloudFoundryDisabled"] == "true";
 		public bool UpdateWidgetsDisabled => ConfigurationManager.AppSettings["UpdateWidgetsDisabled"] == "true";
+		public bool FromDiskAppTemplateDisabled => ConfigurationManager.AppSettings["FromDiskAppTemplateDisabled"] == "true";
+		public bool MyAppsTrainingDisabled => ConfigurationManager.AppSettings["MyAppsTrainingDisabled"] == "true";
+		public bool MyAppsForumDisabled => ConfigurationManager.AppSettings["MyAppsForumDisabled"] == "true";
+		public bool MyAppsAtlasUIDisabled => ConfigurationManager.AppSettings["MyAppsAtlasUIDisabled"] == "true";
+		public bool MyAppsSupportDisabled => ConfigurationManager.AppSettings["MyAppsSupportDisabled"] == "true";
+		public bool MyAppsBlogDisabled => ConfigurationManager.AppSettings["MyAppsBlogDisabled"] == "true";
+		public bool MyAppsDownloadDisabled => ConfigurationManager.AppSettings["MyAppsDownloadDisabled"] == "true";
 	}
 }

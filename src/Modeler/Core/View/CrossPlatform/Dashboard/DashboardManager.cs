@@ -18,11 +18,14 @@ namespace Zenranix.Modeler.Core.View.CrossPlatform.Dashboard
 	public interface IDashboardManager
 	{
 		void ShowTemplateChooser();
+
+		/// <summary>Makes a new app of the template (asking its name and folder, and for From disk the app to copy) and opens it.</summary>
+		void CreateApp(AppTemplate template);
 	}
 
 	/// <summary>
 	/// The template chooser of New App: a template (Blank, from disk, or one of the Marketplace's when signed in),
-	/// then the app's name and folder; the app is created and opened.
+	/// then the app's name and folder; the app is created and opened. The Windows program's dashboard creates its apps here too.
 	/// </summary>
 	[Service]
 	class DashboardManager : IDashboardManager
@@ -88,9 +91,18 @@ namespace Zenranix.Modeler.Core.View.CrossPlatform.Dashboard
 					return;
 				}
 			}
+			CreateApp(template == FromDisk ? AppTemplate.FromDisk() : AppTemplate.Blank);
+		}
 
+		public void CreateApp(AppTemplate template)
+		{
+			if (template.Source == TemplateSource.AppStore)
+			{
+				appStoreProjectCreator.CreateFromTemplate(template.AppVersionId, "App");
+				return;
+			}
 			string source = null;
-			if (template == FromDisk)
+			if (template.Source == TemplateSource.FromDisk)
 			{
 				source = Dialogs.OpenFile("App from disk", "Zenranix Apps (*.mpr;*.mpk)|*.mpr;*.mpk", null);
 				if (source == null) return;
