@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Zenranix.Modeler.Main;
 using Zenranix.Modeler.ProjectHandling.Creators;
 
 namespace Zenranix.Modeler.WindowsGui.Dashboard
@@ -18,9 +19,9 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 
 		public event Action SignInClicked;
 
-		public event Action<AppInfo> AppHovered;
+		public event Action<AppDescription> AppHovered;
 
-		public event Action<AppInfo> AppActivated;
+		public event Action<AppDescription> AppActivated;
 
 		public event Action<string> ProjectDashboardActivated;
 
@@ -86,12 +87,12 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 			AppTemplateActivated?.Invoke(appTemplate);
 		}
 
-		private void OnAppHovered(AppInfo appInfo)
+		private void OnAppHovered(AppDescription appInfo)
 		{
 			AppHovered?.Invoke(appInfo);
 		}
 
-		private void OnAppActivated(AppInfo appInfo)
+		private void OnAppActivated(AppDescription appInfo)
 		{
 			AppActivated?.Invoke(appInfo);
 		}

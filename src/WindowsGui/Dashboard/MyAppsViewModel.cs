@@ -17,6 +17,7 @@ using Zenranix.Modeler.Utility.Settings;
 
 namespace Zenranix.Modeler.WindowsGui.Dashboard
 {
+	[Service]
 	internal class MyAppsViewModel : ViewModel
 	{
 		private readonly Lazy<IEnumerable<DiscoverZenranixLink>> discoverMandixLinks;
@@ -317,7 +318,7 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 			// Matching is a case-insensitive substring test on the app name. An empty search keeps
 			// every app.
 			string lowerSearchText = SearchText.ToLowerInvariant();
-			return allApps.Where((MyApp a) => string.IsNullOrEmpty(lowerSearchText) || a.AppDescription.Name.ToLowerInvariant().Contains(lowerSearchText));
+			return allApps.Where((MyApp a) => string.IsNullOrEmpty(lowerSearchText) || a.AppDescription.Caption.ToLowerInvariant().Contains(lowerSearchText));
 		}
 
 		/// <summary>

@@ -14,6 +14,7 @@ using Zenranix.Modeler.Utility.Settings;
 
 namespace Zenranix.Modeler.WindowsGui.Dashboard
 {
+	[Service]
 	class TemplateChooserViewModel : ViewModel
 	{
 		/// <summary>
@@ -344,7 +345,7 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 		{
 			foreach (var exception in exceptions)
 			{
-				logger.ErrorException("Failed to retrieve data from the App Store", exception);
+				logger.Error("Failed to retrieve data from the App Store", exception);
 			}
 			// Pager is cleared so no page links show while the failure state is up.
 			PagerItems.Clear();
