@@ -98,11 +98,12 @@ namespace TD.SandDock
 		private DockControl active;
 
 		/// <summary>
-		/// The licence check. The stand-in has no licences: every key is refused.
+		/// The licence check. The stand-in has no licences: every key is refused with a LicenseException,
+		/// which the Windows program's start reports before it shuts down.
 		/// </summary>
 		public static bool ActivateProduct(string licenseKey)
 		{
-			return false;
+			throw new LicenseException(typeof(SandDockManager), null, "The SandDock licence key was refused.");
 		}
 
 		public Rendering.BorderStyle BorderStyle { get; set; }

@@ -13,12 +13,25 @@ namespace Zenranix.Modeler.UIFramework
 	public static class Dialogs
 	{
 		const string Caption = "Zenranix Studio Pro";
+		static System.Windows.Forms.IWin32Window owner;
+
+		/// <summary>The Windows program's WinForms main form, which then owns the message boxes (Eto knows no WinForms owner).</summary>
+		public static void Init(System.Windows.Forms.IWin32Window mainForm) => owner = mainForm;
 
 		public static void Info(string message, string details = null) =>
-			MessageBox.Show(details == null ? message : message + "\n\n" + details, Caption, MessageBoxType.Information);
+			Show(details == null ? message : message + "\n\n" + details, MessageBoxType.Information);
 
 		public static void Error(string message, string details = null) =>
-			MessageBox.Show(details == null ? message : message + "\n\n" + details, Caption, MessageBoxType.Error);
+			Show(details == null ? message : message + "\n\n" + details, MessageBoxType.Error);
+
+		static void Show(string text, MessageBoxType type)
+		{
+			if (owner == null)
+				MessageBox.Show(text, Caption, type);
+			else
+				System.Windows.Forms.MessageBox.Show(owner, text, Caption, System.Windows.Forms.MessageBoxButtons.OK,
+					type == MessageBoxType.Error ? System.Windows.Forms.MessageBoxIcon.Error : System.Windows.Forms.MessageBoxIcon.Information);
+		}
 
 		/// <summary>The chosen file, or null. The filter is "Name|*.ext|Name|*.ext".</summary>
 		public static string OpenFile(string title, string filter, string directory)
