@@ -46,6 +46,18 @@ class ApplicationManager : ApplicationManagerBase
 
     #endregion Constructors
 
+    #region Public Methods
+
+    /// <summary>
+    /// The main window is the WinForms main form, which its message loop shows; this brings it to the front.
+    /// </summary>
+    public override void Show()
+    {
+        System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault()?.Activate();
+    }
+
+    #endregion Public Methods
+
     #region Protected Methods
 
     /// <summary>

@@ -75,15 +75,11 @@ namespace Zenranix.Modeler.Tests.MainWindow
 			public IEnumerable<DynamicallyAddedMenu> GetMenus() => Enumerable.Empty<DynamicallyAddedMenu>();
 		}
 
-		class FakeApplicationManager : IApplicationManager
+		class FakeApplicationManager : ApplicationManagerDouble
 		{
 			public bool IsClosed;
-			public event Action Started;
-			public event Action Closed;
-			public void RaiseStarted() { }
-			public void RaiseClosed() { }
-			public void Show() { }
-			public void Close() => IsClosed = true;
+			public override void Show() { }
+			public override void Close() => IsClosed = true;
 		}
 	}
 }

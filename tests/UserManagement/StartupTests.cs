@@ -156,16 +156,12 @@ namespace Zenranix.Modeler.Tests.UserManagement
 			new CommandLineHandler(Get<IProjectOpenerUI>(), dialogs, new OptionProvider(Get<IEnumerable<IOptionDefinition>>(), arguments),
 				Get<ISignInManager>(), Get<IAppStoreProjectCreator>());
 
-		class FakeApplicationManager : IApplicationManager
+		class FakeApplicationManager : ApplicationManagerDouble
 		{
 			public readonly ManualResetEvent ClosedOrShown = new ManualResetEvent(false);
 			public bool IsClosed;
-			public event Action Started;
-			public event Action Closed { add { } remove { } }
-			public void RaiseStarted() => Started?.Invoke();
-			public void RaiseClosed() { }
-			public void Show() => ClosedOrShown.Set();
-			public void Close() { IsClosed = true; ClosedOrShown.Set(); }
+			public override void Show() => ClosedOrShown.Set();
+			public override void Close() { IsClosed = true; ClosedOrShown.Set(); }
 		}
 
 		class FakeCommandLineHandler : ICommandLineHandler
@@ -180,6 +176,7 @@ namespace Zenranix.Modeler.Tests.UserManagement
 			readonly ISignInManager signInManager;
 			public NoSignInUI(ISignInManager signInManager) => this.signInManager = signInManager;
 			public void ShowSignInForm() { }
+			public void ShowStartupSignInDialog() { }
 			public Task<bool> SignInUsingStoredTokensAsync() => signInManager.SignInUsingStoredTokensAsync();
 		}
 	}

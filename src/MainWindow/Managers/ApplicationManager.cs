@@ -1,5 +1,8 @@
 using Eto.Forms;
+using Zenranix.Modeler.Core;
+using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Utility;
+using Zenranix.Modeler.Utility.CrossPlatform;
 using Zenranix.Modeler.Utility.Gui;
 using System;
 using System.Net;
@@ -7,39 +10,21 @@ using System.Net;
 namespace Zenranix.Modeler.MainWindow.Managers
 {
 	[Service]
-	internal class ApplicationManager : IApplicationManager
+	internal class ApplicationManager : ApplicationManagerBase
 	{
-		bool isStarted;
-
-		public event Action Started;
-		public event Action Closed;
-
-		public ApplicationManager()
+		public ApplicationManager(IModelerVersionProvider modelerVersionProvider, IDevSettingsProvider devSettingsProvider, IEnvironmentProvider environmentProvider,
+			IProjectManager projectManager, IModelerSettingsManager modelerSettingsManager, IAppDescriptionProvider appDescriptionProvider, IProjectCloser projectCloser)
+			: base(modelerVersionProvider, devSettingsProvider, environmentProvider, projectManager, modelerSettingsManager, appDescriptionProvider, projectCloser)
 		{
 			ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
 		}
 
-		public void RaiseStarted()
-		{
-			if (isStarted)
-			{
-				return;
-			}
-			isStarted = true;
-			Started?.Invoke();
-		}
-
-		public void RaiseClosed()
-		{
-			Closed?.Invoke();
-		}
-
-		public void Show()
+		public override void Show()
 		{
 			Application.Instance.MainForm.Show();
 		}
 
-		public void Close()
+		public override void Close()
 		{
 			Application.Instance.Quit();
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using Zenranix.Modeler.Core;
 
 namespace Zenranix.Modeler.Main
@@ -10,7 +11,15 @@ namespace Zenranix.Modeler.Main
 	/// </summary>
 	public class ModelerSettings
 	{
+		public const int DefaultMainWindowLeft = 100;
+		public const int DefaultMainWindowTop = 100;
+		public const int DefaultMainWindowWidth = 1280;
+		public const int DefaultMainWindowHeight = 768;
+
 		public WindowLayout MainWindowLayout { get; set; } = new WindowLayout();
+		/// <summary>The Windows program's name for the main window's place and size, kept in <see cref="MainWindowLayout"/>.</summary>
+		[JsonIgnore]
+		public WindowGeometry MainWindowGeometry => MainWindowLayout;
 		public bool IsFirstTimeUser { get; set; } = true;
 		public bool DevModeEnabled { get; set; }
 		public int? ImpersonatedVersion { get; set; }
@@ -108,13 +117,17 @@ namespace Zenranix.Modeler.Main
 		}
 	}
 
-	public class WindowLayout
+	public class WindowGeometry
 	{
-		public int Left { get; set; } = 100;
-		public int Top { get; set; } = 100;
-		public int Width { get; set; } = 1280;
-		public int Height { get; set; } = 768;
+		public int Left { get; set; } = ModelerSettings.DefaultMainWindowLeft;
+		public int Top { get; set; } = ModelerSettings.DefaultMainWindowTop;
+		public int Width { get; set; } = ModelerSettings.DefaultMainWindowWidth;
+		public int Height { get; set; } = ModelerSettings.DefaultMainWindowHeight;
 		public bool IsMaximized { get; set; } = true;
+	}
+
+	public class WindowLayout : WindowGeometry
+	{
 		public string DockLayout { get; set; }
 	}
 }

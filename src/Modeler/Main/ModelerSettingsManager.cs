@@ -19,10 +19,10 @@ namespace Zenranix.Modeler.Main
 
 		static string SettingsFile => Path.Combine(SettingsDirectory, "settings.json");
 
-		public ModelerSettingsManager(IApplicationManager applicationManager)
+		/// <summary>The application manager saves the settings when the program closes.</summary>
+		public ModelerSettingsManager()
 		{
 			Settings = File.Exists(SettingsFile) ? JsonConvert.DeserializeObject<ModelerSettings>(File.ReadAllText(SettingsFile)) : new ModelerSettings();
-			applicationManager.Closed += Save;
 			Settings.RecentProjectsChanged += Save;
 		}
 

@@ -18,6 +18,8 @@ namespace Zenranix.Modeler.Theming
 		public static Image HybridTablet => Blank();
 		public static Image HybridPhone => Blank();
 		public static Image HybridMobile => Blank();
+		public static Image WebModeler => Blank();
+		public static Image Information_Double => Blank();
 
 		static Image Blank() => new Bitmap(16, 16);
 	}

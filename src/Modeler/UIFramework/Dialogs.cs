@@ -20,6 +20,30 @@ namespace Zenranix.Modeler.UIFramework
 		public static void Error(string message, string details = null) =>
 			MessageBox.Show(details == null ? message : message + "\n\n" + details, Caption, MessageBoxType.Error);
 
+		/// <summary>Shows the message unless the user chose not to see it again; false when the user cancels.</summary>
+		public static bool InfoDontShowAgain(string message, string linkText, string linkUrl, Pointer<bool> showMessage, string okText, string cancelText)
+		{
+			if (!showMessage.Value) return true;
+			var link = new LinkButton { Text = linkText };
+			link.Click += (s, e) => ServiceLocator.Resolve<IUrlOpener>().OpenUrl(linkUrl);
+			var dontShowAgain = new CheckBox { Text = "Do not show this message again" };
+			var ok = new Button { Text = okText };
+			var cancel = new Button { Text = cancelText };
+			using (var dialog = new Dialog<bool> { Title = "Zenranix Studio Pro", Padding = 12, DefaultButton = ok, AbortButton = cancel })
+			{
+				ok.Click += (s, e) => dialog.Close(true);
+				cancel.Click += (s, e) => dialog.Close(false);
+				dialog.Content = new StackLayout
+				{
+					Spacing = 8,
+					Items = { new Label { Text = message, Wrap = WrapMode.Word, Width = 380 }, link, dontShowAgain, new StackLayout { Orientation = Orientation.Horizontal, Spacing = 6, Items = { ok, cancel } } }
+				};
+				var result = dialog.ShowModal(Application.Instance.MainForm);
+				if (result && dontShowAgain.Checked == true) showMessage.Value = false;
+				return result;
+			}
+		}
+
 		/// <summary>The chosen file, or null. The filter is "Name|*.ext|Name|*.ext".</summary>
 		public static string OpenFile(string title, string filter, string directory)
 		{
@@ -65,28 +89,8 @@ namespace Zenranix.Modeler.UIFramework
 
 		public void Error(string message, string details = null) => Dialogs.Error(message, details);
 
-		public bool InfoDontShowAgain(string message, string linkText, string linkUrl, Pointer<bool> showMessage, string okText, string cancelText)
-		{
-			if (!showMessage.Value) return true;
-			var link = new LinkButton { Text = linkText };
-			link.Click += (s, e) => ServiceLocator.Resolve<IUrlOpener>().OpenUrl(linkUrl);
-			var dontShowAgain = new CheckBox { Text = "Do not show this message again" };
-			var ok = new Button { Text = okText };
-			var cancel = new Button { Text = cancelText };
-			using (var dialog = new Dialog<bool> { Title = "Zenranix Studio Pro", Padding = 12, DefaultButton = ok, AbortButton = cancel })
-			{
-				ok.Click += (s, e) => dialog.Close(true);
-				cancel.Click += (s, e) => dialog.Close(false);
-				dialog.Content = new StackLayout
-				{
-					Spacing = 8,
-					Items = { new Label { Text = message, Wrap = WrapMode.Word, Width = 380 }, link, dontShowAgain, new StackLayout { Orientation = Orientation.Horizontal, Spacing = 6, Items = { ok, cancel } } }
-				};
-				var result = dialog.ShowModal(Application.Instance.MainForm);
-				if (result && dontShowAgain.Checked == true) showMessage.Value = false;
-				return result;
-			}
-		}
+		public bool InfoDontShowAgain(string message, string linkText, string linkUrl, Pointer<bool> showMessage, string okText, string cancelText) =>
+			Dialogs.InfoDontShowAgain(message, linkText, linkUrl, showMessage, okText, cancelText);
 	}
 
 	public interface IDialogManager

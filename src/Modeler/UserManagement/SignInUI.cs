@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Threading.Tasks;
 using Eto.Forms;
+using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.UserManagement
@@ -9,6 +10,8 @@ namespace Zenranix.Modeler.UserManagement
 	public interface ISignInUI
 	{
 		void ShowSignInForm();
+		/// <summary>The sign-in asked for when the program starts without a stored sign-in.</summary>
+		void ShowStartupSignInDialog();
 		Task<bool> SignInUsingStoredTokensAsync();
 	}
 
@@ -19,13 +22,18 @@ namespace Zenranix.Modeler.UserManagement
 	class SignInUI : ISignInUI
 	{
 		readonly ISignInManager signInManager;
+		readonly IGuiThreadExecutor guiThreadExecutor;
 
-		public SignInUI(ISignInManager signInManager)
+		public SignInUI(ISignInManager signInManager, IGuiThreadExecutor guiThreadExecutor)
 		{
 			this.signInManager = signInManager;
+			this.guiThreadExecutor = guiThreadExecutor;
 		}
 
 		public Task<bool> SignInUsingStoredTokensAsync() => signInManager.SignInUsingStoredTokensAsync();
+
+		/// <summary>Called off the UI thread at start; returns once the form is closed.</summary>
+		public void ShowStartupSignInDialog() => guiThreadExecutor.Execute(ShowSignInForm);
 
 		public void ShowSignInForm()
 		{

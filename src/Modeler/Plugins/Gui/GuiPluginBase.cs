@@ -1,3 +1,5 @@
+using System.Windows.Forms;
+
 namespace Zenranix.Modeler.Plugins.Gui
 {
 	/// <summary>
@@ -6,5 +8,10 @@ namespace Zenranix.Modeler.Plugins.Gui
 	public abstract class GuiPluginBase : IPlugin
 	{
 		public abstract void Init();
+
+		/// <summary>Lets the plug-in add its items to the Windows program's main menu strip, once the menu bar is built.</summary>
+		public virtual void InitUI(MenuStrip menuStrip)
+		{
+		}
 	}
 }
