@@ -100,6 +100,20 @@ namespace Zenranix.Modeler.Tests.UserManagement
 			Assert.Null(Get<IProjectManager>().Project);
 		}
 
+		[Theory]
+		[InlineData("--appstore 80b771c0-701e-484c-8262-e8d2d2b2d2d1", "Kanban Board")]
+		[InlineData("--teamserver e9aded6c-6f0e-440d-bbcb-3a1102c45679", "Order Management")]
+		public void SignedInCommandLineMakesTheAppOfAMarketplaceOrTeamServerApp(string arguments, string name)
+		{
+			Assert.True(Get<ISignInManager>().SignIn("alice", "secret"));
+			var answer = Ui.Answer("New App", "Create app", dialog => dialog.Children.OfType<TextBox>().Last().Text = folder);
+
+			TestEnvironment.OnUi(() => { CommandLine(new RecordingDialogs(), arguments.Split(' ')).HandleCommandLineOptions(); return 0; });
+			answer.Wait();
+
+			Assert.Equal(Path.Combine(folder, name, name + ".mpr"), Get<IProjectManager>().Project.FilePath);
+		}
+
 		[Fact]
 		public void AppPathOnTheCommandLineOpensTheApp()
 		{
