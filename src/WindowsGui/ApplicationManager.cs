@@ -56,6 +56,14 @@ class ApplicationManager : ApplicationManagerBase
         System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault()?.Activate();
     }
 
+    /// <summary>
+    /// The main window closes on the UI thread, also when the start's sign-in asks for it from a worker thread.
+    /// </summary>
+    public override void Close()
+    {
+        Application.Current.Dispatcher.Invoke(base.Close);
+    }
+
     #endregion Public Methods
 
     #region Protected Methods
