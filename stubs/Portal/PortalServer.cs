@@ -267,10 +267,12 @@ namespace Zenranix.Stubs.Portal
 
         Reply AppList(NameValueCollection q, string publisher)
         {
-            string privacy = q["privacy"] ?? "all", subcategory = q["subcategory"], tag = q["tag"], search = q["search"], sort = q["sort"];
+            string privacy = q["privacy"] ?? "all", category = q["category"], subcategory = q["subcategory"], tag = q["tag"], search = q["search"], sort = q["sort"];
+            var ofCategory = market["categories"].Where(c => Same(c["id"], category)).SelectMany(c => c["subcategories"]).Select(c => (string)c["id"]).ToList();
             if (privacy != "all" && privacy != "public" && privacy != "private") throw Fail(400, "privacy must be public, private or all.");
             if (sort != null && sort != "new" && sort != "top") throw Fail(400, "sort must be new or top.");
             var apps = Apps.Where(x => privacy == "all" || (bool)x["isPrivate"] == (privacy == "private"))
+                .Where(x => category == null || x["subcategories"].Any(t => ofCategory.Any(c => Same(t, c))))
                 .Where(x => subcategory == null || x["subcategories"].Any(t => Same(t, subcategory)))
                 .Where(x => tag == null || x["tags"].Any(t => Same(t, tag)))
                 .Where(x => publisher == null || Same(x["publisherNumber"], publisher))

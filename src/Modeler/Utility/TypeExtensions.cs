@@ -31,4 +31,10 @@ namespace Zenranix.Modeler.Utility
 		/// <summary>The function's result for the object, or null when the object is null.</summary>
 		public static TResult Apply<T, TResult>(this T item, Func<T, TResult> func) where T : class where TResult : class => item == null ? null : func(item);
 	}
+
+	public static class RectangleExtensions
+	{
+		public static System.Drawing.Point GetMiddlePoint(this System.Drawing.Rectangle rectangle) =>
+			new System.Drawing.Point(rectangle.X + rectangle.Width / 2, rectangle.Y + rectangle.Height / 2);
+	}
 }

@@ -15,5 +15,7 @@ namespace Zenranix.Common
 
 		public T Value { get; }
 		public bool HasValue { get; }
+
+		public T ValueOrDefault() => Value;
 	}
 }

@@ -1,7 +1,7 @@
 using System;
-using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
 using Eto.Forms;
+using Zenranix.Modeler.Utility.Progress;
 
 namespace Zenranix.Modeler.UIFramework.Progress
 {
@@ -10,7 +10,7 @@ namespace Zenranix.Modeler.UIFramework.Progress
 	/// </summary>
 	public static class ProgressUtil
 	{
-		/// <summary>Runs the action on a background thread, showing the message until it ends; rethrows what the action throws.</summary>
+		/// <summary>Runs the action on a background thread, showing the message until it ends; what the action throws comes out as a <see cref="ProgressException"/>.</summary>
 		public static void Do(string message, Action action)
 		{
 			Exception error = null;
@@ -25,7 +25,7 @@ namespace Zenranix.Modeler.UIFramework.Progress
 				});
 				dialog.ShowModal(Application.Instance.MainForm);
 			}
-			if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+			if (error != null) throw new ProgressException(error);
 		}
 	}
 }
