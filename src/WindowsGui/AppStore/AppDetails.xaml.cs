@@ -14,7 +14,6 @@ using Zenranix.Modeler.UserManagement.Windows;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Progress;
 using Zenranix.Modeler.WindowsGui.AppStore.States;
-using Zenranix.Modeler.UIFramework.Windows.Focus;
 using Zenranix.Modeler.Utility.DIContainer;
 
 namespace Zenranix.Modeler.WindowsGui.AppStore
@@ -112,7 +111,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
             }
 
             txtType.Text = zeeApp.Type.ToString();
-            txtPricing.Text = zeeApp.Pricing.GetCaption<PricingType>();
+            txtPricing.Text = zeeApp.Pricing.GetCaption();
             imgLogo.Source = ImageConversions.FromUrl(zeeApp.LogoUrl);
             privateIcon.Visibility = app.IsPrivate ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
 
@@ -231,7 +230,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
                 // Only the final subcategory is flagged as last. For example, with 3 subcategories
                 // only index 2 gets true.
                 bool lastcat = ((app.Subcategories.Count - 1) == i);
-                AppDetailsSubCategory categoryCntrl = new AppDetailsSubCategory(subcategoriesProxy, lastcat);
+                var categoryCntrl = new SubCategoryLinkItem(subcategoriesProxy, lastcat);
                 categoryCntrl.OnClick += categoryCntrl_OnClick;
                 pnlCategories.Children.Add(categoryCntrl);
                 i++;
@@ -245,7 +244,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
             int i = 0;
             foreach (MxTag zeeTag in app.Tags)
             {
-                AppDetailsTag tagCntrl = new AppDetailsTag(zeeTag);
+                var tagCntrl = new TagLinkItem(zeeTag);
                 tagCntrl.OnClick += tagCntrl_OnClick;
                 pnlTags.Children.Add(tagCntrl);
 
@@ -320,6 +319,8 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
 
         private void ShowAllVersions(List<MxVersion> versions)
         {
+            // Rating reloads the page, so the versions of the previous load are removed first.
+            allVersionsPanel.Children.Clear();
             foreach (var v in versions)
             {
                 var versionCntrl = new AppDetailsVersion(guiManager, v);
@@ -351,7 +352,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
         private void downloadButton_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             // Signing in may prompt the user. If it does not succeed, nothing happens.
-            if (app == null || !signInManager.SignIn(false))
+            if (app == null || !signInManager.SignIn())
                 return;
 
             // Request-for-information apps open the request popup instead of downloading.
@@ -393,7 +394,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
 
         private void rateButton_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (app == null || !signInManager.SignIn(false))
+            if (app == null || !signInManager.SignIn())
                 return;
 
             // Rate returns early on failure or cancel, yet the page is reloaded either way.
@@ -484,7 +485,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
             
             // The link is opened with a modeler query, unlike the website and GitHub links, which
             // open as they are.
-            urlOpener.OpenUrlWithModelerQuery(url);
+            urlOpener.OpenUrlWithModelerQuery(url, null);
         }
     }
 }

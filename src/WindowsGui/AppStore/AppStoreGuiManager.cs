@@ -59,7 +59,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
 
 		public void EnterState(AppStoreState state)
 		{
-			var stateToUse = signInManager.SignIn(false) ? state : new ErrorLoadingState(state.GuiManager);
+			var stateToUse = signInManager.SignIn() ? state : new ErrorLoadingState(state.GuiManager);
 
 			// For example, with history [A], current B and future [C], entering D gives history
 			// [A, B], current D and an empty future.

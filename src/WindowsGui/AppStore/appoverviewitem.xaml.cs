@@ -15,10 +15,10 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
 		private readonly MxAppOverview app;
 
 		/// <summary>
-		/// Builds one listing row; the three flags let a host hide categories, tags or publisher,
+		/// Builds one listing row; the three flags let a host hide publisher, rating or downloads,
 		/// and a hidden or empty section collapses its panel so it takes no space.
 		/// </summary>
-		public AppOverviewItem(AppStoreGuiManager guiManager, MxAppOverview app, bool showCategories, bool showTags, bool showPublisher)
+		public AppOverviewItem(AppStoreGuiManager guiManager, MxAppOverview app, bool showPublisher, bool showRating, bool showDownloads)
 		{
 			InitializeComponent();
 			this.guiManager = guiManager;
@@ -29,10 +29,12 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
 			imgLogo.Source = ImageConversions.FromUrl(app.LogoUrl);
 			// Pluralises by count: 1 gives "1 review", 0 gives "0 reviews".
 			txtNrOfReviews.Text = app.NumberOfReviews + " review" + (app.NumberOfReviews == 1 ? "" : "s");
+			txtNrOfReviews.Visibility = showRating ? Visibility.Visible : Visibility.Collapsed;
 			privateIcon.Visibility = app.IsPrivate ? Visibility.Visible : Visibility.Collapsed;
 
 			// Exactly one rating image is shown; any value outside 1 to 5, including 0 or
-			// negative, falls to rating0.
+			// negative, falls to rating0. Without showRating none is shown.
+			if (showRating)
 			switch (app.Rating)
 			{
 				case 1:
@@ -55,7 +57,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
 					break;
 			}
 
-			if (showCategories)
+			if (app.Subcategories.Count > 0)
 			{
 				var i = 0;
 				foreach (var subCat in app.Subcategories)
@@ -79,7 +81,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
 				pnlCategories.Visibility = Visibility.Collapsed;
 			}
 
-			if (showTags)
+			if (app.Tags.Count > 0)
 			{
 				var i = 0;
 				foreach (var tag in app.Tags)
@@ -119,7 +121,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
 				pnlPublisher.Visibility = Visibility.Collapsed;
 			}
 
-			// Pricing, type and downloads are always shown, whatever the flags say.
+			// Pricing and type are always shown; downloads only with showDownloads.
 			var pricingText = new TextItem(guiManager, EnumUtil.GetCaption(app.Pricing));
 			pnlPricing.Children.Add(pricingText);
 
@@ -128,6 +130,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
 
 			var download = new TextItem(guiManager, app.NumberOfDownloads.ToString());
 			pnlDownloads.Children.Add(download);
+			pnlDownloads.Visibility = showDownloads ? Visibility.Visible : Visibility.Collapsed;
 		}
 
 		private void publisherLinkItem_OnClick(PublisherType publisherType, long publisherId)
