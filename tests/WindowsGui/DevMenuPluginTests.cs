@@ -26,6 +26,7 @@ namespace Zenranix.Modeler.Tests.WindowsGui
 
 			settings.DevModeEnabled = true;
 			Get<IGuiPluginManager>().InitUI(menuStrip);
+			settings.DevModeEnabled = false;
 			var nativeUI = (WinForms.ToolStripMenuItem)((WinForms.ToolStripMenuItem)menuStrip.Items.Cast<WinForms.ToolStripItem>().Single(i => i.Text == "&Dev"))
 				.DropDownItems.Cast<WinForms.ToolStripItem>().Single(i => i.Text == "NativeUI");
 			var project = OpenNewBlankApp();
