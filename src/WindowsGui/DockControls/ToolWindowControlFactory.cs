@@ -65,11 +65,18 @@ namespace Zenranix.Modeler.WindowsGui.DockControls
 	{
 		public ToolWindowControl ContentControl { get; }
 
+		/// <summary>The id of the tool window a subclass hosts.</summary>
+		protected virtual string ProviderId => null;
+
+		protected ModelerDockHostControl(IEnumerable<IToolWindowProvider> toolWindowProviders) : this(toolWindowProviders, null)
+		{
+		}
+
 		public ModelerDockHostControl(IEnumerable<IToolWindowProvider> toolWindowProviders, string toolWindowId)
 		{
 			// Single throws when no provider, or more than one provider, has this ID, so IDs must
 			// be unique among the injected providers.
-			var contentViewModel = toolWindowProviders.Single(p => p.Id == toolWindowId).ContentViewModel;
+			var contentViewModel = toolWindowProviders.Single(p => p.Id == (toolWindowId ?? ProviderId)).ContentViewModel;
 			contentViewModel.LegacyModelerDockControl = this;
 			ContentControl = (ToolWindowControl)contentViewModel.Content;
 

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.VersionControl.Status
@@ -7,10 +9,15 @@ namespace Zenranix.Modeler.VersionControl.Status
 	/// </summary>
 	public interface IMergingDocumentsManager
 	{
+		bool IsDocumentMerging(Guid documentId);
 	}
 
 	[Service]
 	class MergingDocumentsManager : IMergingDocumentsManager
 	{
+		/// <summary>This version starts no merge, so it holds no document.</summary>
+		readonly HashSet<Guid> mergingDocuments = new HashSet<Guid>();
+
+		public bool IsDocumentMerging(Guid documentId) => mergingDocuments.Contains(documentId);
 	}
 }

@@ -25,6 +25,9 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 	public abstract class ToolWindowContentViewModel
 	{
 		public abstract Control Content { get; }
+
+		/// <summary>The Windows program's panel that shows this content.</summary>
+		public Zenranix.Modeler.DockControls.ModelerDockControl LegacyModelerDockControl { get; set; }
 	}
 
 	public interface IToolWindowViewModel
