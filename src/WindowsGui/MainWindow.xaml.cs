@@ -7,6 +7,7 @@ using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Core.View.MainWindow;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Plugins.Gui;
+using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.WindowsGui.TabbedWindows;
 
 namespace Zenranix.Modeler.WindowsGui
@@ -51,7 +52,7 @@ namespace Zenranix.Modeler.WindowsGui
             // Order matters: the dock view model and menu bar are initialised before plugins, so
             // plugins can add to the menu strip, and all exist before AddControls puts them in the
             // panel.
-            dockControlViewModel.Init();
+            dockControlViewModel.ResetLayout();
             menuBarControl.Init(null);
             guiPluginManager.Init();
             guiPluginManager.InitUI(menuBarControl.MenuStrip);
