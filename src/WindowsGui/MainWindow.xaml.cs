@@ -9,6 +9,7 @@ using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Plugins.Gui;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.WindowsGui.TabbedWindows;
+using DockContainer = Zenranix.Modeler.WindowsGui.TabbedWindows.DockContainer;
 
 namespace Zenranix.Modeler.WindowsGui
 {
