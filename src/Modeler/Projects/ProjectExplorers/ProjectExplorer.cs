@@ -122,7 +122,9 @@ namespace Zenranix.Modeler.Projects.ProjectExplorers
 			Refresh();
 		}
 
-		public override Control Content => tree;
+		ToolWindowControl content;
+
+		public override Control Content => content ??= new ToolWindowControl { Content = tree };
 
 		void Refresh()
 		{

@@ -51,7 +51,9 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 			Update();
 		}
 
-		public override Control Content => grid;
+		ToolWindowControl content;
+
+		public override Control Content => content ??= new ToolWindowControl { Content = grid };
 
 		void AddColumn(string header, Func<FindResult, string> text) =>
 			grid.Columns.Add(new GridColumn { HeaderText = header, DataCell = new TextBoxCell { Binding = Binding.Delegate(text) } });

@@ -15,7 +15,9 @@ namespace Zenranix.Modeler.Core.View.ToolWindows.Console
 	{
 		readonly TextArea log = new TextArea { ReadOnly = true };
 
-		public override Control Content => log;
+		ToolWindowControl content;
+
+		public override Control Content => content ??= new ToolWindowControl { Content = log };
 
 		public IRuntimeControlContext RuntimeControlContext { get; private set; }
 
@@ -43,7 +45,9 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 	{
 		readonly PropertyGrid grid = new PropertyGrid();
 
-		public override Control Content => grid;
+		ToolWindowControl content;
+
+		public override Control Content => content ??= new ToolWindowControl { Content = grid };
 
 		public object SelectedObject
 		{
@@ -73,7 +77,9 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 			refresh();
 		}
 
-		public override Control Content => list;
+		ToolWindowControl content;
+
+		public override Control Content => content ??= new ToolWindowControl { Content = list };
 
 		/// <summary>The microflows with a breakpoint.</summary>
 		public IEnumerable<string> BreakpointMicroflows => list.SelectedValues?.Cast<string>().ToList() ?? new List<string>();

@@ -80,7 +80,9 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 	{
 		readonly GridView grid = new GridView { Columns = { new GridColumn { HeaderText = "Message", DataCell = new TextBoxCell(0) }, new GridColumn { HeaderText = "Document", DataCell = new TextBoxCell(1) } } };
 
-		public override Control Content => grid;
+		ToolWindowControl content;
+
+		public override Control Content => content ??= new ToolWindowControl { Content = grid };
 	}
 
 	/// <summary>The Debugger tool window: the state of the debugged app.</summary>
@@ -88,7 +90,9 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 	{
 		readonly Label state = new Label { Text = "Not connected to a running app." };
 
-		public override Control Content => state;
+		ToolWindowControl content;
+
+		public override Control Content => content ??= new ToolWindowControl { Content = state };
 
 		public void Show(string text) => state.Text = text;
 	}
