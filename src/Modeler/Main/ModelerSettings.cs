@@ -29,6 +29,9 @@ namespace Zenranix.Modeler.Main
 		public bool ShowWebModelerSyncMessage { get; set; } = true;
 		/// <summary>Whether apps run with their service worker (a dev setting).</summary>
 		public bool EnableServiceWorker { get; set; }
+		/// <summary>Whether the Windows program shows the shared Toolbox and Connector tool windows rather than its older panels.</summary>
+		public bool EnableNewToolbox { get; set; }
+		public bool EnableNewConnector { get; set; }
 		public Dictionary<string, DateTime> NotificationsShown { get; set; } = new Dictionary<string, DateTime>();
 
 		public Dictionary<string, string> CurrentLanguageCodes { get; set; } = new Dictionary<string, string>();

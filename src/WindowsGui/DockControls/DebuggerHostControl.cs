@@ -6,7 +6,6 @@ using Eto.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Microflows.Debugger;
-using Zenranix.Modeler.Microflows.Debugger.GUI;
 using Zenranix.Modeler.UIFramework;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Core.View.ToolWindows;

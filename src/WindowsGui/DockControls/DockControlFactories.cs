@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DockControls;
+using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Microflows.Debugger;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Core.View.ToolWindows;

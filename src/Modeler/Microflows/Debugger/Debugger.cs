@@ -41,6 +41,9 @@ namespace Zenranix.Modeler.Microflows.Debugger
 	{
 		event Action<PausedMicroflow> OnSelectedPausedMicroflowChanged;
 		void ExecuteCommand(DebuggerCommand command);
+		/// <summary>The microflows paused at breakpoints now.</summary>
+		IEnumerable<PausedMicroflow> PausedMicroflows { get; }
+		void StopDebugging();
 	}
 
 	/// <summary>
@@ -68,6 +71,9 @@ namespace Zenranix.Modeler.Microflows.Debugger
 		public bool IsConnected { get; private set; }
 		public event Action IsConnectedChanged;
 		public event Action<PausedMicroflow> OnSelectedPausedMicroflowChanged;
+		public IEnumerable<PausedMicroflow> PausedMicroflows { get; private set; } = new List<PausedMicroflow>();
+
+		public void StopDebugging() => Disconnect();
 
 		public void Connect()
 		{
@@ -111,6 +117,7 @@ namespace Zenranix.Modeler.Microflows.Debugger
 				try
 				{
 					var paused = localRunner.Client.Request("debugger_status")["paused"].ToObject<List<PausedMicroflow>>();
+					PausedMicroflows = paused;
 					var first = paused.FirstOrDefault();
 					if (first?.Id != selected?.Id || first?.Step != selected?.Step)
 					{
@@ -134,7 +141,7 @@ namespace Zenranix.Modeler.Microflows.Debugger
 		{
 			if (IsConnected == connected) return;
 			IsConnected = connected;
-			if (!connected) selected = null;
+			if (!connected) { selected = null; PausedMicroflows = new List<PausedMicroflow>(); }
 			guiThreadExecutor.ExecuteAsync(() =>
 			{
 				toolWindowManager.Value.GetToolWindowViewModel<DebuggerViewModel>().Show(connected ? "Connected; no microflow is paused." : "Not connected to a running app.");
