@@ -46,6 +46,26 @@ class ApplicationManager : ApplicationManagerBase
 
     #endregion Constructors
 
+    #region Public Methods
+
+    /// <summary>
+    /// The main window is the WinForms main form, which its message loop shows; this brings it to the front.
+    /// </summary>
+    public override void Show()
+    {
+        System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault()?.Activate();
+    }
+
+    /// <summary>
+    /// The main window closes on the UI thread, also when the start's sign-in asks for it from a worker thread.
+    /// </summary>
+    public override void Close()
+    {
+        Application.Current.Dispatcher.Invoke(base.Close);
+    }
+
+    #endregion Public Methods
+
     #region Protected Methods
 
     /// <summary>

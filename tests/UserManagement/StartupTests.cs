@@ -100,6 +100,20 @@ namespace Zenranix.Modeler.Tests.UserManagement
 			Assert.Null(Get<IProjectManager>().Project);
 		}
 
+		[Theory]
+		[InlineData("--appstore 80b771c0-701e-484c-8262-e8d2d2b2d2d1", "Kanban Board")]
+		[InlineData("--teamserver e9aded6c-6f0e-440d-bbcb-3a1102c45679", "Order Management")]
+		public void SignedInCommandLineMakesTheAppOfAMarketplaceOrTeamServerApp(string arguments, string name)
+		{
+			Assert.True(Get<ISignInManager>().SignIn("alice", "secret"));
+			var answer = Ui.Answer("New App", "Create app", dialog => dialog.Children.OfType<TextBox>().Last().Text = folder);
+
+			TestEnvironment.OnUi(() => { CommandLine(new RecordingDialogs(), arguments.Split(' ')).HandleCommandLineOptions(); return 0; });
+			answer.Wait();
+
+			Assert.Equal(Path.Combine(folder, name, name + ".mpr"), Get<IProjectManager>().Project.FilePath);
+		}
+
 		[Fact]
 		public void AppPathOnTheCommandLineOpensTheApp()
 		{
@@ -156,16 +170,12 @@ namespace Zenranix.Modeler.Tests.UserManagement
 			new CommandLineHandler(Get<IProjectOpenerUI>(), dialogs, new OptionProvider(Get<IEnumerable<IOptionDefinition>>(), arguments),
 				Get<ISignInManager>(), Get<IAppStoreProjectCreator>());
 
-		class FakeApplicationManager : IApplicationManager
+		class FakeApplicationManager : ApplicationManagerDouble
 		{
 			public readonly ManualResetEvent ClosedOrShown = new ManualResetEvent(false);
 			public bool IsClosed;
-			public event Action Started;
-			public event Action Closed { add { } remove { } }
-			public void RaiseStarted() => Started?.Invoke();
-			public void RaiseClosed() { }
-			public void Show() => ClosedOrShown.Set();
-			public void Close() { IsClosed = true; ClosedOrShown.Set(); }
+			public override void Show() => ClosedOrShown.Set();
+			public override void Close() { IsClosed = true; ClosedOrShown.Set(); }
 		}
 
 		class FakeCommandLineHandler : ICommandLineHandler
@@ -180,6 +190,7 @@ namespace Zenranix.Modeler.Tests.UserManagement
 			readonly ISignInManager signInManager;
 			public NoSignInUI(ISignInManager signInManager) => this.signInManager = signInManager;
 			public void ShowSignInForm() { }
+			public void ShowStartupSignInDialog() { }
 			public Task<bool> SignInUsingStoredTokensAsync() => signInManager.SignInUsingStoredTokensAsync();
 		}
 	}

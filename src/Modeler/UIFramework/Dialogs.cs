@@ -13,12 +13,49 @@ namespace Zenranix.Modeler.UIFramework
 	public static class Dialogs
 	{
 		const string Caption = "Zenranix Studio Pro";
+		static System.Windows.Forms.IWin32Window owner;
+
+		/// <summary>The Windows program's WinForms main form, which then owns the message boxes (Eto knows no WinForms owner).</summary>
+		public static void Init(System.Windows.Forms.IWin32Window mainForm) => owner = mainForm;
 
 		public static void Info(string message, string details = null) =>
-			MessageBox.Show(details == null ? message : message + "\n\n" + details, Caption, MessageBoxType.Information);
+			Show(details == null ? message : message + "\n\n" + details, MessageBoxType.Information);
 
 		public static void Error(string message, string details = null) =>
-			MessageBox.Show(details == null ? message : message + "\n\n" + details, Caption, MessageBoxType.Error);
+			Show(details == null ? message : message + "\n\n" + details, MessageBoxType.Error);
+
+		static void Show(string text, MessageBoxType type)
+		{
+			if (owner == null)
+				MessageBox.Show(text, Caption, type);
+			else
+				System.Windows.Forms.MessageBox.Show(owner, text, Caption, System.Windows.Forms.MessageBoxButtons.OK,
+					type == MessageBoxType.Error ? System.Windows.Forms.MessageBoxIcon.Error : System.Windows.Forms.MessageBoxIcon.Information);
+		}
+
+		/// <summary>Shows the message unless the user chose not to see it again; false when the user cancels.</summary>
+		public static bool InfoDontShowAgain(string message, string linkText, string linkUrl, Pointer<bool> showMessage, string okText, string cancelText)
+		{
+			if (!showMessage.Value) return true;
+			var link = new LinkButton { Text = linkText };
+			link.Click += (s, e) => ServiceLocator.Resolve<IUrlOpener>().OpenUrl(linkUrl);
+			var dontShowAgain = new CheckBox { Text = "Do not show this message again" };
+			var ok = new Button { Text = okText };
+			var cancel = new Button { Text = cancelText };
+			using (var dialog = new Dialog<bool> { Title = "Zenranix Studio Pro", Padding = 12, DefaultButton = ok, AbortButton = cancel })
+			{
+				ok.Click += (s, e) => dialog.Close(true);
+				cancel.Click += (s, e) => dialog.Close(false);
+				dialog.Content = new StackLayout
+				{
+					Spacing = 8,
+					Items = { new Label { Text = message, Wrap = WrapMode.Word, Width = 380 }, link, dontShowAgain, new StackLayout { Orientation = Orientation.Horizontal, Spacing = 6, Items = { ok, cancel } } }
+				};
+				var result = dialog.ShowModal(Application.Instance.MainForm);
+				if (result && dontShowAgain.Checked == true) showMessage.Value = false;
+				return result;
+			}
+		}
 
 		/// <summary>The chosen file, or null. The filter is "Name|*.ext|Name|*.ext".</summary>
 		public static string OpenFile(string title, string filter, string directory)
@@ -65,28 +102,8 @@ namespace Zenranix.Modeler.UIFramework
 
 		public void Error(string message, string details = null) => Dialogs.Error(message, details);
 
-		public bool InfoDontShowAgain(string message, string linkText, string linkUrl, Pointer<bool> showMessage, string okText, string cancelText)
-		{
-			if (!showMessage.Value) return true;
-			var link = new LinkButton { Text = linkText };
-			link.Click += (s, e) => ServiceLocator.Resolve<IUrlOpener>().OpenUrl(linkUrl);
-			var dontShowAgain = new CheckBox { Text = "Do not show this message again" };
-			var ok = new Button { Text = okText };
-			var cancel = new Button { Text = cancelText };
-			using (var dialog = new Dialog<bool> { Title = "Zenranix Studio Pro", Padding = 12, DefaultButton = ok, AbortButton = cancel })
-			{
-				ok.Click += (s, e) => dialog.Close(true);
-				cancel.Click += (s, e) => dialog.Close(false);
-				dialog.Content = new StackLayout
-				{
-					Spacing = 8,
-					Items = { new Label { Text = message, Wrap = WrapMode.Word, Width = 380 }, link, dontShowAgain, new StackLayout { Orientation = Orientation.Horizontal, Spacing = 6, Items = { ok, cancel } } }
-				};
-				var result = dialog.ShowModal(Application.Instance.MainForm);
-				if (result && dontShowAgain.Checked == true) showMessage.Value = false;
-				return result;
-			}
-		}
+		public bool InfoDontShowAgain(string message, string linkText, string linkUrl, Pointer<bool> showMessage, string okText, string cancelText) =>
+			Dialogs.InfoDontShowAgain(message, linkText, linkUrl, showMessage, okText, cancelText);
 	}
 
 	public interface IDialogManager
