@@ -21,12 +21,13 @@ namespace Zenranix.Modeler.Tests.Dashboard
 		public DashboardTests() => Portal.Start();
 
 		[Fact]
-		public void TemplateChooserReadsTheTemplatesOfACategoryWithTheirOrderImagesAndVersion()
+		public void TemplateChooserReadsTheCategoriesAndTheTemplatesOfOneWithTheirOrderImagesAndVersion()
 		{
 			var store = Get<IAppStoreDataManagerFactory>().Create(100);
 
 			var starter = store.GetTemplates("Starter");
 
+			Assert.Equal(new[] { ("Starter", 1), ("Industry", 2) }, store.GetTemplateCategories().Select(c => (c.Name, c.Number)));
 			Assert.Equal(new[] { ("Blank App", 1), ("Portal App", 2) }, starter.Select(t => (t.Title, t.SortIndex)));
 			Assert.Equal(("10.0.0", "https://example.com/templates/portal.png"), (starter[1].ModelerVersion, starter[1].LogoUrl));
 			Assert.Equal(new[] { "https://example.com/templates/portal-1.png", "https://example.com/templates/portal-2.png" },

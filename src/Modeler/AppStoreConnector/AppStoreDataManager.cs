@@ -57,6 +57,9 @@ namespace Zenranix.Modeler.AppStoreConnector
 		public IList<AppTemplateOverviewDataSource> GetTemplates(string categoryName) =>
 			PortalClient.Get(baseUrl + "templates" + (categoryName == null ? "" : "?category=" + Uri.EscapeDataString(categoryName))).ToObject<List<AppTemplateOverviewDataSource>>();
 
+		/// <summary>The categories of the app templates.</summary>
+		public List<MxSubcategory> GetTemplateCategories() => PortalClient.Get(baseUrl + "templatecategories").ToObject<List<MxSubcategory>>();
+
 		/// <summary>The app package (.mpk) of an app version.</summary>
 		public byte[] DownloadPackage(string versionId) => PortalClient.Download(baseUrl + "packages/" + Uri.EscapeDataString(versionId));
 

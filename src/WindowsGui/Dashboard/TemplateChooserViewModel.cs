@@ -290,7 +290,7 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 			// Placeholder thumbnail is set first so a failing logo download still leaves an image.
 			template.Thumbnail = ImageConversions.FromUrl("pack://application:,,,/studiopro;component/Resources/Dashboard/BlankTemplateThumbnail.png");
 
-			var screenshots = new List<System.Windows.Media.Imaging.BitmapImage>();
+			var screenshots = new List<System.Windows.Media.ImageSource>();
 			try
 			{
 				template.Thumbnail = ImageConversions.FromUrl(appOverview.LogoUrl);

@@ -13,6 +13,8 @@ namespace Zenranix.Modeler.AppStoreConnector.Proxies
 	{
 		public string Id { get; set; }
 		public string Name { get; set; }
+		/// <summary>The place of a template category among the others.</summary>
+		public int Number { get; set; }
 	}
 
 	public class MxTag
