@@ -11,5 +11,8 @@ namespace Zenranix.Modeler.Properties
 		public const string OpenWebModelerCommitMessageLink = "Read more info";
 		public const string ContinueButtonText = "Continue";
 		public const string CancelButtonText = "Cancel";
+		/// <summary>The dock system's background art, at normal and double DPI; blank placeholders.</summary>
+		public static System.Drawing.Image DockControlBackground_1x => new System.Drawing.Bitmap(256, 256);
+		public static System.Drawing.Image DockControlBackground_2x => new System.Drawing.Bitmap(512, 512);
 	}
 }

@@ -20,6 +20,9 @@ namespace Zenranix.Modeler.Theming
 		public static Image HybridMobile => Blank();
 		public static Image WebModeler => Blank();
 		public static Image Information_Double => Blank();
+		public static Image ExpandTab => Blank();
+		public static Image Cart => Blank();
+		public static Image Document => Blank();
 
 		static Image Blank() => new Bitmap(16, 16);
 	}

@@ -18,6 +18,8 @@ namespace Zenranix.Modeler.Analytics.Events
 	public interface IAnalyticsEventManager
 	{
 		void SendEvent(Func<AnalyticsEvent> createEvent);
+		/// <summary>Completes when the events sent so far have gone out.</summary>
+		Task FlushEventsAsync();
 	}
 
 	/// <summary>
@@ -28,6 +30,7 @@ namespace Zenranix.Modeler.Analytics.Events
 	{
 		static readonly ILogger logger = LogManager.GetCurrentClassLogger();
 		readonly IConfigurationProvider configurationProvider;
+		Task pending = Task.CompletedTask;
 
 		public AnalyticsEventManager(IConfigurationProvider configurationProvider)
 		{
@@ -40,11 +43,17 @@ namespace Zenranix.Modeler.Analytics.Events
 			var body = JObject.FromObject(analyticsEvent);
 			body["event"] = analyticsEvent.GetType().Name;
 			body["version"] = ModelerVersion.GetVersionText();
-			Task.Run(() =>
+			var sending = Task.Run(() =>
 			{
 				try { PortalClient.Post(configurationProvider.GetSetting("Portal") + "analytics/events", body); }
 				catch (Exception e) { LoggerUtil.Info(logger, "Could not send an analytics event: " + e.Message); }
 			});
+			lock (this) pending = Task.WhenAll(pending, sending);
+		}
+
+		public Task FlushEventsAsync()
+		{
+			lock (this) return pending;
 		}
 	}
 }

@@ -1,0 +1,29 @@
+// MainForm.cs names these namespaces in its using lines and nothing else declares them; a namespace exists only
+// with a type in it, so each holds one empty internal placeholder.
+namespace Zenranix.Common.Gui { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Analytics.Utilities { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Analytics.Events.Types { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Core.ModelDlls { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Core.Objects.View { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Core.ProjectReferences { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Core.VersionControl.TeamServer { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Core.View.Properties { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Core.View.Mock { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Core.PropertyPath { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Loaders { internal static class Placeholder { } }
+namespace Zenranix.Modeler.UIFramework.Fidelity { internal static class Placeholder { } }
+namespace Zenranix.Modeler.VersionControl.View.Conflicts { internal static class Placeholder { } }
+namespace Zenranix.Modeler.WindowsGui.Properties { internal static class Placeholder { } }
+namespace Zenranix.Modeler.WindowsGui.FeedbackCenter { internal static class Placeholder { } }
+namespace Zenranix.Modeler.WindowsGui.NavigationBrowserHost { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Common.TimeTracking { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Tooling.Common.Infrastructure.InAppFeedback { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Tooling.Common.Infrastructure.Feedback { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Tooling.Recommendations.Services.TelemetryInstrumentation { internal static class Placeholder { } }
+namespace Zenranix.Modeler.FocusJump { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Utility.EtoExtensions { internal static class Placeholder { } }
+namespace Zenranix.Modeler.DockControls.FeedbackCenter { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Microflows.View.XPath { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Microflows.Editor.Drawing { internal static class Placeholder { } }
+namespace Zenranix.Modeler.NavigationBrowser.Entities { internal static class Placeholder { } }
+namespace Zenranix.Modeler.NavigationBrowser.ViewModel { internal static class Placeholder { } }
