@@ -53,7 +53,7 @@ namespace Zenranix.Modeler.Tests.Find
 
 			Assert.Equal(new[] { "Home", "Home", "Home", "ShopCart", "Home", "ShopCart" }, opened);
 			var results = Get<IEnumerable<IToolWindowProvider>>().Single(p => p.Id == "FindResults").ContentViewModel;
-			Assert.Equal(3, TestEnvironment.OnUi(() => ((GridView)results.Content).SelectedRow));
+			Assert.Equal(3, TestEnvironment.OnUi(() => ((GridView)((Panel)results.Content).Content).SelectedRow));
 		}
 
 		[Fact]

@@ -56,14 +56,14 @@ namespace Zenranix.Modeler.Tests.Runners
 			Item("Run &Locally").Execute();
 			WaitFor(() => runner.RuntimeStatus == LocalRuntimeStatus.Running);
 			Assert.True(Item("&Stop").IsEnabled);
-			var console = (TextArea)Get<IToolWindowManager>().GetToolWindowViewModel<ConsoleViewModel>().Content;
+			var console = (TextArea)((Panel)Get<IToolWindowManager>().GetToolWindowViewModel<ConsoleViewModel>().Content).Content;
 			WaitFor(() => TestEnvironment.OnUi(() => console.Text).Contains("Started app Shop"));
 			var page = new WebClient().DownloadString(BrowserOpener.GetUrl(Get<IRunProfileManager>().AppUrl, false, WebUI.Navigation.ProfileKind.Phone));
 			Assert.Contains("<h1>Shop</h1><p>Profile: Phone</p>", page);
 
 			Item("&Connect").Execute();
 			Assert.True(Get<IDebuggerController>().IsConnected);
-			var breakpoints = (CheckBoxList)Get<IToolWindowManager>().GetToolWindowViewModel<BreakpointsViewModel>().Content;
+			var breakpoints = (CheckBoxList)((Panel)Get<IToolWindowManager>().GetToolWindowViewModel<BreakpointsViewModel>().Content).Content;
 			TestEnvironment.OnUi(() => breakpoints.SelectedValues = new[] { "Checkout" });
 			new WebClient().DownloadString(Get<IRunProfileManager>().AppUrl + "microflow/Checkout");
 			WaitFor(() => Item("Step &Into").IsEnabled);
