@@ -8,6 +8,7 @@ using Zenranix.Modeler.Main;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Zenranix.Modeler.Microflows;
 using Zenranix.Modeler.Microflows.Debugger;
 using Zenranix.Modeler.M2EEConnector;
 using Zenranix.Modeler.M2EEGui;
@@ -23,7 +24,8 @@ namespace Zenranix.Modeler.WindowsGui
     /// </summary>
 
     [ServiceAttribute(typeof(IDockControlManager))]
-    class DockControlManager : DockControlManagerBase, IDockControlManager
+    [Service(typeof(ITabbedEditorManager)), Service(typeof(IToolWindowManager))]
+    class DockControlManager : DockControlManagerBase, IDockControlManager, ITabbedEditorManager, IToolWindowManager
     {
         /// <summary>
         /// Each provider exposes one content view model; GetToolWindowContent relies on every view
@@ -97,6 +99,39 @@ namespace Zenranix.Modeler.WindowsGui
         {
             debuggerController.IsConnectedChanged -= OnIsConnectedChanged;
         }
+
+        #region IToolWindowManager
+
+        public TToolWindowContentViewModel GetToolWindowViewModel<TToolWindowContentViewModel>()
+        {
+            return GetToolWindowContent<TToolWindowContentViewModel>();
+        }
+
+        /// <summary>Activates the main form's panel that shows the tool window's content.</summary>
+        public void ActivateToolWindow(string id)
+        {
+            MainForm.ActivateDock(toolWindowProviders.Single(p => p.Id == id).ContentViewModel.LegacyModelerDockControl);
+        }
+
+        public void HideAllToolWindows()
+        {
+            foreach (var dockControl in toolWindowProviders.Select(p => p.ContentViewModel.LegacyModelerDockControl?.Parent).OfType<TD.SandDock.DockControl>())
+            {
+                dockControl.Close();
+            }
+        }
+
+        public void SelectPropertiesDock()
+        {
+            ActivatePropertiesDock();
+        }
+
+        public IMicroflowObject GetMicroflowObjectFromBreakpointID(Guid containerID)
+        {
+            return GetToolWindowContent<BreakpointsViewModel>().GetMicroflowObjectFromBreakpointID(containerID);
+        }
+
+        #endregion
 
         #region IDockControlManager
 
