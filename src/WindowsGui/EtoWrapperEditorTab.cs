@@ -13,9 +13,9 @@ class EtoWrapperEditorTab : WpfModelerTab, IEditorTab
     {
         Editor = editor;
         ClosingBehavior = closingBehavior;
-        // Only TabbedEditor can be turned into native WPF content. Any other editor gets a tab
-        // with no content, title or Closed handler.
-        if (!(Editor is TabbedEditor tabbedEditor))
+        // Only an editor with Eto content can be turned into native WPF content. Any other editor
+        // gets a tab with no content, title or Closed handler.
+        if (!(Editor.Content is Control tabbedEditor))
         {
             return;
         }

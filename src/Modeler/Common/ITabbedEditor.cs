@@ -18,5 +18,10 @@ namespace Zenranix.Modeler.Common
 		IEnumerable<object> Selection { get; }
 		event Action TabsUpdateRequested;
 		void Focus();
+		/// <summary>Called when the editor's tab has opened.</summary>
+		void Shown();
+		/// <summary>Called when the editor's tab has closed.</summary>
+		void OnTabClosed();
+		void Save();
 	}
 }

@@ -100,6 +100,7 @@ namespace Zenranix.Modeler.Projects.ProjectExplorers
 		public string MenuItemTitle => "App &Explorer";
 		public IEnumerable<IMenuItemViewModel> GetExtraMenuItems() => Enumerable.Empty<IMenuItemViewModel>();
 		public ToolWindowContentViewModel ContentViewModel => contentViewModel.Value;
+		public void Init() => _ = contentViewModel.Value;
 	}
 
 	class ProjectExplorerViewModel : ToolWindowContentViewModel

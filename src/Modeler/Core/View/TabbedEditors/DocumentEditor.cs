@@ -56,7 +56,7 @@ namespace Zenranix.Modeler.Core.View.TabbedEditors
 			content = new Panel { Padding = 10, Content = layout };
 			content.KeyDown += OnKeyDown;
 			UndoManager.Changed += () => Application.Instance.AsyncInvoke(Update);
-			ServiceLocator.Resolve<IModelerSettingsManager>().Settings.CurrentLanguageCodeChanged += code => Application.Instance.AsyncInvoke(Update);
+			ServiceLocator.Resolve<IModelerSettingsManager>().Settings.CurrentLanguageCodeChanged += OnCurrentLanguageCodeChanged;
 			Update();
 		}
 
@@ -76,6 +76,14 @@ namespace Zenranix.Modeler.Core.View.TabbedEditors
 		public event Action TabsUpdateRequested;
 
 		public void Focus() => name.Focus();
+
+		public void Shown() => Focus();
+
+		public void OnTabClosed() => ServiceLocator.Resolve<IModelerSettingsManager>().Settings.CurrentLanguageCodeChanged -= OnCurrentLanguageCodeChanged;
+
+		public void Save() => ServiceLocator.Resolve<IProjectManager>().Project.Save(new[] { Document });
+
+		void OnCurrentLanguageCodeChanged(string code) => Application.Instance.AsyncInvoke(Update);
 
 		/// <summary>Adds rows below the document's own fields.</summary>
 		protected void AddRows(params TableRow[] rows) => rows.ToList().ForEach(row => layout.Rows.Insert(layout.Rows.Count - 1, row));

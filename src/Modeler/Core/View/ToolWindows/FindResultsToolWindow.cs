@@ -29,6 +29,7 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 		public string MenuItemTitle => "&Find Results";
 		public IEnumerable<IMenuItemViewModel> GetExtraMenuItems() => Enumerable.Empty<IMenuItemViewModel>();
 		public ToolWindowContentViewModel ContentViewModel => contentViewModel.Value;
+		public void Init() => _ = contentViewModel.Value;
 	}
 
 	class FindResultsViewModel : ToolWindowContentViewModel

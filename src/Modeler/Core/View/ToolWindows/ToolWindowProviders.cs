@@ -32,6 +32,7 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 		public string MenuItemTitle { get; }
 		public IEnumerable<IMenuItemViewModel> GetExtraMenuItems() => Enumerable.Empty<IMenuItemViewModel>();
 		public ToolWindowContentViewModel ContentViewModel => contentViewModel.Value;
+		public void Init() => _ = contentViewModel.Value;
 	}
 
 	/// <summary>The properties of the active editor's selection.</summary>

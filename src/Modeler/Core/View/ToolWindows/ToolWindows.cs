@@ -17,6 +17,8 @@ namespace Zenranix.Modeler.Core.View.ToolWindows
 		string MenuItemTitle { get; }
 		IEnumerable<IMenuItemViewModel> GetExtraMenuItems();
 		ToolWindowContentViewModel ContentViewModel { get; }
+		/// <summary>Readies the tool window before the main form makes its panels.</summary>
+		void Init();
 	}
 
 	/// <summary>
