@@ -180,5 +180,7 @@ namespace Zenranix.Modeler.WindowsGui
     }
 }
 
-// DockControlManager.cs names this namespace in a using line and nothing else declares it; a namespace exists only with a type in it.
+// DockControlManager.cs and AppStoreTab.cs name these namespaces in using lines and nothing else declares them; a namespace
+// exists only with a type in it.
 namespace Zenranix.Modeler.Utility.Web { internal static class Placeholder { } }
+namespace Zenranix.Modeler.Core.ViewModel { internal static class Placeholder { } }

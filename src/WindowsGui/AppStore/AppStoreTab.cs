@@ -18,7 +18,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
 	internal class AppStoreTab : WpfModelerTab
 	{
 		private readonly AppStoreControl appStoreControl;
-		private IContainer components;
+		private System.ComponentModel.IContainer components;
 
 		public AppStoreTab(IAppStoreAppImporter appStoreAppImporter, IAppStoreDataManagerFactory appStoreDataManagerFactory, ISignInManager signInManager, IAppStoreAppImporterUI appStoreAppImporterUI)
 		{
