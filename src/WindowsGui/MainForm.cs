@@ -323,12 +323,12 @@ namespace Zenranix.Modeler.WindowsGui
       signInManager.UserSignedIn += () =>
       {
         SaveSettings();
-        modelerSettingsManager.SaveSettings();
+        modelerSettingsManager.Save();
       };
       signInManager.UserSignedOut += () =>
       {
         SaveSettings();
-        modelerSettingsManager.SaveSettings();
+        modelerSettingsManager.Save();
       };
 
       // Each panel control gets this form as its container. The optional controls below are
@@ -804,7 +804,7 @@ namespace Zenranix.Modeler.WindowsGui
         return;
       }
       SaveSettings();
-      modelerSettingsManager.SaveSettings();
+      modelerSettingsManager.Save();
       FormClosing -= MainGUI_FormClosing;
       sessionAnalyticsEventManager.RegisterSessionEnd();
       await Task.WhenAny(analyticsEventManager.FlushEventsAsync(), Task.Delay(TimeSpan.FromSeconds(0.7)));
@@ -936,13 +936,13 @@ namespace Zenranix.Modeler.WindowsGui
     }
 
     /// <summary>
-    /// The Save item appears only for EditorTab editors, never for Eto wrapper tabs. It is disabled
+    /// The Save item appears for editor tabs. It is disabled
     /// while the editor is unmodified. Close All passes null, so no tab is kept.
     /// </summary>
     private ContextMenuStrip CreateTabMenuStrip(ModelerTab modelerTab)
     {
       SingleUseContextMenuStrip contextMenuStrip = new SingleUseContextMenuStrip();
-      var editorTab = modelerTab as EditorTab;
+      var editorTab = modelerTab as IEditorTab;
       ITabbedEditor editorControl = editorTab?.Editor;
       if (editorControl != null)
       {
@@ -1114,7 +1114,7 @@ namespace Zenranix.Modeler.WindowsGui
     /// </summary>
     private bool CloseAllTabsBut(ModelerTab tabToKeepOpen)
     {
-      if (!saveChangesDialogProvider.SaveOrDiscardAllModifiedEditorsExcept((tabToKeepOpen as EditorTab)?.Editor))
+      if (!saveChangesDialogProvider.SaveOrDiscardAllModifiedEditorsExcept((tabToKeepOpen as IEditorTab)?.Editor))
       {
         return false;
       }
@@ -1157,7 +1157,7 @@ namespace Zenranix.Modeler.WindowsGui
     }
 
     /// <summary>
-    /// Editors that are not TabbedEditorControl get an Eto wrapper tab. The closing behavior and
+    /// Every editor gets an Eto wrapper tab. The closing behavior and
     /// the merge flag come from the factory. Manager must be set before Open so the tab opens
     /// inside this dock system.
     /// </summary>
@@ -1166,16 +1166,7 @@ namespace Zenranix.Modeler.WindowsGui
     {
       bool isForMergingDocument;
       IEditorTabClosingBehavior editorTabClosingBehavior = editorTabClosingBehaviorFactory.Create(editorControl, out isForMergingDocument);
-      var tabbedEditor = editorControl as TabbedEditorControl;
-      ModelerTab modelerTab;
-      if (tabbedEditor == null)
-      {
-        modelerTab = new EtoWrapperEditorTab(editorControl, editorTabClosingBehavior);
-      }
-      else
-      {
-        modelerTab = new EditorTab(tabbedEditor, editorTabClosingBehavior);
-      }
+      ModelerTab modelerTab = new EtoWrapperEditorTab(editorControl, editorTabClosingBehavior);
       modelerTab.Manager = sandDockManager;
       modelerTab.IsForMergingDocument = isForMergingDocument;
       modelerTab.Open();
@@ -1211,7 +1202,7 @@ namespace Zenranix.Modeler.WindowsGui
     /// </summary>
     private static Image GetDocumentImageFromDockControl(DockControl dockControl)
     {
-      EditorTab editorTab = dockControl as EditorTab;
+      IEditorTab editorTab = dockControl as IEditorTab;
       if (editorTab != null)
       {
         return ImageRegistry.Get(editorTab.Editor.Document);
@@ -1291,13 +1282,13 @@ namespace Zenranix.Modeler.WindowsGui
     }
 
     /// <summary>
-    /// Sign-in is attempted with false passed to SignIn, and failure returns false. The marketplace
+    /// Sign-in is attempted (asking the user if needed), and failure returns false. The marketplace
     /// tab is created once and created again only after it has been disposed, for example by
     /// closing it.
     /// </summary>
     private bool OpenAppStoreTab()
     {
-      if (!signInManager.SignIn(false))
+      if (!signInManager.SignIn())
       {
         return false;
       }
