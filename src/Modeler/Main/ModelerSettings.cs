@@ -33,6 +33,11 @@ namespace Zenranix.Modeler.Main
 		public bool EnableNewToolbox { get; set; }
 		public bool EnableNewConnector { get; set; }
 		public Dictionary<string, DateTime> NotificationsShown { get; set; } = new Dictionary<string, DateTime>();
+		/// <summary>The Windows program's dock layout (its docking library's own format).</summary>
+		public string DockLayout { get; set; }
+		public bool InitiallyShowDataHubToolWindow { get; set; }
+		public bool EnableNewChangesDock { get; set; }
+		public bool EnableNewProjectExplorer { get; set; }
 
 		public Dictionary<string, string> CurrentLanguageCodes { get; set; } = new Dictionary<string, string>();
 		public Dictionary<string, string> ActiveConfigurationIDs { get; set; } = new Dictionary<string, string>();

@@ -17,6 +17,9 @@ namespace Zenranix.Modeler.Utility.Settings
 		bool MyAppsSupportDisabled { get; }
 		bool MyAppsBlogDisabled { get; }
 		bool MyAppsDownloadDisabled { get; }
+		bool DataHubDisabled { get; }
+		bool StoriesApiDisabled { get; }
+		bool ZenranixAssistDisabled { get; }
 	}
 
 	/// <summary>
@@ -35,5 +38,8 @@ namespace Zenranix.Modeler.Utility.Settings
 		public bool MyAppsSupportDisabled => ConfigurationManager.AppSettings["MyAppsSupportDisabled"] == "true";
 		public bool MyAppsBlogDisabled => ConfigurationManager.AppSettings["MyAppsBlogDisabled"] == "true";
 		public bool MyAppsDownloadDisabled => ConfigurationManager.AppSettings["MyAppsDownloadDisabled"] == "true";
+		public bool DataHubDisabled => ConfigurationManager.AppSettings["DataHubDisabled"] == "true";
+		public bool StoriesApiDisabled => ConfigurationManager.AppSettings["StoriesApiDisabled"] == "true";
+		public bool ZenranixAssistDisabled => ConfigurationManager.AppSettings["ZenranixAssistDisabled"] == "true";
 	}
 }
