@@ -4,6 +4,7 @@ using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Core.View.ToolWindows;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Utility;
+using Zenranix.Modeler.WindowsGui.DockControls;
 
 namespace Zenranix.Modeler.MainWindow
 {

@@ -197,6 +197,12 @@ namespace Zenranix.Modeler.MainWindow.Managers
 
 		public event Action<ITabbedEditor> ActiveEditorChanged;
 
+		public event Action<ITabbedEditor> ActiveTabbedEditorChanged
+		{
+			add => ActiveEditorChanged += value;
+			remove => ActiveEditorChanged -= value;
+		}
+
 		public event Action SelectedObjectChanged;
 	}
 }

@@ -19,6 +19,9 @@ namespace Zenranix.Modeler.Core
 
 		public static IEnumerable<T> GetDocuments<T>(this IModule module) where T : IDocument => module.GetDocuments().OfType<T>();
 
+		/// <summary>The module of a document; null for other objects and for the app's own documents.</summary>
+		public static IModule GetModule(this IDocumentObject documentObject) => (documentObject as IDocument)?.Module;
+
 		/// <summary>The open app, when the document is one of its documents; else null.</summary>
 		public static IProject GetProject(this IDocument document)
 		{

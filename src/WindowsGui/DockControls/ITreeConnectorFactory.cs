@@ -5,7 +5,7 @@ namespace Zenranix.Modeler.WindowsGui.DockControls
     /// <summary>
     /// Creates a tree connector for a tool window.
     /// </summary>
-    interface ITreeConnectorFactory
+    public interface ITreeConnectorFactory
     {
         TreeConnectorBase Create();
     }

@@ -12,6 +12,7 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Controls.Tree;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Core.View.ToolWindows;
+using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Trees;
 using WpfHelpers = Eto.Forms.WpfHelpers;
 

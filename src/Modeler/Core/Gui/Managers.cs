@@ -45,9 +45,16 @@ namespace Zenranix.Modeler.Core.Gui
 		void FlashMainWindow();
 	}
 
-	public interface ITabbedEditorManager
+	/// <summary>The active editor, as the panels that follow it see it; the <see cref="ITabbedEditorManager"/> is one.</summary>
+	public interface IDocumentControlManager
 	{
 		ITabbedEditor ActiveEditor { get; }
+		/// <summary>Raised with <see cref="ITabbedEditorManager.ActiveEditorChanged"/>.</summary>
+		event Action<ITabbedEditor> ActiveTabbedEditorChanged;
+	}
+
+	public interface ITabbedEditorManager : IDocumentControlManager
+	{
 		event Action<ITabbedEditor> ActiveEditorChanged;
 		event Action SelectedObjectChanged;
 		bool IsAnyEditorOpen();

@@ -13,6 +13,7 @@ using Button = Zenranix.Modeler.WebUI.Forms.Widgets.Button;
 using Newtonsoft.Json;
 using Zenranix.Modeler.UIFramework;
 using Zenranix.Modeler.Utility;
+using Zenranix.Modeler.Utility.Trees;
 using Zenranix.Modeler.Utility.Undo;
 
 namespace Zenranix.Modeler.Core.View.TabbedEditors
@@ -27,7 +28,7 @@ namespace Zenranix.Modeler.Core.View.TabbedEditors
 	/// The editor tab of a document: its name and documentation and, for pages and layouts, their title and widgets,
 	/// changed through the document's undo manager. Typing into a field is one change, which counts at once.
 	/// </summary>
-	class DocumentEditor : ITabbedEditor, ICreateImage
+	class DocumentEditor : ITabbedEditor, ICreateImage, IConnectorDataProvider
 	{
 		static string clipboard;
 		static readonly JsonSerializerSettings clipboardSettings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Objects };
@@ -68,7 +69,13 @@ namespace Zenranix.Modeler.Core.View.TabbedEditors
 		Widget SelectedWidget => (Document as FormBase)?.Widgets.ElementAtOrDefault(widgets.SelectedIndex);
 		public object SelectedObject => (object)SelectedWidget ?? Document;
 		public bool IsInNeutralMode => true;
-		public IEnumerable<object> Selection => new[] { SelectedObject };
+		public IEnumerable<object> Selection => new[] { SelectedWidget is Button button ? new ButtonActionTarget(UndoManager, button) : SelectedObject };
+
+		/// <summary>A page's or layout's buttons take the app's pages and microflows, listed by module.</summary>
+		public object ConnectorData => Document is FormBase
+			? new TreeConnectorData(ServiceLocator.Resolve<IProjectManager>().Project.GetModules().Select(m => new ObjectNode(m.Name, m,
+				m.GetDocuments().Where(ButtonActionTarget.Takes).OrderBy(d => d.Name).Select(d => new ObjectNode(d.Name, d)))).ToList())
+			: null;
 		string LanguageCode => ServiceLocator.Resolve<IProjectManager>().Project?.Settings.LanguageSettings.ActiveLanguage?.Code ?? "";
 
 		public event Action TitleChanged;
@@ -220,6 +227,29 @@ namespace Zenranix.Modeler.Core.View.TabbedEditors
 				if (action == EditAction.Copy) return;
 				var index = form.Widgets.IndexOf(widget);
 				UndoManager.Do(action == EditAction.Cut ? "Cut" : "Delete", () => form.Widgets.Remove(widget), () => form.Widgets.Insert(index, widget));
+			}
+		}
+
+		/// <summary>The selected button, which takes a page to open or a microflow to call (from the Connector) as its action.</summary>
+		class ButtonActionTarget : IDragDropTarget
+		{
+			readonly UndoManager undoManager;
+			readonly Button button;
+
+			public ButtonActionTarget(UndoManager undoManager, Button button)
+			{
+				this.undoManager = undoManager;
+				this.button = button;
+			}
+
+			public static bool Takes(object data) => data is Page || data is Microflows.Microflow;
+
+			public Result Accepts(object data) => Takes(data) ? Result.Success() : Result.Failure("A button opens a page or calls a microflow.");
+
+			public void Drop(object data, System.Drawing.Point location)
+			{
+				var (old, value) = (button.Action, ((IDocument)data).ID as Guid?);
+				undoManager.Do("Change action", () => button.Action = value, () => button.Action = old);
 			}
 		}
 
