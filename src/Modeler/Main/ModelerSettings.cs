@@ -32,6 +32,11 @@ namespace Zenranix.Modeler.Main
 		/// <summary>Whether the Windows program shows the shared Toolbox and Connector tool windows rather than its older panels.</summary>
 		public bool EnableNewToolbox { get; set; }
 		public bool EnableNewConnector { get; set; }
+		/// <summary>Whether the Windows program shows the shared App Explorer and Changes tool windows rather than its older panels.</summary>
+		public bool EnableNewProjectExplorer { get; set; }
+		public bool EnableNewChangesDock { get; set; }
+		/// <summary>Whether the App Explorer selects the document of the active editor.</summary>
+		public bool KeepActiveDocumentSelected { get; set; }
 		public Dictionary<string, DateTime> NotificationsShown { get; set; } = new Dictionary<string, DateTime>();
 
 		public Dictionary<string, string> CurrentLanguageCodes { get; set; } = new Dictionary<string, string>();

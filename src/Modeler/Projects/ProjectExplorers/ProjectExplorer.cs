@@ -84,11 +84,11 @@ namespace Zenranix.Modeler.Projects.ProjectExplorers
 	/// The App Explorer tool window: the open app's modules and their documents; double-clicking one opens its editor.
 	/// </summary>
 	[Service]
-	class ProjectExplorerToolWindowProvider : IToolWindowProvider
+	public class ProjectExplorerProvider : IToolWindowProvider
 	{
 		readonly Lazy<ProjectExplorerViewModel> contentViewModel;
 
-		public ProjectExplorerToolWindowProvider(IProjectManager projectManager, Lazy<ITabbedEditorManager> tabbedEditorManager, IGuiThreadExecutor guiThreadExecutor)
+		public ProjectExplorerProvider(IProjectManager projectManager, Lazy<ITabbedEditorManager> tabbedEditorManager, IGuiThreadExecutor guiThreadExecutor)
 		{
 			contentViewModel = new Lazy<ProjectExplorerViewModel>(() => new ProjectExplorerViewModel(projectManager, tabbedEditorManager.Value, guiThreadExecutor));
 		}
@@ -102,12 +102,12 @@ namespace Zenranix.Modeler.Projects.ProjectExplorers
 		public ToolWindowContentViewModel ContentViewModel => contentViewModel.Value;
 	}
 
-	class ProjectExplorerViewModel : ToolWindowContentViewModel
+	public class ProjectExplorerViewModel : ToolWindowContentViewModel
 	{
 		readonly IProjectManager projectManager;
 		readonly TreeGridView tree = new TreeGridView { ShowHeader = false, ID = "ProjectExplorer" };
 
-		public ProjectExplorerViewModel(IProjectManager projectManager, ITabbedEditorManager tabbedEditorManager, IGuiThreadExecutor guiThreadExecutor)
+		internal ProjectExplorerViewModel(IProjectManager projectManager, ITabbedEditorManager tabbedEditorManager, IGuiThreadExecutor guiThreadExecutor)
 		{
 			this.projectManager = projectManager;
 			tree.Columns.Add(new GridColumn { DataCell = new TextBoxCell(0) });
@@ -125,6 +125,10 @@ namespace Zenranix.Modeler.Projects.ProjectExplorers
 		ToolWindowControl content;
 
 		public override Control Content => content ??= new ToolWindowControl { Content = tree };
+
+		/// <summary>Selects the document's item.</summary>
+		public void SelectDocument(IDocument document) =>
+			tree.SelectedItem = (tree.DataStore as TreeGridItemCollection)?.Cast<TreeGridItem>().SelectMany(m => m.Children.Cast<TreeGridItem>()).FirstOrDefault(d => d.Tag == document);
 
 		void Refresh()
 		{
