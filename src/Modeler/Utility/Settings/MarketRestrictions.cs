@@ -10,6 +10,7 @@ namespace Zenranix.Modeler.Utility.Settings
 		bool AppStoreAccessDenied { get; }
 		bool CloudFoundryDisabled { get; }
 		bool UpdateWidgetsDisabled { get; }
+		bool DataHubDisabled { get; }
 	}
 
 	/// <summary>
@@ -21,5 +22,6 @@ namespace Zenranix.Modeler.Utility.Settings
 		public bool AppStoreAccessDenied => ConfigurationManager.AppSettings["AppStoreAccessDenied"] == "true";
 		public bool CloudFoundryDisabled => ConfigurationManager.AppSettings["CloudFoundryDisabled"] == "true";
 		public bool UpdateWidgetsDisabled => ConfigurationManager.AppSettings["UpdateWidgetsDisabled"] == "true";
+		public bool DataHubDisabled => ConfigurationManager.AppSettings["DataHubDisabled"] == "true";
 	}
 }
