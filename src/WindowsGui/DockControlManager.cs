@@ -24,7 +24,7 @@ namespace Zenranix.Modeler.WindowsGui
     /// </summary>
 
     [ServiceAttribute(typeof(IDockControlManager))]
-    [Service(typeof(ITabbedEditorManager)), Service(typeof(IToolWindowManager))]
+    [Service(typeof(ITabbedEditorManager)), Service(typeof(IToolWindowManager)), Service(typeof(IDocumentControlManager))]
     class DockControlManager : DockControlManagerBase, IDockControlManager, ITabbedEditorManager, IToolWindowManager
     {
         /// <summary>

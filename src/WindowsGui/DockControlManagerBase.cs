@@ -57,6 +57,12 @@ namespace Zenranix.Modeler.WindowsGui
 
         public event Action<ITabbedEditor> ActiveEditorChanged;
 
+        public event Action<ITabbedEditor> ActiveTabbedEditorChanged
+        {
+            add => ActiveEditorChanged += value;
+            remove => ActiveEditorChanged -= value;
+        }
+
         public event Action SelectedObjectChanged;
 
         public ITabbedEditor ActiveEditor { get; private set; }

@@ -32,12 +32,15 @@ namespace Zenranix.Modeler.Main
 		/// <summary>Whether the Windows program shows the shared Toolbox and Connector tool windows rather than its older panels.</summary>
 		public bool EnableNewToolbox { get; set; }
 		public bool EnableNewConnector { get; set; }
+		/// <summary>Whether the Windows program shows the shared App Explorer and Changes tool windows rather than its older panels.</summary>
+		public bool EnableNewProjectExplorer { get; set; }
+		public bool EnableNewChangesDock { get; set; }
+		/// <summary>Whether the App Explorer selects the document of the active editor.</summary>
+		public bool KeepActiveDocumentSelected { get; set; }
 		public Dictionary<string, DateTime> NotificationsShown { get; set; } = new Dictionary<string, DateTime>();
 		/// <summary>The Windows program's dock layout (its docking library's own format).</summary>
 		public string DockLayout { get; set; }
 		public bool InitiallyShowDataHubToolWindow { get; set; }
-		public bool EnableNewChangesDock { get; set; }
-		public bool EnableNewProjectExplorer { get; set; }
 
 		public Dictionary<string, string> CurrentLanguageCodes { get; set; } = new Dictionary<string, string>();
 		public Dictionary<string, string> ActiveConfigurationIDs { get; set; } = new Dictionary<string, string>();
