@@ -13,18 +13,20 @@ namespace Zenranix.Modeler.Tests
 		public void FileMenuCloseAppIsEnabledWithAnAppAndClosesIt()
 		{
 			var viewModel = Get<IMainMenuViewModel>();
-			viewModel.Init();
-			var menuStrip = new MenuStrip();
-			WinFormsMainMenu.Fill(menuStrip, viewModel);
-			var file = (ToolStripMenuItem)menuStrip.Items[0];
-			Assert.Equal("&File", file.Text);
-			var closeApp = file.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Close A&pp");
-			Assert.False(closeApp.Enabled);
+			var closeApp = TestEnvironment.OnUi(() =>
+			{
+				viewModel.Init();
+				var menuStrip = new MenuStrip();
+				WinFormsMainMenu.Fill(menuStrip, viewModel);
+				var file = (ToolStripMenuItem)menuStrip.Items[0];
+				Assert.Equal("&File", file.Text);
+				return file.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Close A&pp");
+			});
+			Assert.False(TestEnvironment.OnUi(() => closeApp.Enabled));
 
 			OpenNewBlankApp();
-			Application.DoEvents();
-			Assert.True(closeApp.Enabled);
-			closeApp.PerformClick();
+			Assert.True(TestEnvironment.OnUi(() => { Application.DoEvents(); return closeApp.Enabled; }));
+			TestEnvironment.OnUi(() => { closeApp.PerformClick(); return 0; });
 			Assert.Null(Get<IProjectManager>().Project);
 		}
 	}

@@ -20,7 +20,7 @@ namespace Zenranix.Modeler.Tests.WindowsGui
 		public void DevMenuShowsInDevModeAndBundleNativeAppBundlesTheAppWithItsPackager()
 		{
 			var settings = Get<IModelerSettingsManager>().Settings;
-			var menuStrip = new WinForms.MenuStrip();
+			var menuStrip = TestEnvironment.OnUi(() => new WinForms.MenuStrip());
 			Get<IGuiPluginManager>().InitUI(menuStrip);
 			Assert.Empty(menuStrip.Items);
 
