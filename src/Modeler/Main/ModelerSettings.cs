@@ -38,6 +38,9 @@ namespace Zenranix.Modeler.Main
 		/// <summary>Whether the App Explorer selects the document of the active editor.</summary>
 		public bool KeepActiveDocumentSelected { get; set; }
 		public Dictionary<string, DateTime> NotificationsShown { get; set; } = new Dictionary<string, DateTime>();
+		/// <summary>The Windows program's dock layout (its docking library's own format).</summary>
+		public string DockLayout { get; set; }
+		public bool InitiallyShowDataHubToolWindow { get; set; }
 
 		public Dictionary<string, string> CurrentLanguageCodes { get; set; } = new Dictionary<string, string>();
 		public Dictionary<string, string> ActiveConfigurationIDs { get; set; } = new Dictionary<string, string>();
