@@ -42,9 +42,11 @@ namespace Zenranix.Modeler.WindowsGui
 		const uint FLASHW_ALL = 3;
 		const uint FLASHW_TIMERNOFG = 12;
 
-		public static void Flash(Form form)
+		public static void Flash(Form form) => Flash(form.Handle);
+
+		public static void Flash(IntPtr window)
 		{
-			var info = new FLASHWINFO { hwnd = form.Handle, dwFlags = FLASHW_ALL | FLASHW_TIMERNOFG, uCount = uint.MaxValue };
+			var info = new FLASHWINFO { hwnd = window, dwFlags = FLASHW_ALL | FLASHW_TIMERNOFG, uCount = uint.MaxValue };
 			info.cbSize = (uint)Marshal.SizeOf(info);
 			FlashWindowEx(ref info);
 		}
