@@ -2,9 +2,11 @@
  * The dashboard tab of the main form: created once, bound to the dashboard manager, and shown with
  * My Apps at start and whenever an app closes. Its links and apps act through the program's services.
  */
+using Zenranix.Modeler.AppStoreConnector;
 using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.ProjectHandling.Openers;
+using Zenranix.Modeler.UserManagement;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.WindowsGui.Dashboard;
 using CrossPlatformDashboardManager = Zenranix.Modeler.Core.View.CrossPlatform.Dashboard.IDashboardManager;
@@ -21,11 +23,11 @@ namespace Zenranix.Modeler.WindowsGui
         dashboardTab.Manager = sandDockManager;
         DashboardControl dashboardControl = dashboardTab.DashboardControl;
         dashboardManager.Initialize(dashboardControl);
-        dashboardControl.AppStoreClicked += () => OpenAppStoreTab();
+        dashboardControl.AppStoreClicked += () => ShowAppStore(null, PrivacyType.Experimental);
         dashboardControl.DeveloperPortalClicked += () =>
           urlOpener.OpenUrlWithModelerQuery(ServiceLocator.Resolve<IUrlResolver>().ResolveMyAppsUrl(), null);
         dashboardControl.OpenAppClicked += () => ServiceLocator.Resolve<IProjectOpenerUI>().SelectAndOpenProject();
-        dashboardControl.SignInClicked += () => signInManager.SignIn();
+        dashboardControl.SignInClicked += () => ServiceLocator.Resolve<ISignInUI>().ShowSignInForm();
         dashboardControl.AppHovered += app => ServiceLocator.Resolve<IMainWindowManager>().StatusText = app?.ProjectFilePath ?? "";
         dashboardControl.AppActivated += OpenApp;
         dashboardControl.ProjectDashboardActivated += urlOpener.OpenProjectDashboard;

@@ -36,6 +36,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
         {
             this.InitializeComponent();
 
+            cmbPrivacyType.Items.Add(new ItemWrapper<PrivacyType>(PrivacyType.Experimental, EnumUtil.GetCaption));
             cmbPrivacyType.Items.Add(new ItemWrapper<PrivacyType>(PrivacyType.Private, EnumUtil.GetCaption));
             cmbPrivacyType.Items.Add(new ItemWrapper<PrivacyType>(PrivacyType.Public, EnumUtil.GetCaption));
             cmbPrivacyType.Items.Add(new ItemWrapper<PrivacyType>(PrivacyType.AppSource, EnumUtil.GetCaption));
