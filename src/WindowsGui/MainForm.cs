@@ -217,6 +217,7 @@ namespace Zenranix.Modeler.WindowsGui
       IAnalyticsEventManager analyticsEventManager,
       IStatusBarFactory statusBarFactory,
       IToolWindowControlFactory toolWindowControlFactory,
+      IDebuggerHostControlFactory debuggerHostControlFactory,
       IEditorTabClosingBehaviorFactory editorTabClosingBehaviorFactory,
       ISaveChangesDialogProvider saveChangesDialogProvider,
       IAppStoreAppImporterUI appStoreAppImporterUI,
@@ -274,7 +275,8 @@ namespace Zenranix.Modeler.WindowsGui
         projectExplorerManager.InitLegacy((Zenranix.Modeler.Projects.ProjectExplorers.ProjectExplorerControl) ProjectExplorerControl);
       }
 
-      DebuggerControl = toolWindowControlFactory.Create("Debugger");
+      DebuggerControl = debuggerHostControlFactory.Create();
+      DebuggerControl.Dock = DockStyle.Fill;
       debuggerDock.Controls.Add(DebuggerControl);
       toolboxControl = toolWindowControlFactory.Create<ToolboxControl>(modelerSettingsManager.Settings.EnableNewToolbox, "Toolbox");
       toolboxDock.Controls.Add(toolboxControl);

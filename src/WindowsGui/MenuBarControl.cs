@@ -4,7 +4,9 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using Zenranix.Modeler.Controls.Menus;
+using Zenranix.Modeler.Core.View.InfoWindow;
 using Zenranix.Modeler.Core.View.Menus;
+using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.WindowsGui
@@ -30,7 +32,9 @@ namespace Zenranix.Modeler.WindowsGui
 			var added = MenuStrip.Items.Count;
 			var viewModel = ServiceLocator.Resolve<IMainMenuViewModel>();
 			viewModel.Init();
-			WinFormsMainMenu.Fill(MenuStrip, viewModel);
+			// The About window is the legacy one, owned by the main form's window.
+			var about = new AboutWindowViewModel(ServiceLocator.Resolve<IModelerVersionProvider>(), ServiceLocator.Resolve<IUrlOpener>(), ServiceLocator.Resolve<IDialogs>());
+			WinFormsMainMenu.Fill(MenuStrip, viewModel, () => LegacyAboutWindowProvider.ShowModal(about));
 			// The menus that AddMenuItem made go after the shared ones, except those the shared model also has.
 			for (int i = added - 1; i >= 0; i--)
 			{

@@ -11,7 +11,8 @@ namespace Zenranix.Modeler.Core.View.Menus
 	/// </summary>
 	public static class WinFormsMainMenu
 	{
-		public static void Fill(WinForms.MenuStrip menuStrip, IMainMenuViewModel viewModel)
+		/// <summary>showAbout, when given, is what the About item does on this platform.</summary>
+		public static void Fill(WinForms.MenuStrip menuStrip, IMainMenuViewModel viewModel, Action showAbout = null)
 		{
 			foreach (var (title, shortTitle, _) in viewModel.TopLevelMenuItems)
 			{
@@ -23,7 +24,8 @@ namespace Zenranix.Modeler.Core.View.Menus
 			}
 			// Windows has no application menu: Quit goes last in the File menu, About in the Help menu.
 			AddLast(menuStrip, TopLevelMenu.File, viewModel.MenuItems.FirstOrDefault(i => i.IsQuitMenuItem));
-			AddLast(menuStrip, TopLevelMenu.Help, viewModel.MenuItems.FirstOrDefault(i => i.IsAboutMenuItem));
+			var about = viewModel.MenuItems.FirstOrDefault(i => i.IsAboutMenuItem);
+			AddLast(menuStrip, TopLevelMenu.Help, about != null && showAbout != null ? new MenuItemViewModel(about.Text, showAbout, about.ShortcutKey) : about);
 		}
 
 		/// <summary>The top-level menu of the strip, made at the end if it has none yet.</summary>
