@@ -5,17 +5,9 @@ namespace Zenranix.Modeler.UserManagement.Windows.SignIn
 	/// </summary>
 	public static class SignInStyling
 	{
-		static bool initialized;
-
-		/// <summary>
-		/// Registers the styles of this area, once; later calls do nothing. No control in the build names
-		/// one of its styles yet, so there is nothing to register so far.
-		/// </summary>
+		/// <summary>Registers the styles of this area; no control in the build names one of them, so there are none.</summary>
 		public static void Init()
 		{
-			if (initialized)
-				return;
-			initialized = true;
 		}
 	}
 }
