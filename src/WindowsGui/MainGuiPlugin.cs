@@ -29,6 +29,8 @@ namespace Zenranix.Modeler.WindowsGui
 			this.commandLineHandler = commandLineHandler;
 			this.signInManager = signInManager;
 			this.guiThreadExecutor = guiThreadExecutor;
+			// A sign-in asked for later (Dashboard, App Store) shows the sign-in form, as in the Eto program's StartupPlugin.
+			signInManager.SignInRequested += signInUI.ShowSignInForm;
 
 			// Task.Run moves the startup work off the thread raising Started, so the stored-token
 			// sign-in doesn't block startup; FireAndForget means nothing awaits this task.

@@ -89,6 +89,8 @@ namespace Zenranix.Modeler.Tests.UserManagement
 		[InlineData("--bogus", "Problem: Unknown option --bogus.")]
 		[InlineData("a.mpr b.mpr", "Problem: You can either specify a file name")]
 		[InlineData("--appstore 12", "Problem: App Store app ID is not a valid Guid.")]
+		[InlineData("--teamserver 12", "Problem: Team Server project ID is not a valid Guid.")]
+		[InlineData("a.mpr --appstore 80b771c0-701e-484c-8262-e8d2d2b2d2d1", "Problem: You can either specify a file name")]
 		[InlineData("--teamserver e9aded6c-6f0e-440d-bbcb-3a1102c45679", "You have to be signed in to open a Team Server project.")]
 		public void CommandLineProblemsAreShownWithTheUsage(string arguments, string message)
 		{
@@ -122,6 +124,19 @@ namespace Zenranix.Modeler.Tests.UserManagement
 			CommandLine(new RecordingDialogs(), path).HandleCommandLineOptions();
 
 			Assert.Equal(path, Get<IProjectManager>().Project.FilePath);
+		}
+
+		[Fact]
+		public void AppPackageOnTheCommandLineIsImportedAsANewApp()
+		{
+			var package = Path.Combine(folder, "Shop.mpk");
+			Packages.ProjectPackager.Export(Path.GetDirectoryName(ProjectCreator.CreateFromBlank("Shop", folder)), package);
+			var answer = Ui.Answer("Import App Package", "Create app", dialog => dialog.Children.OfType<TextBox>().Last().Text = Path.Combine(folder, "Imported"));
+
+			TestEnvironment.OnUi(() => { CommandLine(new RecordingDialogs(), package).HandleCommandLineOptions(); return 0; });
+			answer.Wait();
+
+			Assert.Equal(Path.Combine(folder, "Imported", "Shop", "Shop.mpr"), Get<IProjectManager>().Project.FilePath);
 		}
 
 		[Fact]
