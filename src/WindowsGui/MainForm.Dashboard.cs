@@ -6,7 +6,6 @@ using Zenranix.Modeler.AppStoreConnector;
 using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.ProjectHandling.Openers;
-using Zenranix.Modeler.UserManagement;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.WindowsGui.Dashboard;
 using CrossPlatformDashboardManager = Zenranix.Modeler.Core.View.CrossPlatform.Dashboard.IDashboardManager;
@@ -27,7 +26,7 @@ namespace Zenranix.Modeler.WindowsGui
         dashboardControl.DeveloperPortalClicked += () =>
           urlOpener.OpenUrlWithModelerQuery(ServiceLocator.Resolve<IUrlResolver>().ResolveMyAppsUrl(), null);
         dashboardControl.OpenAppClicked += () => ServiceLocator.Resolve<IProjectOpenerUI>().SelectAndOpenProject();
-        dashboardControl.SignInClicked += () => ServiceLocator.Resolve<ISignInUI>().ShowSignInForm();
+        dashboardControl.SignInClicked += () => signInManager.SignIn();
         dashboardControl.AppHovered += app => ServiceLocator.Resolve<IMainWindowManager>().StatusText = app?.ProjectFilePath ?? "";
         dashboardControl.AppActivated += OpenApp;
         dashboardControl.ProjectDashboardActivated += urlOpener.OpenProjectDashboard;
