@@ -299,6 +299,10 @@ namespace Zenranix.Modeler.WindowsGui
         dataHubControl = toolWindowControlFactory.Create("DataHub");
         dataHubDock.Controls.Add(dataHubControl);
       }
+      // The GUI object receives the form once every panel control exists, so it can reach them
+      // through the public properties, and before the menu bar's Init, whose Edit and Find menus
+      // register their handlers on this form through it.
+      modelerGui.Init(this);
       // Menu items are added before the menu bar's own Init. The lambdas capture this, so they
       // read the control fields when clicked, not now.
       InitMenuItems();
@@ -309,9 +313,6 @@ namespace Zenranix.Modeler.WindowsGui
       // LoadIcon can return null, in which case the form keeps its default icon.
       Icon = LoadIcon();
       RaiseTabChangedEvents = true;
-      // The GUI object receives the form only after every panel control exists, so it can reach
-      // them through the public properties.
-      modelerGui.Init(this);
       guiPluginManager.Init();
       sandDockManager.Renderer = new ZenranixSandDockRenderer();
 
@@ -412,14 +413,20 @@ namespace Zenranix.Modeler.WindowsGui
           System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
         .Single(info => info.FieldType == typeof(Image))
         .SetValue(typeFromHandle, Zenranix.Modeler.Theming.Icons.ExpandTab);
-      // The window title follows the application manager. Flash and Close requests from it act on
+      // The window title follows the application manager. Close requests from it act on
       // this form.
       applicationManager.TitleChanged += (title =>
       {
         Text = title;
       });
-      applicationManager.RequestFlashWindow += Flash;
       applicationManager.RequestClose += Close;
+      // The View menu's Full Screen, Distraction Free Mode and Reset Layout and the flash requests
+      // (raised from any thread) go through the main window manager.
+      var mainWindowManager = ServiceLocator.Resolve<IMainWindowManager>();
+      mainWindowManager.FullScreenChanged += () => FullScreen = mainWindowManager.IsFullScreen;
+      mainWindowManager.DistractionFreeModeChanged += () => DistractionFreeMode = mainWindowManager.DistractionFreeMode;
+      mainWindowManager.LayoutReset += ResetLayout;
+      mainWindowManager.RequestFlashWindow += () => BeginInvoke(new Action(Flash));
     }
 
     /// <summary>

@@ -40,6 +40,8 @@ namespace Zenranix.Modeler.MainWindow.Managers
 		public event Action RequestFlashWindow;
 		public event Action MainMenuActivated;
 		public event Action FullScreenChanged;
+		public event Action DistractionFreeModeChanged;
+		public event Action LayoutReset;
 
 		public MainWindowManager(IProjectManager projectManager, IModelerSettingsManager modelerSettingsManager, IDialogs dialogs, IDockControlViewModel dockControlViewModel, 
 			IModelerVersionProvider modelerVersionProvider, IDevSettingsProvider devSettingsProvider, 
@@ -113,6 +115,7 @@ namespace Zenranix.Modeler.MainWindow.Managers
 					visibleToolWindows = null;
 					preDistractionFreeModeLayout = null;
 				}
+				DistractionFreeModeChanged?.Invoke();
 			}
 		}
 
@@ -186,6 +189,7 @@ namespace Zenranix.Modeler.MainWindow.Managers
 			if (dialogs.AskWarning("Do you really want to reset the layout of the dockable windows to factory defaults?"))
 			{
 				this.dockControlViewModel.ResetLayout();
+				LayoutReset?.Invoke();
 				return true;
 			}
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Zenranix.Common;
 using Zenranix.Modeler.Controls.Menus;
 using Zenranix.Modeler.Core;
+using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Core.View.MainWindow;
 using Zenranix.Modeler.Core.View.Menus;
 using Zenranix.Modeler.Core.View.ToolWindows;
@@ -128,7 +129,7 @@ namespace Zenranix.Modeler.MainWindow.Menus
 				TopLevelMenu.View,
 				menuItemPosition,
 				menuItemTitle,
-				() => toolWindowViewModel.IsActive = true
+				() => ServiceLocator.Resolve<IToolWindowManager>().ActivateToolWindow(toolWindowViewModel.Id)
 			);
 
 			toolWindowViewModel.MenuItemViewModel = viewModel;

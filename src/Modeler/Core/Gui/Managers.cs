@@ -25,6 +25,9 @@ namespace Zenranix.Modeler.Core.Gui
 		event Action RequestFlashWindow;
 		event Action MainMenuActivated;
 		event Action FullScreenChanged;
+		/// <summary>Raised after DistractionFreeMode is set, and after the user resets the layout; the Windows main form follows them.</summary>
+		event Action DistractionFreeModeChanged;
+		event Action LayoutReset;
 		string Title { get; }
 		string Version { get; }
 		int Left { get; set; }
