@@ -23,6 +23,8 @@ class EtoWrapperEditorTab : WpfModelerTab, IEditorTab
         SetTabContent(frameworkElement);
         this.Text = Editor.Title;
         this.Closed += OnClosed;
+        // The title and its modified marker follow the editor's changes.
+        Editor.TitleChanged += ModelerGui.Instance.UpdateTabs;
     }
 
     #endregion
@@ -49,6 +51,7 @@ class EtoWrapperEditorTab : WpfModelerTab, IEditorTab
             ModelerGui.Instance.RaiseActiveEditorTabChanged(null);
         }
 
+        Editor.TitleChanged -= ModelerGui.Instance.UpdateTabs;
         ModelerGui.Instance.UpdateForActiveTab(true);
         Editor.OnTabClosed();
     }
