@@ -415,12 +415,13 @@ namespace Zenranix.Modeler.WindowsGui
           System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
         .Single(info => info.FieldType == typeof(Image))
         .SetValue(typeFromHandle, Zenranix.Modeler.Theming.Icons.ExpandTab);
-      // The window title follows the application manager. Close requests from it act on
+      // The window title follows the application manager. Flash and Close requests from it act on
       // this form.
       applicationManager.TitleChanged += (title =>
       {
         Text = title;
       });
+      applicationManager.RequestFlashWindow += Flash;
       applicationManager.RequestClose += Close;
       // The View menu's Full Screen, Distraction Free Mode and Reset Layout and the flash requests
       // (raised from any thread) go through the main window manager.
