@@ -59,7 +59,7 @@ namespace Zenranix.Modeler.Tests.Deployment
 			cloudDeployer.DeployToCloud(project);
 			var result = cloudFoundryDeployer.Deploy(project);
 
-			const string url = "http://127.0.0.1:18123/apps/Orders/";
+			var url = System.Configuration.ConfigurationManager.AppSettings["Portal"] + "apps/Orders/";
 			Assert.Equal(new[] { "Your app is deployed to " + url }, dialogs.Infos);
 			Assert.Empty(dialogs.Errors);
 			Assert.True(result.Succeeded);

@@ -65,7 +65,7 @@ namespace Zenranix.Modeler.Tests.MainWindow
 
 			var dialogs = new RecordingDialogs();
 			new NativeAppBuilder(Get<IProjectManager>(), Get<ISignInManager>(), Get<ISprintrConnector>(), Get<IDeployAndRunUtil>(), Get<IConfigurationProvider>(), dialogs).Build(orders);
-			Assert.Equal("The build of your native mobile app has started: http://127.0.0.1:18123/builds/Orders/", dialogs.Infos.Single());
+			Assert.Equal("The build of your native mobile app has started: " + System.Configuration.ConfigurationManager.AppSettings["Portal"] + "builds/Orders/", dialogs.Infos.Single());
 		}
 	}
 }
