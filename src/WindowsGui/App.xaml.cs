@@ -177,6 +177,9 @@ public partial class App : Application
         // The service locator is set before the container is returned, so code run during Resolve
         // can already use it.
         ServiceLocator.Initialize(container);
+        Core.ModelerCore.Create(container.Resolve<Core.IProjectManager>(), container.Resolve<IFileSystem>(), container.Resolve<Plugins.IPluginManager>(),
+            container.ResolveAll<Core.IStorageTypeConvertersProvider>(), container.Resolve<Utility.Undo.IGlobalTransactionManager>());
+        Core.ModelerCore.Instance.HasGui = true;
         return container;
     }
 

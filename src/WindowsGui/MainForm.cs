@@ -756,6 +756,7 @@ namespace Zenranix.Modeler.WindowsGui
         var args = new System.ComponentModel.CancelEventArgs();
         if (modelerDockControl is ModelerDockHostControl ctrl) ctrl.ContentControl.OnToolWindowClosing(args);
         else modelerDockControl.RaiseDockClosing(args);
+        if (!args.Cancel && modelerDockControl is ModelerDockHostControl) modelerDockControl.RaiseDockClosing(args);
         e.Cancel = args.Cancel;
         if (args.Cancel) return;
       }
