@@ -102,6 +102,8 @@ namespace Zenranix.Modeler.MainWindow
 
         private static void InitStyling()
         {
+            if (application.Platform.IsGtk)
+                Eto.Style.Add<Eto.GtkSharp.Forms.Controls.TabControlHandler>("ToolWindows", handler => handler.Control.Scrollable = true);
             Type[] stylesInitializerTypes = mainWindowAssemblySource.AllAssemblyTypes
                 .Where(type => type.IsClass && type.IsAbstract && !type.IsGenericTypeDefinition && type.HasAttribute<StylesInitializerAttribute>(false))
                 .ToArray();

@@ -9,7 +9,7 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 	public class DockContainer : Splitter
 	{
 		readonly IDockControlViewModel viewModel;
-		readonly TabControl toolWindowTabs = new TabControl { ID = "ToolWindows" };
+		readonly TabControl toolWindowTabs = new TabControl { ID = "ToolWindows", Style = "ToolWindows" };
 		readonly TabControl documentTabs = new TabControl { ID = "Tabs" };
 		bool updating;
 
@@ -48,11 +48,14 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 		{
 			foreach (var page in tabControl.Pages.Where(p => !items.Contains((T)p.Tag)).ToList())
 				tabControl.Pages.Remove(page);
-			foreach (var item in items)
+			for (var i = 0; i < items.Count; i++)
 			{
+				var item = items[i];
 				var page = tabControl.Pages.FirstOrDefault(p => ReferenceEquals(p.Tag, item));
-				if (page == null)
-					tabControl.Pages.Add(page = new TabPage { Tag = item, Content = content(item) });
+				if (page != null && tabControl.Pages.IndexOf(page) != i)
+					tabControl.Pages.Remove(page);
+				if (page == null || !tabControl.Pages.Contains(page))
+					tabControl.Pages.Insert(i, page ??= new TabPage { Tag = item, Content = content(item) });
 				page.Text = title(item);
 			}
 		}

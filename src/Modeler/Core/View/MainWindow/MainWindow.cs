@@ -26,6 +26,7 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 		readonly IMainWindowManager mainWindowManager;
 		readonly IApplicationManager applicationManager;
 		readonly IGuiThreadExecutor guiThreadExecutor;
+		WindowState stateBeforeFullScreen;
 
 		public MainWindow(IDockControlViewModel dockControlViewModel, IMainWindowViewModel mainWindowViewModel, IMainMenuFactory mainMenuFactory,
 			IWindowFlasher windowFlasher, IStatusBarFactory statusBarFactory, IMainWindowManager mainWindowManager, IApplicationManager applicationManager,
@@ -66,7 +67,11 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 			mainWindowManager.RequestFlashWindow += () => guiThreadExecutor.ExecuteAsync(() => windowFlasher.FlashWindow(this));
 			mainWindowManager.FullScreenChanged += () => guiThreadExecutor.ExecuteAsync(ApplyFullScreen);
 			GotFocus += (s, e) => mainWindowManager.RaiseActivated();
-			Shown += (s, e) => applicationManager.RaiseStarted();
+			Shown += (s, e) =>
+			{
+				Size = new Size(mainWindowManager.Width, mainWindowManager.Height);
+				applicationManager.RaiseStarted();
+			};
 			Closing += (s, e) =>
 			{
 				SaveWindowState();
@@ -90,8 +95,9 @@ namespace Zenranix.Modeler.Core.View.MainWindow
 
 		void ApplyFullScreen()
 		{
+			if (mainWindowManager.IsFullScreen) stateBeforeFullScreen = WindowState;
 			WindowStyle = mainWindowManager.IsFullScreen ? WindowStyle.None : WindowStyle.Default;
-			WindowState = mainWindowManager.IsFullScreen ? WindowState.Maximized : WindowState.Normal;
+			WindowState = mainWindowManager.IsFullScreen ? WindowState.Maximized : stateBeforeFullScreen;
 		}
 
 		void SaveWindowState()
