@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Eto.Forms;
 using Xunit;
@@ -12,6 +13,8 @@ using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Core.View.Menus;
 using Zenranix.Modeler.Core.View.ToolWindows;
 using Zenranix.Modeler.Core.View.ToolWindows.Console;
+using Zenranix.Modeler.Deployment;
+using Zenranix.Modeler.Deployment.Local;
 using Zenranix.Modeler.M2EEConnector;
 using Zenranix.Modeler.MainWindow;
 using Zenranix.Modeler.Microflows;
@@ -74,6 +77,29 @@ namespace Zenranix.Modeler.Tests.Runners
 			Assert.Equal(LocalRuntimeStatus.NotRunning, runner.RuntimeStatus);
 			WaitFor(() => !Get<IDebuggerController>().IsConnected);
 			Assert.False(Item("&Stop").IsEnabled);
+		}
+
+		[Fact]
+		public void AFailedRunLocallyReportsItsErrorLeavesNoRuntimeAndRunsAgainOnceThePortIsFree()
+		{
+			var project = Get<IProjectManager>().Project;
+			var configuration = project.Settings.ConfigurationSettings.ActiveConfiguration;
+			var dialogs = new RecordingDialogs();
+			var runner = new LocalRunner(Get<IDeployAndRunUtil>(), Get<ILaunchConfigFactory>(), Get<IRuntimeLauncher>(),
+				new Lazy<IToolWindowManager>(Get<IToolWindowManager>), Get<IGuiThreadExecutor>(), dialogs, Get<IApplicationManager>());
+			var appPortHolder = new TcpListener(IPAddress.Loopback, configuration.RuntimePortNumber);
+			appPortHolder.Start();
+			runner.Run(project).Wait();
+			appPortHolder.Stop();
+			WaitFor(() => dialogs.Errors.Count == 1);
+			Assert.StartsWith("The app could not be run: ", dialogs.Errors.Single());
+			var adminPort = new TcpListener(IPAddress.Loopback, configuration.AdminPortNumber);
+			adminPort.Start();
+			adminPort.Stop();
+
+			runner.Run(project).Wait();
+			Assert.Equal(LocalRuntimeStatus.Running, runner.RuntimeStatus);
+			runner.Stop();
 		}
 
 		[Fact]

@@ -101,12 +101,13 @@ namespace Zenranix.Modeler.Runners
 			});
 			return Task.Run(() =>
 			{
+				System.Diagnostics.Process process = null;
 				try
 				{
 					deployAndRunUtil.Deploy(project, false);
 					var launchConfig = launchConfigFactory.CreateLaunchConfig(project.Settings.ConfigurationSettings.ActiveConfiguration, null);
 					Client = new M2EEClient($"http://127.0.0.1:{launchConfig.ServerPort}/", launchConfig.ServerPassword);
-					var process = runtimeLauncher.StartM2EEServer(launchConfig, Path.Combine(launchConfig.M2EELogDir, "m2ee_log.txt"));
+					process = runtimeLauncher.StartM2EEServer(launchConfig, Path.Combine(launchConfig.M2EELogDir, "m2ee_log.txt"));
 					while (!Client.Ping(1000))
 					{
 						if (process.HasExited) throw new M2EEException("The runtime stopped while starting.");
@@ -120,6 +121,7 @@ namespace Zenranix.Modeler.Runners
 				catch (Exception e) when (e is M2EEException || e is WebException || e is IOException || e is System.ComponentModel.Win32Exception)
 				{
 					LoggerUtil.Error(logger, "Could not run the app", e);
+					if (process?.HasExited == false) { process.Kill(); process.WaitForExit(); }
 					SetStatus(LocalRuntimeStatus.NotRunning, RuntimeStopped);
 					guiThreadExecutor.ExecuteAsync(() => dialogs.Error("The app could not be run: " + e.Message));
 				}
