@@ -208,5 +208,30 @@ namespace Zenranix.Modeler.Tests.Projects
 
 			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
 		}
+
+		[Fact]
+		public void PageImageShowsTitleAndWidgets()
+		{
+			var project = OpenNewBlankApp();
+			var home = (WebUI.Forms.Documents.Bases.Page)Document(project, "Home");
+			var editor = (ICreateImage)TestEnvironment.OnUi(() => Get<ITabbedEditorManager>().EditDocument(home));
+			Func<byte[]> png = () => TestEnvironment.OnUi(() =>
+			{
+				using (var image = editor.CreateImage())
+				using (var stream = new MemoryStream())
+				{
+					image.Save(stream, Eto.Drawing.ImageFormat.Png);
+					return stream.ToArray();
+				}
+			});
+			var before = png();
+
+			home.Title.Translations[project.Settings.LanguageSettings.ActiveLanguage.Code] = "Welcome";
+			var titled = png();
+			home.Widgets.Add(new WebUI.Forms.Widgets.Widget { Name = "greeting" });
+
+			Assert.NotEqual(before, titled);
+			Assert.NotEqual(titled, png());
+		}
 	}
 }

@@ -125,7 +125,7 @@ namespace Zenranix.Modeler.Core.View.TabbedEditors
 			};
 			updates.Add(() =>
 			{
-				action.DataStore = ServiceLocator.Resolve<IProjectManager>().Project?.GetModules().SelectMany(m => m.GetDocuments()).ToList();
+				action.DataStore = ServiceLocator.Resolve<IProjectManager>().Project?.GetModules().SelectMany(m => m.GetDocuments()).Where(ButtonActionTarget.Takes).ToList();
 				action.ItemTextBinding = Binding.Delegate<IDocument, string>(d => d.Name);
 				action.SelectedValue = ((IEnumerable<IDocument>)action.DataStore)?.FirstOrDefault(d => d.ID == (SelectedWidget as Button)?.Action);
 			});
@@ -267,12 +267,17 @@ namespace Zenranix.Modeler.Core.View.TabbedEditors
 
 		public Bitmap CreateImage()
 		{
-			var bitmap = new Bitmap(600, 300, PixelFormat.Format32bppRgba);
+			// A page or layout also shows its title and its widgets, one line each, in the current language.
+			var form = Document as FormBase;
+			var text = string.Join("\n", new[] { Document.Documentation ?? "" }.Concat(form == null ? new string[0] : new[] { "Title: " + form.Title.GetTranslation(LanguageCode) }
+				.Concat(form.Widgets.Select(w => $"{w.GetType().Name}: {w.Name}  {w.Caption.GetTranslation(LanguageCode)}"))));
+			var size = SystemFonts.Default().MeasureString(text);
+			var bitmap = new Bitmap(Math.Max(600, (int)size.Width + 20), Math.Max(300, (int)size.Height + 50), PixelFormat.Format32bppRgba);
 			using (var graphics = new Graphics(bitmap))
 			{
 				graphics.Clear(Colors.White);
 				graphics.DrawText(SystemFonts.Bold(14), Colors.Black, 10, 10, Document.GetType().Name + ": " + Document.Name);
-				graphics.DrawText(SystemFonts.Default(), Colors.Black, 10, 40, Document.Documentation ?? "");
+				graphics.DrawText(SystemFonts.Default(), Colors.Black, 10, 40, text);
 			}
 			return bitmap;
 		}
