@@ -55,7 +55,7 @@ namespace Zenranix.Modeler.Tests.Documentation
 				"Java action JA_SendMail", "JavaScript action JSA_ShowToast", "Workflow WF_ApproveOrder" }, headings);
 			Assert.Contains("Buys &lt;things&gt;.<br/>Pays on delivery.", html);
 			Assert.Contains("<a href=\"#" + customer.ID + "\">its generalization</a>", html);
-			Assert.Contains("<a href=\"#" + status.ID + "\">Enumeration</a>", html);
+			Assert.Contains("<a href=\"#" + status.ID + "\">CustomerStatus</a>", html);
 			Assert.Contains("<a href=\"#" + customer.ID + "\">Order_Customer</a></td><td>One-to-many</td>", html);
 			Assert.Contains("<a href=\"#" + order.ID + "\">Order</a>", html);
 			Assert.Contains("<td>Active</td><td>Active customer</td>", html);

@@ -195,7 +195,7 @@ namespace Zenranix.Modeler.MainWindow.Documentation
 					.Select(a => new
 					{
 						Name = a.Name,
-						Type = a.Type.ToString(),
+						Type = (a.Type as EnumerationAttributeType)?.EnumerationId?.Resolve(e)?.Name ?? a.Type.ToString(),
 						EnumerationId = (a.Type as EnumerationAttributeType)?.EnumerationId?.Resolve(e)?.ID.ToString() ?? "",
 						DefaultValue = (a.Value as StoredValue).Apply(sv => sv.DefaultValue),
 						Description = a.Documentation,

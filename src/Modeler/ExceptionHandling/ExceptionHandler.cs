@@ -15,6 +15,7 @@ namespace Zenranix.Modeler.ExceptionHandling
 		{
 			if (exception == null) return false;
 			LoggerUtil.Error(logger, "Unhandled exception.", exception);
+			while (exception is System.Reflection.TargetInvocationException && exception.InnerException != null) exception = exception.InnerException;
 			Application.Instance?.AsyncInvoke(() => MessageBox.Show(exception.Message, "Zenranix Studio Pro", MessageBoxType.Error));
 			return true;
 		}

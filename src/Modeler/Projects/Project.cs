@@ -144,7 +144,7 @@ namespace Zenranix.Modeler.Projects
 		public string Name { get; set; }
 		public string Documentation { get; set; } = "";
 		[JsonIgnore] public IModule Module { get; internal set; }
-		[JsonIgnore] public UndoManager UndoManager { get; } = new UndoManager();
+		[JsonIgnore, System.ComponentModel.Browsable(false)] public UndoManager UndoManager { get; } = new UndoManager();
 
 		/// <summary>Each kind of document has its page in the documentation.</summary>
 		public string GetHelpPageName() => GetType().Name.ToLowerInvariant();

@@ -10,5 +10,8 @@ namespace Zenranix.Modeler.Texts
 		public Dictionary<string, string> Translations { get; set; } = new Dictionary<string, string>();
 
 		public string GetTranslation(string languageCode) => languageCode != null && Translations.TryGetValue(languageCode, out var text) ? text : "";
+
+		/// <summary>The text in the app's current language, as the Properties tool window shows it.</summary>
+		public override string ToString() => GetTranslation(Utility.ServiceLocator.Resolve<Core.IProjectManager>().Project?.Settings.LanguageSettings.ActiveLanguage?.Code);
 	}
 }

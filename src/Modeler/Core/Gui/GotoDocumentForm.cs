@@ -22,7 +22,7 @@ namespace Zenranix.Modeler.Core.Gui
 			Padding = 10;
 			var open = new Button { Text = "Open" };
 			open.Click += (s, e) => OpenSelected();
-			documents.MouseDoubleClick += (s, e) => OpenSelected();
+			documents.Activated += (s, e) => OpenSelected();
 			DefaultButton = open;
 			filter.TextChanged += (s, e) => Filter();
 			Content = new StackLayout { Spacing = 6, HorizontalContentAlignment = HorizontalAlignment.Stretch, Items = { filter, documents, open } };
