@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.Plugins
@@ -14,7 +15,8 @@ namespace Zenranix.Modeler.Plugins
 	}
 
 	/// <summary>
-	/// Initialises every registered plug-in once the core exists.
+	/// Initialises the registered plug-ins once the core exists; the GUI plug-ins are initialised by
+	/// <see cref="Gui.IGuiPluginManager"/> when the Windows program's main window is built.
 	/// </summary>
 	[Service]
 	class PluginManager : IPluginManager
@@ -28,7 +30,7 @@ namespace Zenranix.Modeler.Plugins
 
 		public void Init()
 		{
-			foreach (var plugin in plugins) plugin.Init();
+			foreach (var plugin in plugins.Where(p => !(p is Gui.GuiPluginBase))) plugin.Init();
 		}
 	}
 }
