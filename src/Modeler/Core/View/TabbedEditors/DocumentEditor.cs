@@ -268,9 +268,13 @@ namespace Zenranix.Modeler.Core.View.TabbedEditors
 		public Bitmap CreateImage()
 		{
 			// A page or layout also shows its title and its widgets, one line each, in the current language.
-			var form = Document as FormBase;
-			var text = string.Join("\n", new[] { Document.Documentation ?? "" }.Concat(form == null ? new string[0] : new[] { "Title: " + form.Title.GetTranslation(LanguageCode) }
-				.Concat(form.Widgets.Select(w => $"{w.GetType().Name}: {w.Name}  {w.Caption.GetTranslation(LanguageCode)}"))));
+			var lines = new List<string> { Document.Documentation ?? "" };
+			if (Document is FormBase form)
+			{
+				lines.Add("Title: " + form.Title.GetTranslation(LanguageCode));
+				lines.AddRange(form.Widgets.Select(w => $"{w.GetType().Name}: {w.Name}  {w.Caption.GetTranslation(LanguageCode)}"));
+			}
+			var text = string.Join("\n", lines);
 			var size = SystemFonts.Default().MeasureString(text);
 			var bitmap = new Bitmap(Math.Max(600, (int)size.Width + 20), Math.Max(300, (int)size.Height + 50), PixelFormat.Format32bppRgba);
 			using (var graphics = new Graphics(bitmap))
