@@ -139,15 +139,17 @@ namespace Zenranix.Modeler.WindowsGui
             string javaLogPath = Path.Combine(launchConfig.M2EELogDir, "m2ee_log.txt");
 
             // Launch Runtime
-            runtimeLauncher.StartM2EEServer(launchConfig, javaLogPath);
+            using var runtime = runtimeLauncher.StartM2EEServer(launchConfig, javaLogPath);
 
             // Wait for Runtime to start up
             ProgressUtil.Do("Waiting for the Runtime to start...", () =>
             {
-                // Each ping waits up to 5000 ms; the loop has no overall timeout, so a Runtime
-                // that never starts keeps the progress dialog open.
+                // Each ping waits up to 5000 ms; a Runtime that exits before answering ends the wait
+                // with an error.
                 while (!m2eeClient.Ping(5000))
                 {
+                    if (runtime.HasExited)
+                        throw new M2EEException("The runtime stopped while starting.");
                     Thread.Sleep(100);
                 }
             });
@@ -171,7 +173,7 @@ namespace Zenranix.Modeler.WindowsGui
                 consoleLogApp.Environment.Add("MXCONSOLE_RUNTIME_LISTEN_ADDRESSES", "*");
             }
 
-            var consoleLog = new Process { StartInfo = consoleLogApp };
+            using var consoleLog = new Process { StartInfo = consoleLogApp };
             consoleLog.Start();
 
             // Wait until the Runtime is shut down.

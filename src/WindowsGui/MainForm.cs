@@ -286,7 +286,6 @@ namespace Zenranix.Modeler.WindowsGui
       {
         connectorDock.Controls.Add(ConnectorControl);
       }
-      connectorDock.Controls.Add(ConnectorControl);
       // The JavaScript console control is created only under this option. Everywhere else
       // jsConsoleControl is touched behind the same check, because otherwise it is null.
       if (optionProvider.Options.IsOptionSpecified<PageEditorDeveloperViewMode>())
@@ -538,7 +537,7 @@ namespace Zenranix.Modeler.WindowsGui
       { 
         jsConsoleDock.Close();
       }
-      if (!optionProvider.Options.IsOptionSpecified<Zenranix.Modeler.MxAssist.StaticAssist.StaticCodeAnalysis.View.FeatureFlags.StaticPerformanceAssistOption>())
+      if (optionProvider.Options.IsOptionSpecified<Zenranix.Modeler.MxAssist.StaticAssist.StaticCodeAnalysis.View.FeatureFlags.StaticPerformanceAssistOption>())
       {   
         staticAssistDock.Close();
       }

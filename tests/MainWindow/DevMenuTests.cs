@@ -1,5 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Xunit;
 using Zenranix.Modeler.Controls.Menus;
 using Zenranix.Modeler.Core;
@@ -7,13 +12,16 @@ using Zenranix.Modeler.Core.View.Menus;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.MainWindow;
 using Zenranix.Modeler.MainWindow.Menus;
+using Zenranix.Modeler.ProjectHandling.Creators;
+using Zenranix.Modeler.ProjectHandling.Openers;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Platform;
 
 namespace Zenranix.Modeler.Tests.MainWindow
 {
 	/// <summary>
-	/// The Dev menu: present in dev mode only, holding the Core, NativeUI and WebUI items; its toggles follow what they switch.
+	/// The Dev menu: present in dev mode only, holding the Core, NativeUI and WebUI items; its toggles follow what they switch;
+	/// Run ConsoleLog reports a runtime that stops while starting.
 	/// </summary>
 	public class DevMenuTests
 	{
@@ -71,6 +79,29 @@ namespace Zenranix.Modeler.Tests.MainWindow
 			toggle.Execute();
 			Assert.False(settings.EnableServiceWorker);
 			Assert.False(toggle.IsChecked);
+		}
+
+		[Fact]
+		public void RunConsoleLogReportsARuntimeThatStopsWhileStarting()
+		{
+			var container = CreateContainer();
+			var folder = Path.Combine(Path.GetTempPath(), "zenranix-app-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			Assert.True(container.Resolve<IProjectOpenerUI>().OpenProject(ProjectCreator.CreateFromBlank("Shop", folder), true));
+			var adminPort = new TcpListener(IPAddress.Loopback, container.Resolve<IProjectManager>().Project.Settings.ConfigurationSettings.ActiveConfiguration.AdminPortNumber);
+			adminPort.Start();
+			try
+			{
+				var run = Task.Run(() => TestEnvironment.OnUi(() => Record.Exception(DevItem(container, "Core", "Run ConsoleLog application").Execute)));
+
+				Assert.True(run.Wait(60000), "Still waiting for the runtime to start.");
+				Assert.Equal("The runtime stopped while starting.", run.Result?.Message);
+			}
+			finally
+			{
+				adminPort.Stop();
+				Directory.Delete(folder, true);
+			}
 		}
 
 		static IContainer CreateContainer()

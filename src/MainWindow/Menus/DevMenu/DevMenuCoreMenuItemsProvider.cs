@@ -153,13 +153,15 @@ namespace Zenranix.Modeler.MainWindow.Menus.DevMenu
 
             var logFile = Path.Combine(launchConfig.M2EELogDir, "m2ee_log.txt");
 
-            runtimeLauncher.StartM2EEServer(launchConfig, logFile);
+            using var runtime = runtimeLauncher.StartM2EEServer(launchConfig, logFile);
             ProgressUtil.Do("Waiting for the Runtime to start...", () =>
             {
                 while (true)
                 {
                     if (client.Ping(5000))
                         break;
+                    if (runtime.HasExited)
+                        throw new M2EEException("The runtime stopped while starting.");
                     Thread.Sleep(100);
                 }
             });
@@ -178,7 +180,7 @@ namespace Zenranix.Modeler.MainWindow.Menus.DevMenu
             {
                 processStartInfo.Environment.Add("MXCONSOLE_RUNTIME_LISTEN_ADDRESSES", "*");
             }
-            var process = new Process
+            using var process = new Process
             {
                 StartInfo = processStartInfo,
             };
