@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -12,8 +10,6 @@ using Zenranix.Modeler.Core.View.Menus;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.MainWindow;
 using Zenranix.Modeler.MainWindow.Menus;
-using Zenranix.Modeler.ProjectHandling.Creators;
-using Zenranix.Modeler.ProjectHandling.Openers;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Platform;
 
@@ -81,29 +77,6 @@ namespace Zenranix.Modeler.Tests.MainWindow
 			Assert.False(toggle.IsChecked);
 		}
 
-		[Fact]
-		public void RunConsoleLogReportsARuntimeThatStopsWhileStarting()
-		{
-			var container = CreateContainer();
-			var folder = Path.Combine(Path.GetTempPath(), "zenranix-app-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(folder);
-			Assert.True(container.Resolve<IProjectOpenerUI>().OpenProject(ProjectCreator.CreateFromBlank("Shop", folder), true));
-			var adminPort = new TcpListener(IPAddress.Loopback, container.Resolve<IProjectManager>().Project.Settings.ConfigurationSettings.ActiveConfiguration.AdminPortNumber);
-			adminPort.Start();
-			try
-			{
-				var run = Task.Run(() => TestEnvironment.OnUi(() => Record.Exception(DevItem(container, "Core", "Run ConsoleLog application").Execute)));
-
-				Assert.True(run.Wait(60000), "Still waiting for the runtime to start.");
-				Assert.Equal("The runtime stopped while starting.", run.Result?.Message);
-			}
-			finally
-			{
-				adminPort.Stop();
-				Directory.Delete(folder, true);
-			}
-		}
-
 		static IContainer CreateContainer()
 		{
 			Program.InitAssemblySource();
@@ -123,6 +96,28 @@ namespace Zenranix.Modeler.Tests.MainWindow
 
 		static IMenuItemViewModel DevItem(IContainer container, string submenu, string text) =>
 			CreateMenu(container).MenuItems.Single(i => i.TopLevelMenu == TopLevelMenu.Dev && i.Text == submenu).ChildMenuItems.Single(i => i.Text == text);
+
+		/// <summary>The Dev menu's items that need an open app.</summary>
+		public class WithAnApp : AppTest
+		{
+			[Fact]
+			public void RunConsoleLogReportsARuntimeThatStopsWhileStarting()
+			{
+				var adminPort = new TcpListener(IPAddress.Loopback, OpenNewBlankApp().Settings.ConfigurationSettings.ActiveConfiguration.AdminPortNumber);
+				adminPort.Start();
+				try
+				{
+					var run = Task.Run(() => TestEnvironment.OnUi(() => Record.Exception(DevItem(container, "Core", "Run ConsoleLog application").Execute)));
+
+					Assert.True(run.Wait(60000), "Still waiting for the runtime to start.");
+					Assert.Equal("The runtime stopped while starting.", run.Result?.Message);
+				}
+				finally
+				{
+					adminPort.Stop();
+				}
+			}
+		}
 
 		class NoDynamicMenus : IDynamicallyAddedMenuStore
 		{
