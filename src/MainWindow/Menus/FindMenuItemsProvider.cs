@@ -16,8 +16,8 @@ namespace Zenranix.Modeler.MainWindow.Menus
 		private readonly MenuItemViewModel find;
 		private readonly MenuItemViewModel findAdvanced;
 		private readonly MenuItemViewModel findUsages;
-		private readonly MenuItemViewModel previousResult;
 		private readonly MenuItemViewModel nextResult;
+		private readonly MenuItemViewModel previousResult;
 		private ISelectedObjectProvider activeProvider;
 
 		public FindMenuItemsProvider(IFindAdvancedDialogManager findAdvancedDialogManager, IFindDialogManager findDialogManager, IProjectManager projectManager, ISearchProviderFactory searchProviderFactory, ITabbedEditorManager tabbedEditorManager, IUsageFinder usageFinder)
@@ -27,8 +27,8 @@ namespace Zenranix.Modeler.MainWindow.Menus
 			findAdvanced = new ProjectEnabledMenuItemViewModel(projectManager, TopLevelMenu.Edit, 9, "Find &Advanced...", () => findAdvancedDialogManager.ShowDialog(null), Keys.Control | Keys.Shift | Keys.F);
 			findUsages = new ProjectEnabledMenuItemViewModel(projectManager, TopLevelMenu.Edit, 10, "Find Usages", FindUsages, Keys.Control | Keys.Alt | Keys.F);
 			SetFindUsagesState();
-			previousResult = new ProjectEnabledMenuItemViewModel(projectManager, TopLevelMenu.Edit, 11, "Next Find Result", () => searchProviderFactory.SearchProvider.ShowNextResult(), Keys.F3);
-			nextResult = new ProjectEnabledMenuItemViewModel(projectManager, TopLevelMenu.Edit, 12, "Previous Find Result", () => searchProviderFactory.SearchProvider.ShowPreviousResult(), Keys.Shift | Keys.F3);
+			nextResult = new ProjectEnabledMenuItemViewModel(projectManager, TopLevelMenu.Edit, 11, "Next Find Result", () => searchProviderFactory.SearchProvider.ShowNextResult(), Keys.F3);
+			previousResult = new ProjectEnabledMenuItemViewModel(projectManager, TopLevelMenu.Edit, 12, "Previous Find Result", () => searchProviderFactory.SearchProvider.ShowPreviousResult(), Keys.Shift | Keys.F3);
 			tabbedEditorManager.RegisterActiveControlChangedHandler(ActiveControlChanged);
 		}
 
@@ -37,8 +37,8 @@ namespace Zenranix.Modeler.MainWindow.Menus
 			yield return find;
 			yield return findAdvanced;
 			yield return findUsages;
-			yield return previousResult;
 			yield return nextResult;
+			yield return previousResult;
 		}
 
 		private void ActiveControlChanged(ISelectedObjectProvider selectedObjectProvider)
