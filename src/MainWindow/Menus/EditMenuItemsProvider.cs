@@ -102,12 +102,12 @@ namespace Zenranix.Modeler.MainWindow.Menus
 			UpdateItems();
 		}
 
-		private void OnProjectOpened(IProject project, bool a)
+		private void OnProjectOpened(IProject project, bool isNewProject)
 		{
 			project.DocumentContentsChanged += OnDocumentContentsChanged;
 		}
 
-		private void OnProjectClosed(IProject project, bool a)
+		private void OnProjectClosed(IProject project, bool applicationIsClosing)
 		{
 			project.DocumentContentsChanged -= OnDocumentContentsChanged;
 		}

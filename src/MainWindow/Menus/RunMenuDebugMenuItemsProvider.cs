@@ -57,7 +57,7 @@ namespace Zenranix.Modeler.MainWindow.Menus
 			UpdateUI();
 		}
 
-		private void OnProjectManagerOnProjectClosed(IProject project, bool a)
+		private void OnProjectManagerOnProjectClosed(IProject project, bool applicationIsClosing)
 		{
 			UpdateUI();
 		}

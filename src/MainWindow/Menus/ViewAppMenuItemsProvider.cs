@@ -272,7 +272,7 @@ namespace Zenranix.Modeler.MainWindow.Menus
             this.UpdateUI();
         }
 
-        private void OnProjectManagerOnProjectClosed(IProject project, bool a)
+        private void OnProjectManagerOnProjectClosed(IProject project, bool applicationIsClosing)
         {
             this.UpdateUI();
         }

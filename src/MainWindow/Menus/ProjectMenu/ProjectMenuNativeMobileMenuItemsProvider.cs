@@ -47,12 +47,12 @@ namespace Zenranix.Modeler.MainWindow.Menus.ProjectMenu
             buildNativeMobileAppMenuItem.IsEnabled = nativeAppBuilder.IsSupported;
         }
 
-        private void OnProjectOpened(IProject s, bool e)
+        private void OnProjectOpened(IProject project, bool isNewProject)
         {
             this.UpdateItems();
         }
 
-        private void OnProjectClosed(IProject s, bool e)
+        private void OnProjectClosed(IProject project, bool applicationIsClosing)
         {
             this.UpdateItems();
         }
