@@ -133,9 +133,9 @@ namespace Zenranix.Modeler.MainWindow.Menus
 			{
 				var selectedLanguage = project.Settings.LanguageSettings.ActiveLanguage;
 
-				using (var lst = new BatchForm(textContainerProvider, updaterFactory, project, false, selectedLanguage, selectedLanguage))
+				using (var batchForm = new BatchForm(textContainerProvider, updaterFactory, project, false, selectedLanguage, selectedLanguage))
 				{
-					lst.ShowDialog();
+					batchForm.ShowDialog();
 				}
 			}
 		}
@@ -150,9 +150,9 @@ namespace Zenranix.Modeler.MainWindow.Menus
 					if (clf.ShowDialog() != DialogResult.OK)
 						return;
 
-					using (var lst = new BatchForm(textContainerProvider, updaterFactory, project, true, clf.SourceLanguage, clf.DestinationLanguage))
+					using (var batchForm = new BatchForm(textContainerProvider, updaterFactory, project, true, clf.SourceLanguage, clf.DestinationLanguage))
 					{
-						lst.ShowDialog();
+						batchForm.ShowDialog();
 					}
 				}
 			}
