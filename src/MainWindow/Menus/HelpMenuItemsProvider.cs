@@ -43,7 +43,7 @@ namespace Zenranix.Modeler.MainWindow.Menus
 
 		public void OpenContextSensitiveHelpPage(ITabbedEditorManager editorManager, IHelpPageOpener helpPageOpener)
 		{
-			if ((editorManager.ActiveEditor)?.IsInNeutralMode == false)
+			if (editorManager.ActiveEditor?.IsInNeutralMode == false)
 				return;
 			var element = editorManager.ActiveEditor.Apply(tc => tc.Selection.GetSingle() as IHelpPageNameProvider);
 			helpPageOpener.OpenHelpPage(element?.GetHelpPageName() ?? "", null);

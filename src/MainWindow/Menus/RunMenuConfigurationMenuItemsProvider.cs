@@ -81,7 +81,7 @@ namespace Zenranix.Modeler.MainWindow.Menus
 			{
 				foreach (var currentMenuItem in configurationMenuItem.ChildMenuItems.OfType<CheckMenuItemViewModel>())
 				{
-					currentMenuItem.IsChecked = ((CheckCommand)sender).Tag == currentMenuItem.Tag;
+					currentMenuItem.IsChecked = cc.Tag == currentMenuItem.Tag;
 				}
 
 				settingsManager.Settings.SetActiveConfigurationID(configuration.GetProject().FilePath, configuration.ID.ToString());

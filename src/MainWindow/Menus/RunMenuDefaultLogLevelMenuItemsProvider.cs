@@ -49,7 +49,7 @@ namespace Zenranix.Modeler.MainWindow.Menus
 			{
 				foreach (var currentMenuItem in childLogLevelMenuItems)
 				{
-					currentMenuItem.IsChecked = ((Eto.Forms.CheckCommand)sender).Tag == currentMenuItem.Tag;
+					currentMenuItem.IsChecked = command.Tag == currentMenuItem.Tag;
 				}
 			}
 		}

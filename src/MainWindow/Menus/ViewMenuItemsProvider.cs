@@ -73,7 +73,7 @@ namespace Zenranix.Modeler.MainWindow.Menus
 
             guiThreadExecutor.Execute(() =>
             {
-                ((MenuItemViewModel)distractionFreeModeMenuItem).IsEnabled = anAppOpened;
+                distractionFreeModeMenuItem.IsEnabled = anAppOpened;
                 distractionFreeModeMenuItem.IsChecked = mainWindowManager.DistractionFreeMode;
 
                 fullScreenMenuItem.IsChecked = mainWindowManager.IsFullScreen;

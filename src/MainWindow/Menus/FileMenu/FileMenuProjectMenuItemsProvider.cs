@@ -41,7 +41,7 @@ namespace Zenranix.Modeler.MainWindow.Menus.FileMenu
             openProjectMenuItem = new MenuItemViewModel(TopLevelMenu.File, 3, "&Open App…",
                 projectOpenerUI.SelectAndOpenProject,
                 true, Eto.Forms.Application.Instance.CommonModifier | Eto.Forms.Keys.Shift | Eto.Forms.Keys.O);
-            recentProjectsMenuItem = new MenuItemViewModel(TopLevelMenu.File, 4, "&Recent Apps", (Action)(() => { }));
+            recentProjectsMenuItem = new MenuItemViewModel(TopLevelMenu.File, 4, "&Recent Apps", () => { });
             UpdateRecentProjects();
 
             closeProjectMenuItem = new ProjectEnabledMenuItemViewModel(projectManager, TopLevelMenu.File, 11, "Close A&pp", () => projectCloser.CloseProject(false));
