@@ -557,11 +557,11 @@ namespace Zenranix.Modeler.WindowsGui
     private void LoadWindowCoordinates()
     {
       WindowGeometry mainWindowGeometry = modelerSettingsManager.Settings.MainWindowGeometry;
-      Size = new Size((int) mainWindowGeometry.Width, (int) mainWindowGeometry.Height);
-      Point location = new Point((int) mainWindowGeometry.Left, (int) mainWindowGeometry.Top);
+      Size = new Size(mainWindowGeometry.Width, mainWindowGeometry.Height);
+      Point location = new Point(mainWindowGeometry.Left, mainWindowGeometry.Top);
       bool flag = Screen.AllScreens.Any(
         screen => screen.WorkingArea.Contains(new Rectangle(location, new Size(Modeler.Theming.DpiUtil.DpiAware(20), Modeler.Theming.DpiUtil.DpiAware(20)))));
-      Point point = new Point((int) Modeler.Theming.DpiUtil.DpiAware(ModelerSettings.DefaultMainWindowLeft), (int) Modeler.Theming.DpiUtil.DpiAware(ModelerSettings.DefaultMainWindowTop));
+      Point point = new Point(Modeler.Theming.DpiUtil.DpiAware(ModelerSettings.DefaultMainWindowLeft), Modeler.Theming.DpiUtil.DpiAware(ModelerSettings.DefaultMainWindowTop));
       Location = flag ? location : point;
       WindowState = mainWindowGeometry.IsMaximized ? FormWindowState.Maximized : FormWindowState.Normal;
     }
@@ -936,7 +936,7 @@ namespace Zenranix.Modeler.WindowsGui
       var dockableMenu = new ToolStripMenuItem("Dockable", null, ((s, a) => modelerDock.OpenDocked()));
       dockableMenu.Checked = modelerDock.DockSituation == DockSituation.Docked;
       contextMenuStrip.Items.Add(dockableMenu);
-      var tabbedMenu = new ToolStripMenuItem("Tabbed Document", (Image) null, (s, a) => modelerDock.OpenDocument(WindowOpenMethod.ActivateIfOpen));
+      var tabbedMenu = new ToolStripMenuItem("Tabbed Document", null, (s, a) => modelerDock.OpenDocument(WindowOpenMethod.ActivateIfOpen));
       tabbedMenu.Checked = modelerDock.DockSituation == DockSituation.Document;
       contextMenuStrip.Items.Add(tabbedMenu);
       contextMenuStrip.Items.Add(new ToolStripSeparator());
