@@ -409,11 +409,11 @@ namespace Zenranix.Modeler.WindowsGui
       // Replaces the value of the single static non-public Image field of DockControl with the
       // ExpandTab icon. Single throws if that type has zero or more than one such field, which
       // would stop the constructor. The target argument is ignored for a static field.
-      Type typeFromHandle = typeof(DockControl);
-      typeFromHandle.GetFields(
+      Type dockControlType = typeof(DockControl);
+      dockControlType.GetFields(
           System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
         .Single(info => info.FieldType == typeof(Image))
-        .SetValue(typeFromHandle, Zenranix.Modeler.Theming.Icons.ExpandTab);
+        .SetValue(dockControlType, Zenranix.Modeler.Theming.Icons.ExpandTab);
       // The window title follows the application manager. Flash and Close requests from it act on
       // this form.
       applicationManager.TitleChanged += (title =>
@@ -453,7 +453,7 @@ namespace Zenranix.Modeler.WindowsGui
     }
 
     /// <summary>
-    /// View menu positions are offsets from fixed bases, and num counts the optional items added so
+    /// View menu positions are offsets from fixed bases, and optionalItemCount counts the optional items added so
     /// far, so each enabled optional item pushes later ones down by one. With everything enabled
     /// the positions come out as Changes 0, Data Hub 3, Error List 5, JavaScript Console 7,
     /// Performance Bot 9, Stories 12 and Toolbox 13. With all optional items off they are Changes
@@ -461,29 +461,29 @@ namespace Zenranix.Modeler.WindowsGui
     /// </summary>
     private void InitMenuItems()
     {
-      int num = 0;
-      mainMenuBar.AddMenuItem(TopLevelMenu.View, num, "C&hanges", Keys.None, null, () => ActivateDock(revStatusControl));
+      int optionalItemCount = 0;
+      mainMenuBar.AddMenuItem(TopLevelMenu.View, optionalItemCount, "C&hanges", Keys.None, null, () => ActivateDock(revStatusControl));
       if (!marketRestrictions.DataHubDisabled)
       {
-        mainMenuBar.AddMenuItem(TopLevelMenu.View, (num + 3), "Data Hu&b", Keys.None, null, () => ActivateDataHubDock());
-        num++;
+        mainMenuBar.AddMenuItem(TopLevelMenu.View, (optionalItemCount + 3), "Data Hu&b", Keys.None, null, () => ActivateDataHubDock());
+        optionalItemCount++;
       }
-      mainMenuBar.AddMenuItem(TopLevelMenu.View, (num + 4), "&Error List", Keys.None, null, () => ActivateDock(errorListControl));
+      mainMenuBar.AddMenuItem(TopLevelMenu.View, (optionalItemCount + 4), "&Error List", Keys.None, null, () => ActivateDock(errorListControl));
       if (optionProvider.Options.IsOptionSpecified<PageEditorDeveloperViewMode>())
       {
-        mainMenuBar.AddMenuItem(TopLevelMenu.View, (num + 6), "&Javascript Console", Keys.None, null, () => ActivateDock(jsConsoleControl));
-        num++;
+        mainMenuBar.AddMenuItem(TopLevelMenu.View, (optionalItemCount + 6), "&Javascript Console", Keys.None, null, () => ActivateDock(jsConsoleControl));
+        optionalItemCount++;
       }
       if (optionProvider.Options.IsOptionSpecified<Zenranix.Modeler.MxAssist.StaticAssist.StaticCodeAnalysis.View.FeatureFlags.StaticPerformanceAssistOption>() && !marketRestrictions.ZenranixAssistDisabled)
       {
-        mainMenuBar.AddMenuItem(TopLevelMenu.View, (num + 7), "&MxAssist Performance Bot", Keys.None, null, () => ActivateStaticAssistDock());
-        num++;
+        mainMenuBar.AddMenuItem(TopLevelMenu.View, (optionalItemCount + 7), "&MxAssist Performance Bot", Keys.None, null, () => ActivateStaticAssistDock());
+        optionalItemCount++;
       }
       if (!marketRestrictions.StoriesApiDisabled) { 
-      mainMenuBar.AddMenuItem(TopLevelMenu.View, (num + 9), "Storie&s", Keys.None, null, () => ActivateDock(storiesControl));
-      num++;
+      mainMenuBar.AddMenuItem(TopLevelMenu.View, (optionalItemCount + 9), "Storie&s", Keys.None, null, () => ActivateDock(storiesControl));
+      optionalItemCount++;
       }
-      mainMenuBar.AddMenuItem(TopLevelMenu.View, (num + 9), "&Toolbox", Keys.None, null, () => ActivateDock(toolboxControl));
+      mainMenuBar.AddMenuItem(TopLevelMenu.View, (optionalItemCount + 9), "&Toolbox", Keys.None, null, () => ActivateDock(toolboxControl));
 
       // The Edit menu items sit at fixed positions 6 and 7. They step through the error list with
       // F8 and Shift+F8.
@@ -559,10 +559,10 @@ namespace Zenranix.Modeler.WindowsGui
       WindowGeometry mainWindowGeometry = modelerSettingsManager.Settings.MainWindowGeometry;
       Size = new Size(mainWindowGeometry.Width, mainWindowGeometry.Height);
       Point location = new Point(mainWindowGeometry.Left, mainWindowGeometry.Top);
-      bool flag = Screen.AllScreens.Any(
+      bool isOnScreen = Screen.AllScreens.Any(
         screen => screen.WorkingArea.Contains(new Rectangle(location, new Size(Modeler.Theming.DpiUtil.DpiAware(20), Modeler.Theming.DpiUtil.DpiAware(20)))));
-      Point point = new Point(Modeler.Theming.DpiUtil.DpiAware(ModelerSettings.DefaultMainWindowLeft), Modeler.Theming.DpiUtil.DpiAware(ModelerSettings.DefaultMainWindowTop));
-      Location = flag ? location : point;
+      Point defaultLocation = new Point(Modeler.Theming.DpiUtil.DpiAware(ModelerSettings.DefaultMainWindowLeft), Modeler.Theming.DpiUtil.DpiAware(ModelerSettings.DefaultMainWindowTop));
+      Location = isOnScreen ? location : defaultLocation;
       WindowState = mainWindowGeometry.IsMaximized ? FormWindowState.Maximized : FormWindowState.Normal;
     }
 
@@ -698,7 +698,7 @@ namespace Zenranix.Modeler.WindowsGui
       {
         return;
       }
-      IEditorTab currentActiveEditorTab = activeEditorTab;
+      IEditorTab previousActiveEditorTab = activeEditorTab;
       if (e.DockControl is TabbedDocument)
       {
         activeEditorTab = e.DockControl as IEditorTab;
@@ -709,8 +709,8 @@ namespace Zenranix.Modeler.WindowsGui
         // The update is forced unless the user came back from the properties panel to the same
         // tab. For example, clicking Properties and then the same editor again passes false.
         // Switching editors passes true and also raises the active-tab change.
-        modelerGui.UpdateForActiveTab(previousDockControl != propertiesDock || currentActiveEditorTab != activeEditorTab);
-        if (currentActiveEditorTab != activeEditorTab)
+        modelerGui.UpdateForActiveTab(previousDockControl != propertiesDock || previousActiveEditorTab != activeEditorTab);
+        if (previousActiveEditorTab != activeEditorTab)
         {
           modelerGui.RaiseActiveEditorTabChanged(GetActiveTabbedEditorControl());
         }
@@ -876,12 +876,12 @@ namespace Zenranix.Modeler.WindowsGui
       }
       if (insert)
       {
-        var dataHubDockContainer = sandDockManager.FindDockContainer(containerDockLocation);
-        if (dataHubDockContainer != null)
+        var dockContainer = sandDockManager.FindDockContainer(containerDockLocation);
+        if (dockContainer != null)
         {
-          dataHubDockContainer.SuspendLayout();
-          TD.SandDock.LayoutUtilities.FindControlLayoutSystem(dataHubDockContainer).Controls.Insert(0, dockableWindow);
-          dataHubDockContainer.ResumeLayout();
+          dockContainer.SuspendLayout();
+          TD.SandDock.LayoutUtilities.FindControlLayoutSystem(dockContainer).Controls.Insert(0, dockableWindow);
+          dockContainer.ResumeLayout();
         }
       }
       ActivateDock(dockableWindow);
@@ -1248,13 +1248,13 @@ namespace Zenranix.Modeler.WindowsGui
     /// </summary>
     public void SetDockTabText(ModelerDockControl dockControl, string tabText)
     {
-      DockControl dockControl1 = dockControl.Parent as DockControl;
-      if (dockControl1 == null)
+      DockControl parent = dockControl.Parent as DockControl;
+      if (parent == null)
       {
         return;
       }
 
-      dockControl1.TabText = tabText;
+      parent.TabText = tabText;
     }
 
     /// <summary>
