@@ -15,11 +15,11 @@ class EtoWrapperEditorTab : WpfModelerTab, IEditorTab
         ClosingBehavior = closingBehavior;
         // Only an editor with Eto content can be turned into native WPF content. Any other editor
         // gets a tab with no content, title or Closed handler.
-        if (!(Editor.Content is Control tabbedEditor))
+        if (!(Editor.Content is Control editorContent))
         {
             return;
         }
-        var frameworkElement = Eto.Forms.WpfHelpers.ToNative(tabbedEditor, true);
+        var frameworkElement = Eto.Forms.WpfHelpers.ToNative(editorContent, true);
         SetTabContent(frameworkElement);
         this.Text = Editor.Title;
         this.Closed += OnClosed;
