@@ -1046,7 +1046,7 @@ namespace Zenranix.Modeler.WindowsGui
     /// The fixed set of every dockable panel that bulk operations visit, whichever of them were
     /// added to a container.
     /// </summary>
-    private IEnumerable<DockableWindow> AllDocs =>
+    private IEnumerable<DockableWindow> AllDocks =>
       new[]
       {
         projectExplorerDock, storiesDock,
@@ -1071,7 +1071,7 @@ namespace Zenranix.Modeler.WindowsGui
       try
       {
         RaiseTabChangedEvents = false;
-        AllDocs.ForEach(action);
+        AllDocks.ForEach(action);
       }
       finally
       {
