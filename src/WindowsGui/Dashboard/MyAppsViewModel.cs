@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Zenranix.Common;
-using Zenranix.Modeler.Analytics.Events;
 using Zenranix.Modeler.Controls.ViewModels;
 using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Main;
@@ -215,7 +214,7 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 
 		public void OpenUrl(string url)
 		{
-			urlOpener.OpenUrlWithModelerQuery(url, (ExternalLinkClickedEvent)null);
+			urlOpener.OpenUrlWithModelerQuery(url, null);
 		}
 
 		private void UpdateIsSignedIn()

@@ -25,7 +25,6 @@ using Zenranix.Modeler.UserManagement;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Help;
 using Zenranix.Modeler.Utility.NotificationWindows;
-using Zenranix.Modeler.Analytics.Events;
 using UriBuilder = System.UriBuilder;
 
 namespace Zenranix.Modeler.WindowsGui.GuiPlugins
@@ -226,7 +225,7 @@ namespace Zenranix.Modeler.WindowsGui.GuiPlugins
 			UriBuilder builder = new UriBuilder(configurationProvider.GetSetting("WebModeler"));
 			builder.Path = "/project/" + sprintrId;
 
-			urlOpener.OpenUrlWithModelerQuery(builder.Uri.ToString(), (ExternalLinkClickedEvent)null);
+			urlOpener.OpenUrlWithModelerQuery(builder.Uri.ToString(), null);
 		}
 
 		/// <summary>
