@@ -249,11 +249,11 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 			NoSearchResults = !list.Any();
 			// With 10 matches and ShowAllApps off, 6 are shown and the button text reads "Show all
 			// results (4 more)".
-			MyApps = (ShowAllApps ? list : list.Take(6).ToList());
+			MyApps = (ShowAllApps ? list : list.Take(INITIAL_NUMBER_OF_APPS).ToList());
 			// This text is only shown when the button is visible, i.e. when more than 6 match, so
 			// the count stays positive.
-			ShowAllAppsText = ((SearchText == "") ? "Show more Apps" : $"Show all results ({list.Count - 6} more)");
-			ShowShowAllAppsButton = !ShowAllApps && list.Count > 6;
+			ShowAllAppsText = ((SearchText == "") ? "Show more Apps" : $"Show all results ({list.Count - INITIAL_NUMBER_OF_APPS} more)");
+			ShowShowAllAppsButton = !ShowAllApps && list.Count > INITIAL_NUMBER_OF_APPS;
 		}
 
 		/// <summary>
