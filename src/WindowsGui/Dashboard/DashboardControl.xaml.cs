@@ -114,11 +114,11 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 			}
 			// Logical children can be plain objects such as strings, so only dependency objects
 			// are descended into.
-			if (!(root is DependencyObject obj))
+			if (!(root is DependencyObject dependencyObject))
 			{
 				return;
 			}
-			foreach (object child in LogicalTreeHelper.GetChildren(obj))
+			foreach (object child in LogicalTreeHelper.GetChildren(dependencyObject))
 			{
 				DisableFocusVisualStyle(child);
 			}

@@ -19,7 +19,7 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 	[Service]
 	internal class MyAppsViewModel : ViewModel
 	{
-		private readonly Lazy<IEnumerable<DiscoverZenranixLink>> discoverMandixLinks;
+		private readonly Lazy<IEnumerable<DiscoverZenranixLink>> discoverZenranixLinks;
 
 		private readonly IModelerSettingsManager settingsManager;
 
@@ -163,7 +163,7 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 			}
 		}
 
-		public IEnumerable<DiscoverZenranixLink> DiscoverZenranixLinks => discoverMandixLinks.Value;
+		public IEnumerable<DiscoverZenranixLink> DiscoverZenranixLinks => discoverZenranixLinks.Value;
 
 		public MyAppsViewModel([NotNull] IModelerSettingsManager settingsManager, [NotNull] ISprintrConnector sprintrConnector, [NotNull] ISignInManager signInManager, [NotNull] IUrlOpener urlOpener, IAppDescriptionProvider appDescriptionProvider, IGuiThreadExecutor guiThreadExecutor, [NotNull] IMarketRestrictions marketRestrictions, [NotNull] IUrlResolver urlResolver)
 		{
@@ -202,7 +202,7 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 			// Recent-project entries are cached per file path, so repeated refreshes reuse their
 			// images and descriptions.
 			myAppFromRecentProject = FuncUtil.Memoize<string, MyApp>(FromRecentApp);
-			discoverMandixLinks = new Lazy<IEnumerable<DiscoverZenranixLink>>(InitializeDiscoverZenranixLinks);
+			discoverZenranixLinks = new Lazy<IEnumerable<DiscoverZenranixLink>>(InitializeDiscoverZenranixLinks);
 			settingsManager.Settings.RecentProjectsChanged += CleanUpdateApps;
 			sprintrConnector.ProjectsChanged += CleanUpdateApps;
 			// Sign-in state is only updated by these events. The constructor does not set it, so
@@ -245,15 +245,15 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 				allApps = GetAllApps().ToList();
 			});
 			NoApps = !allApps.Any();
-			List<MyApp> list = GetFilteredApps(allApps).ToList();
-			NoSearchResults = !list.Any();
+			List<MyApp> filteredApps = GetFilteredApps(allApps).ToList();
+			NoSearchResults = !filteredApps.Any();
 			// With 10 matches and ShowAllApps off, 6 are shown and the button text reads "Show all
 			// results (4 more)".
-			MyApps = (ShowAllApps ? list : list.Take(INITIAL_NUMBER_OF_APPS).ToList());
+			MyApps = (ShowAllApps ? filteredApps : filteredApps.Take(INITIAL_NUMBER_OF_APPS).ToList());
 			// This text is only shown when the button is visible, i.e. when more than 6 match, so
 			// the count stays positive.
-			ShowAllAppsText = ((SearchText == "") ? "Show more Apps" : $"Show all results ({list.Count - INITIAL_NUMBER_OF_APPS} more)");
-			ShowShowAllAppsButton = !ShowAllApps && list.Count > INITIAL_NUMBER_OF_APPS;
+			ShowAllAppsText = ((SearchText == "") ? "Show more Apps" : $"Show all results ({filteredApps.Count - INITIAL_NUMBER_OF_APPS} more)");
+			ShowShowAllAppsButton = !ShowAllApps && filteredApps.Count > INITIAL_NUMBER_OF_APPS;
 		}
 
 		/// <summary>
@@ -307,9 +307,9 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 		{
 			// Recent local projects come first, then online projects. An app present in both is
 			// listed twice.
-			IEnumerable<MyApp> first = settingsManager.Settings.GetRecentProjects().Select(myAppFromRecentProject);
-			IEnumerable<MyApp> second = sprintrConnector.Projects.Select(FromSprintrProject);
-			return first.Concat(second);
+			IEnumerable<MyApp> recentApps = settingsManager.Settings.GetRecentProjects().Select(myAppFromRecentProject);
+			IEnumerable<MyApp> onlineApps = sprintrConnector.Projects.Select(FromSprintrProject);
+			return recentApps.Concat(onlineApps);
 		}
 
 		private IEnumerable<MyApp> GetFilteredApps(IEnumerable<MyApp> allApps)
