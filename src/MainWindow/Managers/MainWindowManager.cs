@@ -154,10 +154,10 @@ namespace Zenranix.Modeler.MainWindow.Managers
 			}
 			else
 			{
-				this.Left = 100;
-				this.Top = 100;
-				this.Width = 1280;
-				this.Height = 768;
+				this.Left = ModelerSettings.DefaultMainWindowLeft;
+				this.Top = ModelerSettings.DefaultMainWindowTop;
+				this.Width = ModelerSettings.DefaultMainWindowWidth;
+				this.Height = ModelerSettings.DefaultMainWindowHeight;
 				this.IsMaximized = true;
 			}
 		}
