@@ -132,16 +132,16 @@ namespace Zenranix.Modeler.MainWindow.Managers
 					dockControlViewModel.AddTabbedEditor(initialDocument);
 				}
 
-				var activeEditor = getDocument(activeDocumentId);
-				if (activeEditor != null)
+				var activeDocument = getDocument(activeDocumentId);
+				if (activeDocument != null)
 				{
-					if (openedDocuments.Contains(activeEditor) || initialDocuments.Contains(activeEditor))
+					if (openedDocuments.Contains(activeDocument) || initialDocuments.Contains(activeDocument))
 					{
-						dockControlViewModel.ActivateTabbedEditor(activeEditor);
+						dockControlViewModel.ActivateTabbedEditor(activeDocument);
 					}
 					else
 					{
-						dockControlViewModel.AddTabbedEditor(activeEditor);
+						dockControlViewModel.AddTabbedEditor(activeDocument);
 					}
 				}
 			}
