@@ -76,8 +76,8 @@ class JumpListPlugin : GuiPluginBase
     private void RemoveRecentProject(string projectFilePath)
     {
         // Matches on the same quoted form built in AddRecentProject.
-        var i = jumpListManager.JumpList.JumpItems.OfType<JumpTask>().FirstOrDefault(i => i.Arguments == $"\"{projectFilePath}\"");
-        jumpListManager.JumpList.JumpItems.Remove(i);
+        var jumpTask = jumpListManager.JumpList.JumpItems.OfType<JumpTask>().FirstOrDefault(i => i.Arguments == $"\"{projectFilePath}\"");
+        jumpListManager.JumpList.JumpItems.Remove(jumpTask);
         jumpListManager.ApplyChanges();
     }
 
