@@ -53,10 +53,8 @@ namespace Zenranix.Modeler.ProjectHandling.CommandLine
 			}
 			else if (!string.IsNullOrEmpty(appstore))
 			{
-				System.Guid guid;
-
 				// The ID is checked as a Guid here but passed on in its original string form.
-				if (!System.Guid.TryParse(appstore, out guid))
+				if (!System.Guid.TryParse(appstore, out _))
 				{
 					ShowUsage("App Store app ID is not a valid Guid.");
 				}
@@ -76,9 +74,7 @@ namespace Zenranix.Modeler.ProjectHandling.CommandLine
 			}
 			else if (!string.IsNullOrEmpty(teamserver))
 			{
-				System.Guid guid;
-
-				if (!System.Guid.TryParse(teamserver, out guid))
+				if (!System.Guid.TryParse(teamserver, out _))
 				{
 					ShowUsage("Team Server project ID is not a valid Guid.");
 				}
