@@ -54,6 +54,21 @@ namespace Zenranix.Modeler.Tests.MainWindow
 			Assert.Equal(widget.Name, Home.Widgets[1].Name);
 			Assert.Equal("Cut", editor.GetRedoDescription());
 			Assert.Equal("Paste", editor.GetUndoDescription());
+
+			var text = new WebUI.Forms.Widgets.Widget { Name = "text" };
+			Home.UndoManager.Do("Change action", () => widget.Action = Home.ID, () => widget.Action = null);
+			Home.UndoManager.Do("Add widget", () => Home.Widgets.Add(text), () => Home.Widgets.Remove(text));
+			object unhandled = null;
+			TestEnvironment.OnUi(() =>
+			{
+				Application.Instance.UnhandledException += (s, e) => unhandled = e.ExceptionObject;
+				var widgets = ((Container)editor.Content).Children.OfType<ListBox>().Single();
+				widgets.SelectedIndex = 0;
+				widgets.SelectedIndex = 2;
+				return 0;
+			});
+			Assert.Null(unhandled);
+			Assert.Equal(Home.ID, widget.Action);
 		}
 
 		[Fact]

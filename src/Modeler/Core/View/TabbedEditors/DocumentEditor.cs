@@ -119,7 +119,7 @@ namespace Zenranix.Modeler.Core.View.TabbedEditors
 			var action = new DropDown();
 			action.SelectedIndexChanged += (s, e) =>
 			{
-				var button = (Button)SelectedWidget;
+				var button = SelectedWidget as Button;
 				var (old, value) = (button?.Action, (action.SelectedValue as IDocument)?.ID);
 				if (!updating && button != null && old != value) UndoManager.Do("Change action", () => button.Action = value, () => button.Action = old);
 			};
