@@ -52,6 +52,7 @@ namespace Zenranix.Modeler.Tests.Projects
 		{
 			var project = OpenNewBlankApp();
 			var home = Document(project, "Home");
+			TestEnvironment.OnUi(() => Get<ITabbedEditorManager>().EditDocument(project.Settings));
 			TestEnvironment.OnUi(() => Get<ITabbedEditorManager>().EditDocument(home));
 			ChangeDocumentation(home, "The start page");
 			var save = FileMenuItem("&Save");
@@ -66,7 +67,7 @@ namespace Zenranix.Modeler.Tests.Projects
 
 			var reopened = Get<IProjectManager>().Project;
 			Assert.Equal("The start page", Document(reopened, "Home").Documentation);
-			Assert.Equal("Home", Get<ITabbedEditorManager>().GetAllEditors().Single().Document.Name);
+			Assert.Equal(new[] { "Home", "Settings" }, Get<ITabbedEditorManager>().GetAllEditors().Select(e => e.Document.Name).OrderBy(n => n));
 		}
 
 		[Fact]

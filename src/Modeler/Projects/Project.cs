@@ -52,7 +52,7 @@ namespace Zenranix.Modeler.Projects
 		public Navigation GetNavigation() => Navigation;
 
 		public IDictionary<Guid, IStorageUnit> BuildUnitDictionary() =>
-			Modules.Cast<IStorageUnit>().Concat(Modules.SelectMany(m => m.GetDocuments())).ToDictionary(u => u.ID);
+			Modules.Cast<IStorageUnit>().Concat(Modules.SelectMany(m => m.GetDocuments())).Append(Settings).ToDictionary(u => u.ID);
 
 		public void RaiseStructureChanged() => StructureChanged?.Invoke();
 
