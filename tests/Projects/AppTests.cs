@@ -89,6 +89,13 @@ namespace Zenranix.Modeler.Tests.Projects
 			Assert.Equal("saved", Document(onDisk, "Home").Documentation);
 			Assert.Equal("", Document(onDisk, "DomainModel").Documentation);
 			Assert.True(Get<IDocumentManager>().IsAnyDocumentModified());
+
+			TestEnvironment.OnUi(() => Get<ITabbedEditorManager>().EditDocument(project.Settings));
+			ChangeDocumentation(project.Settings, "The app's settings");
+			var saveAll = FileMenuItem("Save &All");
+			Assert.True(saveAll.IsEnabled);
+			saveAll.Execute();
+			Assert.Equal("The app's settings", Modeler.Projects.Project.Load(project.FilePath).Settings.Documentation);
 		}
 
 		[Fact]

@@ -45,6 +45,6 @@ namespace Zenranix.Modeler.Core.Gui
 		public bool IsAnyDocumentModified() => ModifiedDocuments().Any();
 
 		System.Collections.Generic.IEnumerable<IDocument> ModifiedDocuments() =>
-			projectManager.Project?.GetModules().SelectMany(m => m.GetDocuments()).Where(d => d.UndoManager.IsModified) ?? Enumerable.Empty<IDocument>();
+			projectManager.Project?.GetModules().SelectMany(m => m.GetDocuments()).Append(projectManager.Project.Settings).Where(d => d.UndoManager.IsModified) ?? Enumerable.Empty<IDocument>();
 	}
 }
